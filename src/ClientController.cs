@@ -1,0 +1,423 @@
+using UnityEngine;
+
+public abstract class ClientController : RootObject
+{
+  public enum State
+  {
+    None = 0,
+    WaitForMenu = 1,
+    Ordering = 2,
+    WaitForOrder = 3,
+    WaitForCheck = 4,
+    Leaving = 5,
+  }
+
+  public string tagTable = "L";
+  public ClientController.State CurrentState;
+  protected Client currClient;
+  public bool Clickable = true;
+  [SerializeField]
+  private int index;
+  [SerializeField]
+  private MoodMeter moodMeter;
+  [SerializeField]
+  protected Animator animator;
+  [SerializeField]
+  protected BubbleController bubble;
+  public GameObject PointDrop;
+  public GameObject MainParent;
+  public GameObject SuccessTipPoint;
+  private float downTimeMood;
+  private AchievmentInfo achievmentInfo;
+  [SerializeField]
+  protected InteractiveObject clientTable;
+  private ParticleSystem clientParticleSystem;
+  public bool isAppeared;
+  protected System.Collections.Generic.List<ClientOrder> completeOrders = new System.Collections.Generic.List<ClientOrder>();
+  protected bool IsLeaving;
+  protected bool IsMoodEnable = true;
+  protected bool IsOrdering;
+  private int cachedClientType;
+  private bool isAngryMoodStarted;
+
+  public Client CurrentClient
+  {
+    get
+    {
+      return this.currClient;
+    }
+    set
+    {
+      this.currClient = value;
+    }
+  }
+
+  protected Animator Animator
+  {
+    get
+    {
+      if ((UnityEngine.Object) this.animator == (UnityEngine.Object) null)
+        this.animator = this.GetComponent<Animator>();
+      return this.animator;
+    }
+    set
+    {
+      this.animator = value;
+    }
+  }
+
+  public int Index
+  {
+    get
+    {
+      return this.index;
+    }
+  }
+
+  public bool IsReserved { get; set; }
+
+  private void Awake()
+  {
+    this.achievmentInfo = new AchievmentInfo("servecustomers", 1, false, 1);
+    this.Animator = this.GetComponent<Animator>();
+    this.clientParticleSystem = this.GetComponent<ParticleSystem>();
+    this.moodMeter.Show(false);
+    this.IsReserved = false;
+    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnFireworkBlownUp");
+    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnInventoryUpdate");
+    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnUpdateMoodCustomers");
+  }
+
+  public virtual void Init(Client client)
+  {
+    this.StopAllCoroutines();
+    this.isAngryMoodStarted = false;
+    this.IsLeaving = false;
+    this.IsOrdering = false;
+    this.IsReserved = true;
+    this.isAppeared = false;
+    this.CurrentClient = client;
+    this.UpdateMood(0, false);
+    this.cachedClientType = this.CurrentClient.Type;
+    this.Animator.runtimeAnimatorController = LocalSingletonBehaviour<ResourcesManager>.I.GetClientAnimator(this.cachedClientType, GlobalSingletonBehaviour<TransitionManager>.I.GetWorldNum(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number));
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnOrderAdded", (object) client.Orders);
+    this.Animator.SetBool("LeavingAngry", false);
+    this.Animator.SetTrigger("Appearing");
+    this.StartCoroutine(this.Appearing());
+    this.StartCoroutine(this.Processing());
+  }
+
+  public abstract void WaiterArrived();
+
+  public void OnHighlightOnCurrentOrder()
+  {
+    this.bubble.LightOnOrder();
+  }
+
+  public void OnHighlightOffCurrentOrder()
+  {
+    this.bubble.LightOffOrder();
+  }
+
+  public void TryDropTips()
+  {
+    if (this.CurrentClient.Mood < 5)
+      return;
+    LocalSingletonBehaviour<EffectsManager>.I.DropCoin(this);
+  }
+
+  public void TryDropTips(int value)
+  {
+    LocalSingletonBehaviour<EffectsManager>.I.DropCoin(this, value);
+  }
+
+  protected void UpdateMood(int delta, bool IsTime)
+  {
+    if (this.CurrentClient == null)
+      return;
+    this.downTimeMood = 0.0f;
+    this.CurrentClient.Mood += delta;
+    this.moodMeter.UpdateVisuals(this.CurrentClient.Mood);
+    if (delta > 0)
+      this.moodMeter.MoodUp();
+    if (delta < 0)
+      this.moodMeter.MoodDown();
+    if (this.CurrentClient.Mood < 3)
+    {
+      if (!this.isAngryMoodStarted)
+      {
+        Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_to_angry"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+        this.isAngryMoodStarted = true;
+      }
+      this.bubble.SetAngryBubble();
+    }
+    else
+    {
+      this.isAngryMoodStarted = false;
+      this.bubble.SetNeutralBubble();
+    }
+    if (!IsTime)
+      return;
+    this.Animator.SetInteger("Mood", this.CurrentClient.Mood);
+    this.Animator.SetTrigger("Idle");
+  }
+
+  protected void ShowMoodMeter(bool show)
+  {
+    this.moodMeter.Show(show);
+  }
+
+  protected void PlayPlayRandomSfxOrderComplete()
+  {
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_bring{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+  }
+
+  protected void PlayPlayRandomSfxMenuGived()
+  {
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_menu_give{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+  }
+
+  protected void PlayPlayRandomSfxMoneyTaked()
+  {
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_money_take{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+  }
+
+  private void PlayRandomSfx(AudioClip[] arrayClips, int indexStart, int indexEnd)
+  {
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(arrayClips[UnityEngine.Random.Range(indexStart, indexEnd)], Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+  }
+
+  private void OnInventoryUpdate(Notification notification)
+  {
+    this.OnHighlightOffCurrentOrder();
+  }
+
+  private void OnFireworkBlownUp(Notification notification)
+  {
+    if (this.CurrentClient == null || !this.IsReserved)
+      return;
+    LocalSingletonBehaviour<EffectsManager>.I.DropCoin(this, (int) notification.data);
+    this.CurrentClient.Mood = 9;
+    this.moodMeter.UpdateVisuals(9);
+    this.moodMeter.MoodUp();
+    this.bubble.SetNeutralBubble();
+    this.Animator.SetInteger("Mood", this.CurrentClient.Mood);
+    this.Animator.SetTrigger("Idle");
+    this.downTimeMood = 0.0f;
+  }
+
+  private void OnUpdateMoodCustomers(Notification notification)
+  {
+    if (notification.sender == this)
+      return;
+    this.UpdateMood((int) notification.data, false);
+  }
+
+  public virtual void OnAppear()
+  {
+    this.isAppeared = true;
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_appear"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientAppear", (object) this.clientTable);
+    LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
+  }
+
+  public void OnPay()
+  {
+    this.bubble.Show((System.Collections.Generic.List<ClientOrder>) null, BubbleController.Type.Cash);
+    this.CurrentState = ClientController.State.WaitForCheck;
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientPay");
+  }
+
+  public void OnLeave()
+  {
+    if (this.completeOrders != null)
+      this.completeOrders.Clear();
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_exit_happy"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "AchievmentHandler", (object) this.achievmentInfo);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "ServeCustomersTask", (object) 1);
+    this.bubble.Clean();
+    this.ClearSpriteRenderer();
+    this.IsReserved = false;
+    this.CurrentClient = (Client) null;
+    LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
+  }
+
+  public void Kick()
+  {
+    this.completeOrders.Clear();
+    this.bubble.Clean();
+    this.ClearSpriteRenderer();
+    this.IsReserved = false;
+    this.ShowMoodMeter(false);
+    this.CurrentClient = (Client) null;
+  }
+
+  public void OnPreAngryLeave()
+  {
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_exit_angry"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    this.completeOrders.Clear();
+    this.bubble.Clean();
+    if (this.CurrentState == ClientController.State.WaitForCheck)
+      this.bubble.HideCash();
+    else
+      this.bubble.Hide();
+    this.ShowMoodMeter(false);
+    this.clientParticleSystem.Play();
+    this.StartCoroutine(this.OnAngryLeave());
+  }
+
+  public System.Collections.IEnumerator OnAngryLeave()
+  {
+    this.IsLeaving = true;
+    this.Animator.SetBool("LeavingAngry", true);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "NotToMissTask", (object) false);
+    yield return (object) new WaitForSeconds(this.CurrentClient.TimeExitAngry);
+    if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
+      this.Animator = this.GetComponent<Animator>();
+    while (!this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", (object) this.cachedClientType)))
+      yield return (object) null;
+    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", (object) this.cachedClientType)))
+      yield return (object) null;
+    this.Animator.SetBool("LeavingAngry", false);
+    if (this.CurrentClient.Orders.Count > 0)
+      this.CurrentClient.Orders[0].Revealed = false;
+    this.bubble.Clean();
+    this.ClearSpriteRenderer();
+    this.CurrentClient = (Client) null;
+    this.IsReserved = false;
+    yield return (object) new WaitForSeconds(0.1f);
+    this.ClearSpriteRenderer();
+  }
+
+  public void ClearSpriteRenderer()
+  {
+    this.GetComponent<SpriteRenderer>().sprite = (Sprite) null;
+    this.GetComponent<SpriteRenderer>().color = UnityEngine.Color.white;
+  }
+
+  protected System.Collections.IEnumerator Appearing()
+  {
+    yield return (object) new WaitForSeconds(0.2f);
+    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Appearing", (object) this.cachedClientType)))
+      yield return (object) null;
+    this.OnAppear();
+  }
+
+  private System.Collections.IEnumerator Processing()
+  {
+    ClientController clientController = this;
+    clientController.downTimeMood = 0.0f;
+    while (clientController.CurrentClient != null)
+    {
+      while (!clientController.IsMoodEnable)
+        yield return (object) null;
+      while (!LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave)
+        yield return (object) null;
+      if (clientController.CurrentClient != null)
+      {
+        if (clientController.CurrentClient.Mood > 0)
+        {
+          clientController.downTimeMood += UnityEngine.Time.deltaTime;
+          if ((double) clientController.downTimeMood >= (double) clientController.CurrentClient.GetTimeDropOneMoodPoint())
+          {
+            clientController.UpdateMood(-1, true);
+            clientController.downTimeMood = 0.0f;
+          }
+          yield return (object) null;
+        }
+        else
+        {
+          clientController.ShowMoodMeter(false);
+          clientController.OnPreAngryLeave();
+          yield break;
+        }
+      }
+    }
+  }
+
+  protected virtual void OnOrder()
+  {
+  }
+
+  protected System.Collections.IEnumerator Ordering()
+  {
+    ClientController clientController = this;
+    clientController.CurrentState = ClientController.State.Ordering;
+    clientController.bubble.Hide();
+    clientController.Animator.SetBool("Ordering", true);
+    yield return (object) new WaitForSeconds(clientController.CurrentClient.TimeOrder);
+    clientController.Animator.SetBool("Ordering", false);
+    clientController.bubble.Show(clientController.CurrentClient.Orders, (BubbleController.Type) clientController.CurrentClient.Orders.Count);
+    if (clientController.CurrentClient.Orders.Count > 0)
+      clientController.CurrentClient.Orders[0].Revealed = true;
+    yield return (object) new WaitForSeconds(0.1f);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "UpdateInventory");
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnOrderAppear", (object) clientController.CurrentClient.Orders[0]);
+    clientController.CurrentState = ClientController.State.WaitForOrder;
+    clientController.OnOrder();
+  }
+
+  protected System.Collections.IEnumerator Leaving()
+  {
+    ClientController clientController = this;
+    clientController.IsLeaving = true;
+    clientController.ShowMoodMeter(false);
+    if (clientController.CurrentClient.MoodExitHappy > 0)
+    {
+      Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("boy_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+      NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnUpdateMoodCustomers", (object) clientController.CurrentClient.MoodExitHappy);
+    }
+    if ((UnityEngine.Object) clientController.Animator == (UnityEngine.Object) null)
+      clientController.Animator = clientController.GetComponent<Animator>();
+    clientController.Animator.SetTrigger("Leaving");
+    yield return (object) new WaitForSeconds(0.01f);
+    while (clientController.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Leaving", (object) clientController.cachedClientType)))
+      yield return (object) null;
+    clientController.OnLeave();
+  }
+
+  protected System.Collections.IEnumerator Paying()
+  {
+    ClientController clientController = this;
+    clientController.bubble.Hide();
+    clientController.Animator.SetBool("Paying", true);
+    yield return (object) new WaitForSeconds(clientController.CurrentClient.TimePay);
+    yield return (object) new WaitForSeconds(0.6f);
+    clientController.Animator.SetBool("Paying", false);
+    clientController.OnPay();
+  }
+
+  public void b_GiveMenu()
+  {
+    this.IsOrdering = true;
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnMenuGived", (object) this.clientTable);
+    this.StartCoroutine(this.Ordering());
+    this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
+  }
+
+  public void b_CompleteOrders()
+  {
+    for (int index = 0; index < this.CurrentClient.Orders.Count; ++index)
+    {
+      this.completeOrders.Add(this.CurrentClient.Orders[index]);
+      this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
+      this.CurrentClient.Orders.Remove(this.CurrentClient.Orders[index]);
+      --index;
+      if (this.CurrentClient.Orders.Count.Equals(0))
+        this.StartCoroutine(this.Paying());
+    }
+  }
+
+  public void b_TakePayment()
+  {
+    this.StartCoroutine(this.Leaving());
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnTakePayment");
+    this.TakePayment();
+    this.bubble.HideCash();
+    this.TryDropTips();
+    this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
+    this.CurrentState = ClientController.State.None;
+  }
+
+  public abstract void TakePayment();
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu("Cyvatix/Localization/Text")]
+public class CopyrightText : LocalizationObject
+{
+    [Tooltip("Ссылка на локализуемый текст.")]
+    [SerializeField]
+    private TMPro.TextMeshProUGUI m_text;
+    
+    protected override void Start()
+    {
+        // Falls back to a TextMeshPro component on the same object when none is assigned in the
+        // Inspector.
+        m_text = m_text ?? GetComponent<TMPro.TextMeshProUGUI>();
+        if (m_text == null)
+            Debug.LogWarning("Компонент Text не найден.");
+
+        base.Start();
+    }
+
+    protected override bool UpdateValue()
+    {
+        if (m_text == null)
+            return false;
+
+        m_text.text = GlobalSingletonBehaviour<ProjectSettings>.I.copyright;
+        OnUpdated.Invoke(this);
+
+        return m_text.text != string.Empty;
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+
+namespace Cyvatix.Tools
+{
+    /// <summary>
+    /// Задает тип аттрибута для типа данных UnityEngine.Rect осуществляет его шифрование.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class RectXORCryptAttribute : Attribute, ITypeCrypt
+    {
+        /// <summary>
+        /// Тип данных над которым работает данный класс.
+        /// </summary>
+        public Type TargetType
+        {
+            get { return typeof(Rect); }
+        }
+
+        /// <summary>
+        /// Принцип шифрования/дешифрования.
+        /// </summary>
+        /// <param name="value">Входные данные.</param>
+        /// <returns>Шифрованные/дешифрованные данные.</returns>
+        private object Crypt(object value)
+        {
+            if (value is Rect)
+            {
+                var rect = (Rect)value;
+                return new Rect(EncryptXOR.Float(rect.x), EncryptXOR.Float(rect.y), EncryptXOR.Float(rect.width), EncryptXOR.Float(rect.height));
+            }
+
+            Debug.LogError("Некорректный тип входных данных.");
+            return new Rect();
+        }
+
+        /// <summary>
+        /// Расшифровать значение.
+        /// </summary>
+        /// <param name="value">Зашифрованное значение.</param>
+        /// <returns>Расшифрованное значение.</returns>
+        public object Decrypt(object value)
+        {
+            return Crypt(value);
+        }
+
+        /// <summary>
+        /// Зашифровать значение.
+        /// </summary>
+        /// <param name="value">Не зашифрованное значение.</param>
+        /// <returns>Зашифрованное значение.</returns>
+        public object Encrypt(object value)
+        {
+            return Crypt(value);
+        }
+    }
+}

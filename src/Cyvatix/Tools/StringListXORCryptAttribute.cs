@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Cyvatix.Tools
+{
+    /// <summary>
+    /// Задает тип аттрибута для типа данных System.Array осуществляет его шифрование.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class StringListXORCryptAttribute : Attribute, ITypeCrypt
+    {
+        /// <summary>
+        /// Тип данных над которым работает данный класс.
+        /// </summary>
+        public Type TargetType
+        {
+            get { return typeof(List<string>); }
+        }
+
+        /// <summary>
+        /// Принцип шифрования/дешифрования.
+        /// </summary>
+        /// <param name="value">Входные данные.</param>
+        /// <returns>Шифрованные/дешифрованные данные.</returns>
+        private object Crypt(object value)
+        {
+            if (value is List<string>)
+            {
+                var list = new List<string>();
+
+                foreach (var item in (List<string>)value)
+                {
+                    list.Add(EncryptXOR.String(item));
+                }
+
+                return list;
+            }
+
+            Debug.LogError("Некорректный тип входных данных.");
+            return new List<string>();
+        }
+
+        /// <summary>
+        /// Расшифровать значение.
+        /// </summary>
+        /// <param name="value">Зашифрованное значение.</param>
+        /// <returns>Расшифрованное значение.</returns>
+        public object Decrypt(object value)
+        {
+            return Crypt(value);
+        }
+
+        /// <summary>
+        /// Зашифровать значение.
+        /// </summary>
+        /// <param name="value">Не зашифрованное значение.</param>
+        /// <returns>Зашифрованное значение.</returns>
+        public object Encrypt(object value)
+        {
+            return Crypt(value);
+        }
+    }
+}

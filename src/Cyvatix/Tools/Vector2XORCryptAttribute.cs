@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+
+namespace Cyvatix.Tools
+{
+    /// <summary>
+    /// Задает тип аттрибута для типа данных UnityEngine.Vector2 осуществляет его шифрование.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class Vector2XORCryptAttribute : Attribute, ITypeCrypt
+    {
+        /// <summary>
+        /// Тип данных над которым работает данный класс.
+        /// </summary>
+        public Type TargetType
+        {
+            get { return typeof(Vector2); }
+        }
+
+        /// <summary>
+        /// Принцип шифрования/дешифрования.
+        /// </summary>
+        /// <param name="value">Входные данные.</param>
+        /// <returns>Шифрованные/дешифрованные данные.</returns>
+        private object Crypt(object value)
+        {
+            if (value is Vector2)
+            {
+                var vector = (Vector2)value;
+                return new Vector2(EncryptXOR.Float(vector.x), EncryptXOR.Float(vector.y));
+            }
+
+            Debug.LogError("Некорректный тип входных данных.");
+            return new Vector2();
+        }
+
+        /// <summary>
+        /// Расшифровать значение.
+        /// </summary>
+        /// <param name="value">Зашифрованное значение.</param>
+        /// <returns>Расшифрованное значение.</returns>
+        public object Decrypt(object value)
+        {
+            return Crypt(value);
+        }
+
+        /// <summary>
+        /// Зашифровать значение.
+        /// </summary>
+        /// <param name="value">Не зашифрованное значение.</param>
+        /// <returns>Зашифрованное значение.</returns>
+        public object Encrypt(object value)
+        {
+            return Crypt(value);
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Cyvatix.Audio;
+using Cyvatix.Core;
+
+public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
+{
+  public System.Action<int> OnLocalEarnedPiastersChanged = (System.Action<int>) (a => {});
+  public bool CanClosePanelBuy = true;
+  private Level Level;
+  private float timeLevel;
+  private bool isPause;
+  [SerializeField]
+  private SpriteProgressBarController clocks;
+  [SerializeField]
+  private ParticleSystem[] expertEffects;
+  private int moneyLevel;
+  private int localEarnedPiasters;
+  private IEnumerator coroutineGameCycle;
+  private AchievmentInfo achievmentInfoLevels;
+  private AchievmentInfo achievmentInfoTasks;
+  public bool GameCycleStarted;
+  private bool goalSfxPlayed;
+  private bool expertSfxPlayed;
+  public DumpLevel CurrentDump;
+
+  public float TimeLevel
+  {
+    get => this.timeLevel;
+    set => this.timeLevel = value;
+  }
+
+  public bool IsPause
+  {
+    get => this.isPause;
+    set
+    {
+      this.isPause = value;
+      if (value)
+        Time.timeScale = 0.0f;
+      else
+        Time.timeScale = 1f;
+    }
+  }
+
+  public SpriteProgressBarController Clocks => this.clocks;
+
+  public int LocalEarnedPiasters
+  {
+    get => this.localEarnedPiasters;
+    set
+    {
+      this.localEarnedPiasters = value;
+      this.OnLocalEarnedPiastersChanged(value);
+    }
+  }
+
+  public int MoneyLevel
+  {
+    get => this.moneyLevel;
+    set
+    {
+      this.moneyLevel = value;
+      if (this.Level != null)
+      {
+        if (value >= this.Level.Goal && value < this.Level.Expert)
+        {
+          if (!this.goalSfxPlayed)
+          {
+            SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_expert"));
+            this.goalSfxPlayed = true;
+          }
+        }
+        else if (value >= this.Level.Expert && !this.expertSfxPlayed)
+        {
+          SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_goal"));
+          this.expertSfxPlayed = true;
+        }
+      }
+      NotificationCenter.DefaultCenter().PostNotification((Component) this, "EarnTask", (object) this.moneyLevel);
+      NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnMoneyCountChanged", (object) value);
+    }
+  }
+
+  public bool OrderIsOpen { get; set; }
+
+  public bool TimerIsUnlock { get; set; }
+
+  public bool CanEnd { get; set; }
+
+  public bool CanClientLeave { get; set; }
+
+  public bool CanDropTakedInFly { get; set; }
+
+  public bool CanTakeLoot { get; set; }
+
+  public override void DoAwake()
+  {
+    base.DoAwake();
+    this.achievmentInfoLevels = new AchievmentInfo("passlevels", 1, true);
+    this.achievmentInfoTasks = new AchievmentInfo("passtasks", 1, true);
+    this.OrderIsOpen = true;
+    this.TimerIsUnlock = true;
+    this.CanDropTakedInFly = true;
+    this.CanEnd = true;
+    this.CanClientLeave = true;
+    this.CanTakeLoot = true;
+  }
+
+  public void DoInit(Level Level)
+  {
+    if (this.coroutineGameCycle != null)
+      this.StopCoroutine(this.coroutineGameCycle);
+    this.Level = Level;
+    this.MoneyLevel = 0;
+    this.TimeLevel = 0.0f;
+    this.coroutineGameCycle = this.GameCycle();
+    this.StartCoroutine(this.coroutineGameCycle);
+  }
+
+  public void StopGameCycle() => this.StopAllCoroutines();
+
+  private IEnumerator GameCycle()
+  {
+    LevelLoopManager levelLoopManager = this;
+    levelLoopManager.GameCycleStarted = true;
+    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "OnLevelStart", (object) levelLoopManager.Level.Number);
+    while (true)
+    {
+      while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
+      {
+        while (!levelLoopManager.TimerIsUnlock)
+          yield return (object) null;
+        while (levelLoopManager.IsPause)
+          yield return (object) null;
+        if (levelLoopManager.CanEnd)
+          levelLoopManager.TimeLevel += Time.deltaTime;
+        else if ((double) levelLoopManager.TimeLevel < (double) Mathf.FloorToInt((float) levelLoopManager.Level.Time * 0.95f))
+          levelLoopManager.TimeLevel += Time.deltaTime;
+        if (levelLoopManager.OrderIsOpen)
+        {
+          LocalSingletonBehaviour<CustomerManager>.I.AddClientInQueue(levelLoopManager.TimeLevel);
+          LocalSingletonBehaviour<CustomerManager>.I.ActivateClient(levelLoopManager.TimeLevel);
+        }
+        yield return (object) null;
+      }
+      while (LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
+        yield return (object) null;
+      break;
+    }
+    LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();
+    yield return (object) new WaitForSeconds(0.1f);
+    while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
+      yield return (object) null;
+    int HighMoneyLevel = GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores < levelLoopManager.MoneyLevel ? levelLoopManager.MoneyLevel : GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores;
+    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "NotToMissTask", (object) true);
+    if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Goal)
+    {
+      GlobalSingletonBehaviour<UserData>.I.Piasters += levelLoopManager.LocalEarnedPiasters;
+      levelLoopManager.LocalEarnedPiasters = 0;
+      GlobalSingletonBehaviour<UserData>.I.SavePiasters();
+      if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Expert)
+      {
+        foreach (ParticleSystem expertEffect in levelLoopManager.expertEffects)
+          expertEffect.Play();
+        yield return (object) new WaitForSeconds(2f);
+        levelLoopManager.achievmentInfoLevels.DeltaProgress = levelLoopManager.Level.Number;
+        NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", (object) levelLoopManager.achievmentInfoLevels);
+      }
+      System.Collections.Generic.Dictionary<string, bool> doneTasks = LocalSingletonBehaviour<BonusTaskManager>.I.GetDoneTasks();
+      List<string> keysDoneTask = new List<string>();
+      foreach (string key in doneTasks.Keys)
+      {
+        if (doneTasks[key])
+        {
+          keysDoneTask.Add(key);
+          levelLoopManager.achievmentInfoTasks.DeltaProgress = keysDoneTask.Count - 1;
+          NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", (object) levelLoopManager.achievmentInfoTasks);
+        }
+      }
+      levelLoopManager.CurrentDump = new DumpLevel();
+      Level currLevel = levelLoopManager.GetCurrentLevel();
+      levelLoopManager.CurrentDump.Number = currLevel.Number;
+      levelLoopManager.CurrentDump.Scores = HighMoneyLevel;
+      levelLoopManager.CurrentDump.ProgressTasks = doneTasks;
+      GlobalSingletonBehaviour<UserData>.I.SaveDump(levelLoopManager.CurrentDump);
+    }
+    else
+      SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("time_is_up"));
+    yield return (object) new WaitForSeconds(0.3f);
+    if (GlobalSingletonBehaviour<ProjectSettings>.I.isLORVOZA_Survey && levelLoopManager.Level.Number.Equals(16))
+    {
+      GlobalSingletonBehaviour<TransitionManager>.I.MustOpenDemoWindow = true;
+      GlobalSingletonBehaviour<TransitionManager>.I.LoadMetaMap();
+    }
+    else
+      LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelFinish();
+  }
+
+  public Level GetCurrentLevel() => this.Level;
+
+  private void OnApplicationFocus(bool focus)
+  {
+    if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame() || focus || this.IsPause || LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelFinishExpert") || LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelFinishGoal") || LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelFinishFail") || LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelStart"))
+      return;
+    LocalSingletonBehaviour<UIManagerGame>.I.SetPause(true);
+  }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ObjectController : RootObject
+{
+    public virtual bool CanBeUpgrade(string keyUpgrade)
+    {
+        return false;
+    }
+
+    public virtual int GetSumUpgrade()
+    {
+        return 0;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PrefabManager : LocalSingletonBehaviour<PrefabManager>
+{
+  public Sprite GetPrefab(string title) => Resources.Load<Sprite>(string.Format("{0}/{1}", (object) "Prefabs", (object) title));
+}

@@ -1,0 +1,75 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class QueueManager : LocalSingletonBehaviour<QueueManager>
+{
+  public AgentController agentController;
+  private InteractiveObject currentObject;
+  private List<InteractiveObject> orderQueue = new List<InteractiveObject>();
+  private bool processing;
+
+  private void Start()
+  {
+    if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame())
+      return;
+    this.StartCoroutine(this.ProcessQueue());
+  }
+
+  private void Update()
+  {
+    if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame() || !Input.GetMouseButtonDown(1) || !((Object) this.currentObject != (Object) null))
+      return;
+    this.agentController.Target = (Transform) null;
+    this.currentObject.CleanAllPointers();
+    foreach (InteractiveObject order in this.orderQueue)
+      order.CleanAllPointers();
+    this.orderQueue.Clear();
+    this.StopAllCoroutines();
+    this.StartCoroutine(this.ProcessQueue());
+  }
+
+  public Vector3 GetAgentPos() => this.agentController.transform.position;
+
+  public void AddTargetToQueue(InteractiveObject sender) => this.orderQueue.Add(sender);
+
+  public void RemoveTargetsFromQueue(InteractiveObject sender) => this.orderQueue.RemoveAll((Predicate<InteractiveObject>) (x => (Object) x == (Object) sender));
+
+  public void NextOrder()
+  {
+    if (this.processing)
+      this.processing = false;
+    else
+      this.orderQueue.RemoveAt(0);
+  }
+
+  private IEnumerator ProcessQueue()
+  {
+    QueueManager queueManager = this;
+    while (true)
+    {
+      if (queueManager.orderQueue.Count > 0)
+      {
+        queueManager.currentObject = queueManager.orderQueue[0];
+        queueManager.orderQueue.RemoveAt(0);
+        queueManager.agentController.Target = queueManager.currentObject.Target;
+        queueManager.processing = true;
+        yield return (object) queueManager.WaitForArrival();
+      }
+      yield return (object) null;
+    }
+  }
+
+  private IEnumerator WaitForArrival()
+  {
+    QueueManager queueManager = this;
+    while ((double) Vector3.Distance(queueManager.GetCorrectPosition(queueManager.currentObject.Target.position), queueManager.GetCorrectPosition(queueManager.GetAgentPos())) > 70.0)
+      yield return (object) null;
+    queueManager.agentController.Target = (Transform) null;
+    yield return (object) queueManager.currentObject.StartCoroutine(queueManager.currentObject.ProcessOrder());
+  }
+
+  public Vector3 GetCorrectPosition(Vector3 input) => new Vector3(input.x, 0.0f, input.z);
+}

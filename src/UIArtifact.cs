@@ -1,0 +1,337 @@
+using Cyvatix.Audio;
+using Cyvatix.Core;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class UIArtifact : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler 
+{
+    [SerializeField] private TextMeshProUGUI textCost;
+    [SerializeField] private Image imageCost;
+
+    [SerializeField] private Sprite spriteAvailable;
+    [SerializeField] private Sprite spriteUnavailable;
+
+    [SerializeField] private Image plateUpgrade;
+    [SerializeField] private Image artifactImage;
+
+    [SerializeField] private Image lockImage;
+
+    [SerializeField] private int levelUnlock;
+    [SerializeField] private int ID;
+    private AchievmentInfo achievmentInfo;
+
+    //Ключ артефакта
+    [SerializeField] private string keyArtifact = "DefaultArtifact";
+
+    private bool canUpgradeNext = true;
+
+    private bool unlock = true;
+
+    [SerializeField] private int upgradeValue;
+
+
+
+    public void Init()
+    {
+        if (levelUnlock > 0)
+        {
+            unlock = false;
+
+            if(GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelUnlock) != null)
+            {
+                if (GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelUnlock).Scores >= GlobalSingletonBehaviour<LevelsData>.I.GetLevel(levelUnlock).Goal)
+                {
+                    unlock = true;
+                }
+            }
+            else
+            {
+                unlock = false;
+            }
+        }
+        else
+        {
+            unlock = true;
+        }
+
+        if(achievmentInfo == null)
+        {
+            achievmentInfo = new AchievmentInfo("buyallartifacts", ID, true, 1);
+            NotificationCenter.DefaultCenter().AddObserver(this, "OnPiastreCountChanged");
+        }
+
+        if(!unlock)
+        {
+            lockImage.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = string.Format(LocalizationManager.Instance.GetText("artifactshop_txt01"), levelUnlock);
+
+            lockImage.gameObject.SetActive(true);
+            artifactImage.gameObject.SetActive(false);
+            textCost.gameObject.SetActive(false);
+            plateUpgrade.gameObject.SetActive(false);
+            imageCost.gameObject.SetActive(false);
+
+            return;
+        }
+        else
+        {
+            lockImage.gameObject.SetActive(false);
+            artifactImage.color = new Color(1, 1, 1, 1);
+        }
+
+        //Текущая апгрейд значение
+        upgradeValue = GlobalSingletonBehaviour<UserData>.I.GetArtifact(keyArtifact);
+
+        //Обновляем изо сегодняшнего апгрейда
+        if (LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue, keyArtifact) != null)
+        {
+            artifactImage.sprite = LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue, keyArtifact);
+        }
+        else
+        {
+            NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", achievmentInfo);
+
+            artifactImage.sprite = LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue, keyArtifact);
+        }
+
+        //Если артефакт больше нечем апгрейдить то запрещаем действия
+        if (LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue + 1, keyArtifact) == null)
+        {
+            canUpgradeNext = false;
+
+            textCost.gameObject.SetActive(false);
+            plateUpgrade.gameObject.SetActive(false);
+            imageCost.gameObject.SetActive(false);
+        }
+
+        //Если прогресса ещё нет, тогда выставляем прогресс как закрытый
+        if (upgradeValue.Equals(-1))
+        {
+            //Выставляем дефолтное изо
+            artifactImage.sprite = LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue + 1, keyArtifact);
+
+            artifactImage.color = new Color(1, 1, 1, 0.5f);
+        }
+
+        textCost.text = GetCostUpgrade().ToString();
+
+        CheckReady(GlobalSingletonBehaviour<UserData>.I.Piasters);
+    }
+
+    private void OnPiastreCountChanged(Notification notification)
+    {
+        CheckReady((int)notification.data);
+    }
+
+    private void CheckReady(int piasters)
+    {
+        if (piasters >= GetCostUpgrade())
+        {
+            plateUpgrade.sprite = spriteAvailable;
+        }
+        else
+        {
+            plateUpgrade.sprite = spriteUnavailable;
+        }
+    }
+
+    private bool CanUpgrade(int piasters)
+    {
+        if (piasters >= GetCostUpgrade())
+        {
+            if (canUpgradeNext)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    private void BuyCallback(bool isAccept)
+    {
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactCallback");
+
+        if (isAccept)
+        {
+            NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactBought");
+
+            GlobalSingletonBehaviour<UserData>.I.Piasters -= GetCostUpgrade();
+            GlobalSingletonBehaviour<UserData>.I.SavePiasters();
+            GlobalSingletonBehaviour<UserData>.I.SaveArtifact(keyArtifact, upgradeValue + 1);
+
+            Init();
+        }
+        
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelBuyArtifact", false, false);
+    }
+
+    public void Buy()
+    {
+        SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), AudioManager.TypesAudioSource.Sfx, false);
+
+        if (!CanUpgrade(GlobalSingletonBehaviour<UserData>.I.Piasters))
+        { 
+            return;
+        }
+
+        SkillMeterData info = GetSkillMeterData(keyArtifact, upgradeValue);
+
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(OnPanelAcceptOpen ,null, "PanelBuyArtifact", false, true, false, 0);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelBuyArtifact").GetComponent<UIPanelBuyArtifact>().SkillMeterProgressBar.UpdateBar(info.Value, info.MaxValue, info.DemoValue, info.Type);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelBuyArtifact").GetComponent<UIPanelBuyArtifact>().Init(LocalizationManager.Instance.GetText("gui_txt10"), string.Format(LocalizationManager.Instance.GetText(string.Format("{0}_desc", GetIDArtifact(keyArtifact))), GetValueUpgradeForBar(keyArtifact, upgradeValue)), BuyCallback);
+    }
+
+    private void OnPanelAcceptOpen()
+    {
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnPanelAcceptArtifactOpen");
+    }
+
+    private int GetCostUpgrade()
+    {
+        return System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", keyArtifact, upgradeValue + 1), "cost"));
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        Hide();
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        Show();
+    }
+
+    public void Show()
+    {
+        if (!unlock)
+        {
+            return;
+        }
+        if (!canUpgradeNext)
+        {
+            return;
+        }
+
+        LocalSingletonBehaviour<ArtifactManager>.I.ShowName(GetIDArtifact(keyArtifact));
+
+        if (upgradeValue <= -1)
+        {
+            artifactImage.color = Color.white;
+        }
+        else
+        {
+            artifactImage.sprite = LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue + 1, keyArtifact);
+        }
+    }
+
+    public void Hide()
+    {
+        if (!unlock)
+        {
+            return;
+        }
+        if (!canUpgradeNext)
+        {
+            return;
+        }
+
+        LocalSingletonBehaviour<ArtifactManager>.I.HideDescription();
+
+        if (upgradeValue <= -1)
+        {
+            //Выставляем дефолтное изо
+            artifactImage.color = new Color(1, 1, 1, 0.5f);
+        }
+        else
+        {
+            artifactImage.sprite = LocalSingletonBehaviour<ResourcesManager>.I.GetSpriteArtifact(upgradeValue, keyArtifact);
+        }
+    }
+
+    private string GetIDArtifact(string key)
+    {
+        switch (key)
+        {
+            case "speedwaiter":
+            return "artifactshop_txt_artifact01";
+            case "startmood":
+            return "artifactshop_txt_artifact02";
+            case "timewait":
+            return "artifactshop_txt_artifact03";
+            case "firework":
+            return "artifactshop_txt_artifact04";
+            case "speeddog":
+            return "artifactshop_txt_artifact05";
+        }
+
+        return string.Empty;
+    }
+
+    private int GetValueUpgradeForBar(string idArtifact, int currentUpgrade)
+    {
+        switch (idArtifact)
+        {
+            case "speedwaiter":
+                return 10;
+            case "startmood":
+                return 10;
+            case "timewait":
+                return 8;
+            case "firework":
+                return System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, upgradeValue + 1), "tips")) - System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, upgradeValue), "tips"));
+            case "speeddog":
+                return 10;
+        }
+
+        return 0;
+    }
+
+    private SkillMeterData GetSkillMeterData(string idArtifact, int currentUpgrade)
+    {
+        SkillMeterData sk = new SkillMeterData();
+
+        switch (idArtifact)
+        {
+            case "speedwaiter":
+                sk.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
+                sk.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
+                sk.MaxValue = 130;
+                sk.Type = SkillMeterData.Types.Speed;
+                break;
+            case "startmood":
+                sk.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "mood"));
+                sk.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "mood"));
+                sk.MaxValue = 9;
+                sk.Type = SkillMeterData.Types.Mood;
+                break;
+            case "timewait":
+                sk.Value = Mathf.RoundToInt(80 * System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", "timewait", currentUpgrade), "time"))) + GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
+                sk.DemoValue = sk.Value + 8;
+                sk.MaxValue = 113;
+                sk.Type = SkillMeterData.Types.Time;
+                break;
+            case "firework":
+                sk.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "tips"));
+                sk.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "tips"));
+                sk.MaxValue = 100;
+                sk.Type = SkillMeterData.Types.Tips;
+                break;
+            case "speeddog":
+                sk.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
+                sk.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
+                sk.MaxValue = 130;
+                sk.Type = SkillMeterData.Types.Speed;
+                break;
+        }
+
+        return sk;
+    }
+}

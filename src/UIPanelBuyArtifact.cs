@@ -1,0 +1,67 @@
+using UnityEngine;
+using UnityEngine.UI;
+using URender;
+using TMPro;
+using Cyvatix.Audio;
+using Cyvatix.Core;
+
+public class UIPanelBuyArtifact : MonoBehaviour {
+    public delegate void MethodCallBack(bool IsAccept);
+
+    bool m_IsActive;
+
+    MethodCallBack m_CallBack;
+
+    [SerializeField]
+    TextMeshProUGUI textNameUpgrade;
+    [SerializeField]
+    TextMeshProUGUI textDescUpgrade;
+    public SkillMeterProgressBar SkillMeterProgressBar;
+
+    [SerializeField]
+    GameObject[] Buttons;
+
+    public bool IsActive
+    {
+        get
+        {
+            return m_IsActive;
+        }
+        set
+        {
+            m_IsActive = value;
+        }
+    }
+
+    public void Init(string nameUpgrade, string descUpgrade, MethodCallBack m_CallBack)
+    {
+        this.m_CallBack = m_CallBack;
+
+        textNameUpgrade.text = nameUpgrade;
+        textDescUpgrade.text = descUpgrade;
+
+        SetActiveConfirm(true);
+    }
+
+    public void SetActiveConfirm(bool value)
+    {
+        foreach (GameObject go in Buttons)
+        {
+            go.SetActive(value);
+        }
+    }
+
+    public void AcceptButton()
+    {
+        SingletonGlobal<AudioManager>.Instance.PlaySound(ResourcesManager.I.GetSfx("button_buy_click"));
+        m_CallBack(true);
+    }
+
+    public void RefuseButton()
+    {
+        if (LevelLoopManager.I.CanClosePanelBuy == false)
+            return;
+
+        m_CallBack(false);
+    }
+}
