@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using Cyvatix.Audio;
 using Cyvatix.Core;
 using System.Collections;

@@ -200,7 +200,7 @@ public class LevelInitManager : LocalSingletonBehaviour<LevelInitManager>
 
         int numberWorld = GlobalSingletonBehaviour<TransitionManager>.I.GetWorldNum(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel);
         CurrentWorld = (Worlds)numberWorld;
-        LocalSingletonBehaviour<UpgradesManager>.I.DoInit(GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()));
+        LocalSingletonBehaviour<UpgradesManager>.I.DoInit(GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()), false);
         LocalSingletonBehaviour<EnvironmentManager>.I.DoInit(numberWorld, GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()));
 
         LocalSingletonBehaviour<InventoryManager>.I.Init(LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("InventoryCapacity"));

@@ -2,6 +2,7 @@
  * Localization component that sets an Image's sprite to the sprite stored for KeyName, and
  * reapplies it whenever the language changes.
  */
+using Cyvatix.Localization;
 using UnityEngine;
 
 [ExecuteInEditMode]

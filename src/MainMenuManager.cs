@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using System.Collections;
 using Cyvatix.Audio;
 using Cyvatix.Profiles;
@@ -93,7 +94,7 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
 
             ProfilesManager.Instance.SaveAll();
 
-            HGL.HGL_WindowManager.I.GetWindow("PanelChooseProfile").GetComponent<UIPanelChooseProfile>().RefreshButtons();
+            RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelChooseProfile").GetComponent<UIPanelChooseProfile>().RefreshButtons();
         }
     }
 
@@ -104,13 +105,13 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
         if (!modulesIsLoaded)
             return;
 
-        UIPanelBoxMessage window = HGL.HGL_WindowManager.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>();
+        UIPanelBoxMessage window = RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>();
         window.Init(
             LocalizationManager.Instance.GetText("title_txt_exit_header"), 
             LocalizationManager.Instance.GetText("title_dlg_exit_confirm"), 
             OnExitConfirm);
 
-        HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelShowBox");
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelShowBox");
     }
 
     private void OnExitConfirm(bool confirm)
@@ -129,7 +130,7 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
         if (!modulesIsLoaded)
             return;
 
-        HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelAuthors");
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelAuthors");
     }
 
     public void ChoosePlayer()
@@ -139,8 +140,8 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
         if (!modulesIsLoaded)
             return;
 
-        HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelChooseProfile");
-        HGL.HGL_WindowManager.I.GetWindow("PanelChooseProfile").GetComponent<UIPanelChooseProfile>().Init();
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelChooseProfile");
+        RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelChooseProfile").GetComponent<UIPanelChooseProfile>().Init();
     }
 
     public void ShowExtras()
@@ -150,7 +151,7 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
         if (!modulesIsLoaded)
             return;
 
-        HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelExtras");
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelExtras");
     }
 
     public void Play()
@@ -228,8 +229,8 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
         if (!modulesIsLoaded)
             return;
 
-        HGL.HGL_WindowManager.I.GetWindow("PanelSettings").GetComponent<UIPanelSettings>().LoadSettings();
-        HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelSettings");
+        RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelSettings").GetComponent<UIPanelSettings>().LoadSettings();
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelSettings");
     }
 
     /// <summary>
@@ -281,7 +282,7 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
     /// </summary>
     public void HidePanelSettings()
     {
-        HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelSettings");
+        RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelSettings");
     }
 
     /// <summary>
@@ -289,10 +290,10 @@ public class MainMenuManager : LocalSingletonBehaviour<MainMenuManager>
     /// </summary>
     public void ShowPanelCreatingProfile(System.Action<bool> callback)
     {
-        UIPanelCreatingProfile window = HGL.HGL_WindowManager.I.GetWindow("PanelCreatingProfile").GetComponent<UIPanelCreatingProfile>();
+        UIPanelCreatingProfile window = RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelCreatingProfile").GetComponent<UIPanelCreatingProfile>();
         window.Init(callback);
         window.ClearInputField();
 
-        HGL.HGL_WindowManager.I.OpenWindow(null, window.OnOpen, "PanelCreatingProfile");
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, window.OnOpen, "PanelCreatingProfile");
     }
 }

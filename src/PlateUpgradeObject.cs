@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using UnityEngine;
 using System;
 using UnityEngine.Events;

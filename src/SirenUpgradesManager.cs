@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class TransitionManager : GlobalSingletonBehaviour<TransitionManager> {
 
 	public int TargetLevel {get; set;}
-	public float TargetTimeMinigame { get; set; }
+	public float TargetTimeMinigame { get; set; } = 60f;
 	public int TargetScene {get; set;}
 	public bool MustOpenDemoWindow { get; set; }
 
@@ -56,6 +56,8 @@ public class TransitionManager : GlobalSingletonBehaviour<TransitionManager> {
 				LoadComics(4);
 			else if (numberLevel == 41)
 				LoadComics(5);
+			else if (previously > 0)
+				this.GoMinigame();
 			else
 				this.GoShop( numberLevel );
 		}

@@ -53,11 +53,11 @@ public abstract class TutorialImplementation : MonoBehaviour, ITutorialImplement
 		NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", true);
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnTutorialEnd");
 
-		if(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpen("PanelHint"))
+		if(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpen("PanelHint"))
 		{
-			LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
+			LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
 		}
-		else if(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpening("PanelHint"))
+		else if(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpening("PanelHint"))
 		{
 			StartCoroutine(DelayClosePanelHint());
 		}
@@ -65,11 +65,11 @@ public abstract class TutorialImplementation : MonoBehaviour, ITutorialImplement
 
 	private IEnumerator DelayClosePanelHint()
 	{
-		while(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpening("PanelHint"))
+		while(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpening("PanelHint"))
 		{
 			yield return null;
 		}
-		LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
+		LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
 	}
 
 	protected virtual void SendEventRotateArrow(string nameObject, float offsetArrow = -1f, SidesTutorialArrow side = SidesTutorialArrow.None)

@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using UnityEngine;
 using System.Collections;
 
@@ -74,7 +75,7 @@ public class TutorialImplementation01 : TutorialImplementation
 
 	private IEnumerator OnClientAppearFruitWait()
 	{
-		while(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpenOrOpening("PanelHint") || !meatOrderComplete)
+		while(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelHint") || !meatOrderComplete)
 		{
 			yield return null;
 		}
@@ -178,7 +179,7 @@ public class TutorialImplementation01 : TutorialImplementation
 
 	private IEnumerator OnBarOrderComplete_WaitOpenPanel()
 	{
-		while(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpenOrOpening("PanelHint"))
+		while(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelHint"))
 		{
 			yield return null;
 		}

@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using UnityEngine;
 
 public class TutorialImplementation12 : TutorialImplementation

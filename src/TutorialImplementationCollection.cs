@@ -1,4 +1,5 @@
-using HGL;
+using Cyvatix.Localization;
+using RENDATIA;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,7 +37,7 @@ public class TutorialImplementationCollection : TutorialImplementation
 
     private System.Collections.IEnumerator DelayHint()
     {
-        while (LocalSingletonBehaviour<HGL_WindowManager>.I.IsOpen("PanelHint") || LocalSingletonBehaviour<HGL_WindowManager>.I.IsClosing("PanelHint"))
+        while (LocalSingletonBehaviour<RENDATIA_WindowManager>.I.IsOpen("PanelHint") || LocalSingletonBehaviour<RENDATIA_WindowManager>.I.IsClosing("PanelHint"))
         {
             yield return null;
         }

@@ -1,8 +1,9 @@
+using Cyvatix.Localization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using HGL;
+using RENDATIA;
 
 public class TutorialImplementationShop : TutorialImplementation
 {
@@ -55,7 +56,7 @@ public class TutorialImplementationShop : TutorialImplementation
     }
 	private IEnumerator WaitOpen()
 	{
-        while (LocalSingletonBehaviour<HGL_WindowManager>.I.IsOpenOrOpening("PanelHint"))
+        while (LocalSingletonBehaviour<RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelHint"))
         {
             yield return null;
         }

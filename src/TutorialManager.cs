@@ -1,6 +1,7 @@
+using Cyvatix.Localization;
 using UnityEngine;
 using System.Collections.Generic;
-using HGL;
+using RENDATIA;
 using Cyvatix.Core;
 using Cyvatix.Audio;
 
@@ -99,9 +100,9 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
     public void TurnOffTutorials()
     {
-        LocalSingletonBehaviour<HGL_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, 0);
+        LocalSingletonBehaviour<RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, 0);
 
-        LocalSingletonBehaviour<HGL_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(LocalizationManager.Instance.GetText("gui_txt12"), LocalizationManager.Instance.GetText("game_txt04"), CallbackTurnOffTutorials);
+        LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(LocalizationManager.Instance.GetText("gui_txt12"), LocalizationManager.Instance.GetText("game_txt04"), CallbackTurnOffTutorials);
     }
 
     void CallbackTurnOffTutorials(bool accept)
@@ -115,7 +116,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
     public void UpdateSiblingIndexArrow()
     {
-        ArrowTutorial.transform.SetSiblingIndex(LocalSingletonBehaviour<HGL_WindowManager>.I.GetWindow("PanelHint").transform.GetSiblingIndex());
+        ArrowTutorial.transform.SetSiblingIndex(LocalSingletonBehaviour<RENDATIA_WindowManager>.I.GetWindow("PanelHint").transform.GetSiblingIndex());
     }
 
     public void SetArrow(Vector3 pos, float offset = -1)

@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using TMPro;
 using UnityEngine;
 

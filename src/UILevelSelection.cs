@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using System.Collections.Generic;
 using UnityEngine;
 

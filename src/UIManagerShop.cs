@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using RENDATIA;
 using TMPro;
 using UnityEngine;

@@ -7,6 +7,6 @@ public class UIPanelAuthors : MonoBehaviour
 	{
 		SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), 
 			Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-		LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelAuthors", false, false);
+		LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelAuthors", false, false);
 	}
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using URender;
 using Cyvatix.Audio;
 using Cyvatix.Core;
 using TMPro;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using URender;
 using TMPro;
 using Cyvatix.Audio;
 using Cyvatix.Core;

@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -125,9 +126,9 @@ public class UIPanelChooseProfile : MonoBehaviour
     public void RemoveProfile()
     {
         SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), AudioManager.TypesAudioSource.Sfx, false);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, 0);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, 0);
 
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(LocalizationManager.Instance.GetText("profiles_txt5"), 
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(LocalizationManager.Instance.GetText("profiles_txt5"), 
             string.Format(LocalizationManager.Instance.GetText("profiles_txt4"), LocalSingletonBehaviour<MainMenuManager>.I.SelectedProfile.Name), CallbackRemoveProfile);
     }
 
@@ -161,6 +162,6 @@ public class UIPanelChooseProfile : MonoBehaviour
             GlobalSingletonBehaviour<UserData>.I.SetCurrentProfile(LocalSingletonBehaviour<MainMenuManager>.I.SelectedProfile.Name);
         }
         
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelChooseProfile", false, false);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelChooseProfile", false, false);
     }
 }

@@ -1,6 +1,7 @@
 /// <summary>
 /// Окно создания профиля
 /// </summary>
+using Cyvatix.Localization;
 using System;
 using Cyvatix.Audio;
 using TMPro;
@@ -36,7 +37,7 @@ public class UIPanelCreatingProfile : MonoBehaviour
         AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("buttonclick"), AudioManager.TypesAudioSource.Sfx);
         ErrorCode err = UserData.I.AddProfile(nameInput.text);
 
-        if (err != ErrorCode.None)
+        if (err != ErrorCode.ok)
         {
             string message = string.Empty;
 
@@ -55,12 +56,12 @@ public class UIPanelCreatingProfile : MonoBehaviour
                     break;
             }
             
-            HGL.HGL_WindowManager.I.GetWindow("PanelError").GetComponent<UIPanelError>().Init(
+            RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelError").GetComponent<UIPanelError>().Init(
                 LocalizationManager.Instance.GetText("gui_txt1"),
                 LocalizationManager.Instance.GetText(message));
 
             UserData.I.DumpsIsActual = false;
-            HGL.HGL_WindowManager.I.OpenWindow(null, null, "PanelError");
+            RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelError");
         }
         else
         {
@@ -71,15 +72,15 @@ public class UIPanelCreatingProfile : MonoBehaviour
                 callback(true);
             }
             
-            HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelError");
-            HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelCreatingProfile");
+            RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelError");
+            RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelCreatingProfile");
         }
     }
 
     public void Cancel()
     {
         AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("buttonclick"), AudioManager.TypesAudioSource.Sfx);
-        HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelCreatingProfile");
+        RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelCreatingProfile");
 
         if (callback != null)
         {

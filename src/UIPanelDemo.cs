@@ -4,6 +4,6 @@ public class UIPanelDemo : LocalSingletonBehaviour<UIPanelDemo>
 {
     public void Ok()
     {
-        HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelDemo");
+        RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelDemo");
     }
 }

@@ -19,6 +19,6 @@ public class UIPanelError : MonoBehaviour
     public void Ok()
     {
         AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("buttonclick"), AudioManager.TypesAudioSource.Sfx);
-        HGL.HGL_WindowManager.I.CloseWindow(null, null, "PanelError");
+        RENDATIA.RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelError");
     }
 }

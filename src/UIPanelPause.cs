@@ -1,7 +1,7 @@
+using Cyvatix.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using URender;
 using Cyvatix.Audio;
 using Cyvatix.Core;
 

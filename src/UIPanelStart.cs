@@ -1,3 +1,4 @@
+using Cyvatix.Localization;
 using RENDATIA;
 using Cyvatix.Audio;
 using Cyvatix.Core;

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Cyvatix.Profiles;
-using Cyvatix.Cryptography;
 using WyrmTale;
 
 using UnityEngine.UI;

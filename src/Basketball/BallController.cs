@@ -32,11 +32,10 @@ namespace Basketball
         {
             if (collision.gameObject.CompareTag("Environment"))
             {
+                ResetBallPosition();
                 resultText.text = "You are looser!";
                 resultText.color = Color.red;
                 SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("mg_wrong_throw"), AudioManager.TypesAudioSource.Sfx, false);
-
-                ResetBallPosition();
             }
         }
 

@@ -311,6 +311,22 @@ namespace Cyvatix.Localization
         }
 
         /// <summary>
+        /// Спрайт из изображения адаптированного к текущему языку.
+        /// </summary>
+        /// <param name="keyName">Название ключа.</param>
+        /// <returns>Адаптированный к текущему языку спрайт.</returns>
+        public Sprite GetSprite(string keyName)
+        {
+            var texture = GetTexture(keyName) as Texture2D;
+            if (texture == null)
+            {
+                return null;
+            }
+
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
+        }
+
+        /// <summary>
         /// Путь к аудио адаптированному к текущему языку.
         /// </summary>
         /// <param name="keyName">Название ключа.</param>

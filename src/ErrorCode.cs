@@ -1,0 +1,11 @@
+/// <summary>
+/// Результат операций с профилями.
+/// </summary>
+public enum ErrorCode
+{
+    None,
+    ok,
+    fieldIsEmpty,
+    profileIsExit,
+    profileDoesNotExit
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Контроллер клиента.
+/// </summary>
+public interface IClientController
+{
+}

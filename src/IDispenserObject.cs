@@ -1,0 +1,7 @@
+/// <summary>
+/// Раздатчик, к цене которого добавляется стоимость добавки.
+/// </summary>
+public interface IDispenserObject
+{
+    void SetAdditionalCost(int cost);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Объект с эффектом апгрейда.
+/// </summary>
+public interface IEffectableObject
+{
+}

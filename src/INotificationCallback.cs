@@ -1,0 +1,9 @@
+/// <summary>
+/// Отправитель уведомления, которому сообщают, принято ли оно.
+/// </summary>
+public interface INotificationCallback
+{
+    void SuccessfulCallback();
+
+    void FailedCallback();
+}

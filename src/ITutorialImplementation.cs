@@ -1,0 +1,6 @@
+/// <summary>
+/// Реализация обучения.
+/// </summary>
+public interface ITutorialImplementation
+{
+}
