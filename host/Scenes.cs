@@ -23,6 +23,7 @@ namespace Host
         static partial void ShopPrefabs();
         static partial void GamePrefabs();
         static partial void BasketballPrefabs();
+        static partial void TutorialPrefabs();
 
         /// <summary>Builds the objects of scene index (called by the engine inside its scene load).</summary>
         public static void Build(int index)
@@ -46,6 +47,7 @@ namespace Host
             ShopPrefabs();
             GamePrefabs();
             BasketballPrefabs();
+            TutorialPrefabs();
         }
     }
 }
