@@ -18,11 +18,12 @@ namespace Host
             var trophy = Button("ButtonTrophy", menu.transform);
             var manager = Add<MainMenuManager>(Obj("MainMenuManager"), "textWelcome", welcome, "btnExtras", extras,
                 "logo", Add<Image>(Obj("Logo", menu.transform)), "buttonTrophy", trophy);
-            Button("ButtonPlay", menu.transform, manager.Play);
-            Button("ButtonChoosePlayer", menu.transform, manager.ChoosePlayer);
-            Button("ButtonSettings", menu.transform, manager.Settings);
-            Button("ButtonAuthors", menu.transform, manager.ShowAuthors);
-            Button("ButtonExit", menu.transform, manager.ExitGame);
+            Label(Button("ButtonPlay", menu.transform, manager.Play), "menu_btn_play");
+            Label(Button("ButtonChoosePlayer", menu.transform, manager.ChoosePlayer), "menu_btn_players");
+            Label(Button("ButtonSettings", menu.transform, manager.Settings), "menu_btn_settings");
+            Label(Button("ButtonAuthors", menu.transform, manager.ShowAuthors), "menu_btn_authors");
+            Label(Button("ButtonExit", menu.transform, manager.ExitGame), "menu_btn_exit");
+            Button("ButtonLanguage", menu.transform, Add<Cyvatix.Examples.DemoLocalizationManager>(Obj("DemoLocalization")).ChangeLanguage);
             extras.AddComponent<Button>().onClick.AddListener(manager.ShowExtras);
             trophy.onClick.AddListener(manager.LoadTrophy);
             Add<CopyrightText>(Obj("Copyright", canvas), "m_text", Tmp("CopyrightText", canvas));
@@ -58,13 +59,20 @@ namespace Host
 
             var authors = Window("PanelAuthors", windows);
             Button("ButtonOk", authors.transform, Add<UIPanelAuthors>(authors).Ok);
-            Tmp("Text", authors.transform, "Authors");
+            Label(authors.transform, "authors_txt");
 
             var extrasWindow = Window("PanelExtras", windows);
             var extrasPanel = Add<UIPanelExtras>(extrasWindow);
             Button("ButtonConcepts", extrasWindow.transform, extrasPanel.OnBtn_Concepts);
             Button("ButtonSoundtracks", extrasWindow.transform, extrasPanel.OnBtn_Soundtracks);
             Button("ButtonClose", extrasWindow.transform, extrasPanel.OnBtn_Close);
+        }
+
+        /// <summary>A text under the object, written from the localization data by its key.</summary>
+        static void Label(Component parent, string key)
+        {
+            var text = Tmp("Label", parent.transform);
+            Add<LocalizationText>(text.gameObject, "m_keyName", key);
         }
 
         /// <summary>PanelShowBox, the confirm box: title, message, accept and refuse.</summary>

@@ -130,6 +130,18 @@ namespace Tests
         }
 
         [Fact]
+        public void TextsComeFromTheLocalizationData()
+        {
+            using var host = new GameHost();
+            host.Run("wait 1");
+            Create(host, "Bob");
+            var label = GameObject.Find("ButtonPlay").transform.Find("Label").GetComponent<TMPro.TMP_Text>();
+            Assert.Equal("Play", label.text);
+            Assert.Equal("Welcome, Bob!", Welcome);
+            Assert.NotNull(GameObject.Find("Logo").GetComponent<UnityEngine.UI.Image>().sprite);
+        }
+
+        [Fact]
         public void GlobalSingletonsOutliveASceneLoadAndLocalOnesAreReplaced()
         {
             using var host = new GameHost();
