@@ -37,6 +37,7 @@ public class UIPanelHint : MonoBehaviour
         this.canClickClose = canClickClose;
         closing = false;
         closed = false;
+        StopAllCoroutines();
 
         GetComponent<RectTransform>().position = position;
 
@@ -49,11 +50,18 @@ public class UIPanelHint : MonoBehaviour
     }
 
     /// <summary>
+    /// Starts the timed close that Init built, once the panel is active.
     /// While clicks may close the panel, any release of the left mouse button closes it, unless a
     /// "PanelShowBox" window is open or opening.
     /// </summary>
     private void Update()
     {
+        if(coroutineDelayClose != null)
+        {
+            StartCoroutine(coroutineDelayClose);
+            coroutineDelayClose = null;
+        }
+
         if(canClickClose)
         {
             if( LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelShowBox") )

@@ -18,7 +18,7 @@ namespace RENDATIA
         /// <summary>
         /// Открыть окно: оно включается сразу, после открытия вызывается onAfterOpen.
         /// </summary>
-        /// <param name="onBeforeOpen">Вызывается до открытия.</param>
+        /// <param name="onBeforeOpen">Вызывается до открытия, когда окно уже включено.</param>
         /// <param name="onAfterOpen">Вызывается после открытия.</param>
         /// <param name="name">Имя окна.</param>
         /// <param name="immediately">Открыть без задержки.</param>
@@ -35,6 +35,7 @@ namespace RENDATIA
             }
 
             StopTransition(window);
+            window.gameObject.SetActive(true);
 
             if (onBeforeOpen != null)
             {
@@ -42,7 +43,6 @@ namespace RENDATIA
             }
 
             window.Priority = priority;
-            window.gameObject.SetActive(true);
             SortWindow(window);
             window.State = RENDATIA_BaseWindow.WindowState.Opening;
             window.Transition = StartCoroutine(Transit(window, immediately, RENDATIA_BaseWindow.WindowState.Open, onAfterOpen));

@@ -98,6 +98,7 @@ namespace UnityEngine
         private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         private string state;
         private float stateStart;
+        private bool stateSeen;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
@@ -122,9 +123,11 @@ namespace UnityEngine
             Enter(name);
         }
 
-        // The state is the last trigger or bool set true, also named "<controller>_<parameter>", until PlayTime has passed.
+        // The state is the last trigger or bool set true, also named "<controller>_<parameter>", until PlayTime has passed
+        // since it was first looked at (a clip plays once the animator has entered it, however late the code asks).
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            if (state != null && !stateSeen) { stateSeen = true; stateStart = Time.time; }
             if (state == null || Time.time - stateStart >= Animation.PlayTime) return new AnimatorStateInfo();
             string controller = runtimeAnimatorController != null ? runtimeAnimatorController.name : null;
             return new AnimatorStateInfo(state, controller + "_" + state);
@@ -133,7 +136,7 @@ namespace UnityEngine
         private void Enter(string name)
         {
             state = name;
-            stateStart = Time.time;
+            stateSeen = false;
         }
     }
 
