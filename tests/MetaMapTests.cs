@@ -109,9 +109,10 @@ namespace Tests
         {
             Scenes.Survey = true;
             using var host = Map();
-            Pass(20);
-            TransitionManager.I.MustOpenDemoWindow = true;
-            host.Run("call TransitionManager.LoadMetaMap true", "wait 3");
+            Pass(15);
+            host.Run("call TransitionManager.LoadLevel 16", "wait 3", "call UIPanelStart.StartLevel", "wait 1",
+                "call TutorialManager.StopTutorialsImplementation", "wait 150");
+            Assert.Equal(2, host.Scene);
             Assert.Contains("window PanelDemo", host.Run("show"));
             Assert.False(TransitionManager.I.MustOpenDemoWindow);
             Assert.Equal(16, Flag);

@@ -130,6 +130,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ExtrasShowOnlyInTheCollectorEditionAndTheTrophyButtonOpensTheTrophyScreen()
+        {
+            using (var host = new GameHost())
+            {
+                host.Run("wait 1");
+                Create(host, "Bob");
+                Assert.Null(GameObject.Find("ButtonExtras"));
+                host.Run("click ButtonTrophy", "wait 2");
+                Assert.Equal(10, host.Scene);
+            }
+            Host.Scenes.Collector = true;
+            using (var collector = new GameHost())
+            {
+                collector.Run("wait 1");
+                Create(collector, "Bob");
+                collector.Run("click ButtonExtras", "wait 1");
+                Assert.True(RENDATIA_WindowManager.I.IsOpen("PanelExtras"));
+                collector.Run("call UIPanelExtras.OnBtn_Concepts", "wait 1");
+                Assert.Equal(18, collector.Scene);
+            }
+        }
+
+        [Fact]
         public void TextsComeFromTheLocalizationData()
         {
             using var host = new GameHost();
