@@ -272,11 +272,15 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly && !engineType || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (IsEvent(f.FieldType)) continue;
+                    if (IsEvent(f.FieldType) || IsUnserializedCollection(f.FieldType)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }
         }
+
+        // Dictionaries and sets are not serialized: a copy keeps the fresh one its constructor made.
+        static bool IsUnserializedCollection(Type t) =>
+            t.IsGenericType && t.Namespace == "System.Collections.Generic" && t.GetGenericTypeDefinition() != typeof(List<>);
 
         static bool IsEvent(Type t)
         {
