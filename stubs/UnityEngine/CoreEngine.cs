@@ -34,7 +34,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime => Engine.FrameTime * timeScale;
         public static float unscaledDeltaTime => Engine.FrameTime;
-        public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime => Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -56,7 +55,7 @@ namespace UnityEngine
         static int deferAwake;
         static readonly List<Component> pendingAwake = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(Object obj, float time)> toDestroy = new List<(Object, float)>();
+        static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -94,7 +93,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); toDestroy.Clear(); pendingAwake.Clear();
             prefabs.Clear(); prefabBuilders.Clear();
             pendingScene = -1; activeScene = -1; inFrame = false; QuitRequested = false; deferAwake = 0;
-            Time.timeScale = 1f; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0;
+            Time.timeScale = 1f; Time.time = 0; Time.frameCount = 0;
             Input.Clear();
         }
 
@@ -176,11 +175,11 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, nowActive);
         }
 
-        internal static void Destroy(Object o, float t)
+        internal static void Destroy(Object o)
         {
             if (o == null) return;
-            if (!inFrame && t <= 0f) { DestroyNow(o); return; }
-            toDestroy.Add((o, Time.time + t));
+            if (!inFrame) DestroyNow(o);
+            else toDestroy.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -384,7 +383,6 @@ namespace UnityEngine
             inFrame = true;
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += FrameTime;
             foreach (Component c in Live().Where(c => !c.started).ToList())
             {
                 if (c.destroyed || c.started) continue;
@@ -400,7 +398,8 @@ namespace UnityEngine
                 try { c.EngineFrame(); } catch (Exception e) { LogException(e); }
             }
             RunCoroutines(true);
-            foreach (var d in toDestroy.Where(d => d.time <= Time.time).ToList()) { toDestroy.Remove(d); DestroyNow(d.obj); }
+            foreach (Object o in toDestroy.ToList()) DestroyNow(o);
+            toDestroy.Clear();
             Input.Clear();
             inFrame = false;
             if (pendingScene >= 0) LoadNow();
@@ -428,7 +427,6 @@ namespace UnityEngine
             int index = pendingScene;
             pendingScene = -1;
             foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) Remove(go, true);
-            toDestroy.RemoveAll(d => d.obj.destroyed || d.obj is Component c && c.gameObject.destroyed);
             activeScene = index;
             Build(() => SceneBuilder?.Invoke(index));
         }

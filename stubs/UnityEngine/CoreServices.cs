@@ -17,7 +17,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<int> down = new HashSet<int>(), up = new HashSet<int>(), held = new HashSet<int>();
+        static readonly HashSet<int> down = new HashSet<int>(), up = new HashSet<int>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get; private set; }
@@ -25,14 +25,12 @@ namespace UnityEngine
         public static bool anyKeyDown => keys.Count > 0 || down.Count > 0;
         public static bool GetMouseButtonDown(int button) => down.Contains(button);
         public static bool GetMouseButtonUp(int button) => up.Contains(button);
-        public static bool GetMouseButton(int button) => held.Contains(button) || down.Contains(button);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
 
         // The host's side: what the next frame sees.
         public static void SetMousePosition(Vector3 position) => mousePosition = position;
-        public static void PressMouse(int button) { down.Add(button); held.Add(button); }
-        public static void ReleaseMouse(int button) { up.Add(button); held.Remove(button); }
+        public static void PressMouse(int button) => down.Add(button);
+        public static void ReleaseMouse(int button) => up.Add(button);
         public static void PressKey(KeyCode key) => keys.Add(key);
         internal static void Clear() { down.Clear(); up.Clear(); keys.Clear(); }
     }
@@ -41,7 +39,6 @@ namespace UnityEngine
     {
         static string persistent = Path.GetFullPath("save");
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
         public static string persistentDataPath => persistent;
         public static void SetPersistentDataPath(string path) => persistent = Path.GetFullPath(path);
         public static bool isMobilePlatform => false;
