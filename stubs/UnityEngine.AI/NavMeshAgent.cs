@@ -6,13 +6,8 @@ namespace UnityEngine.AI
         private bool hasPath;
 
         public float speed { get; set; } = 3.5f;
-        public Vector3 destination { get; private set; }
-        public bool isStopped { get; set; }
-
-        public float remainingDistance
-        {
-            get { return hasPath ? Vector3.Distance(transform.position, destination) : 0f; }
-        }
+        private Vector3 destination;
+        private bool isStopped;
 
         public bool SetDestination(Vector3 target)
         {

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         // A listener whose target object has been destroyed is skipped, as in Unity; a copy is walked so listeners may change meanwhile.
         internal IEnumerable<Delegate> Live()
         {

@@ -66,7 +66,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     // One screen unit is one world unit around the camera's position; the screen's centre is the camera.
