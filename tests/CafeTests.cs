@@ -167,6 +167,22 @@ namespace Tests
         }
 
         [Fact]
+        public void LosingFocusPausesADayButNotItsStartPanel()
+        {
+            using (var host = Day(1))
+            {
+                Engine.SendApplicationFocus(false);
+                host.Run("wait 1");
+                Assert.False(LevelLoopManager.I.IsPause);
+                Start(host);
+                Engine.SendApplicationFocus(false);
+                host.Run("wait 1");
+                Assert.True(LevelLoopManager.I.IsPause);
+                Assert.True(RENDATIA.RENDATIA_WindowManager.I.IsOpen("PanelPause"));
+            }
+        }
+
+        [Fact]
         public void MeatFromTheBarTakesBreadAndSauceAndIsPaidAtItsPrice()
         {
             using (var host = Day(21))
