@@ -68,13 +68,13 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
         {
           if (!this.goalSfxPlayed)
           {
-            SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_expert"));
+            SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_goal"));
             this.goalSfxPlayed = true;
           }
         }
         else if (value >= this.Level.Expert && !this.expertSfxPlayed)
         {
-          SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_goal"));
+          SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("complete_expert"));
           this.expertSfxPlayed = true;
         }
       }

@@ -167,6 +167,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ReachingTheGoalThenTheExpertScorePlaysEachItsOwnSound()
+        {
+            using (var host = Day(1))
+            {
+                Start(host);
+                var audio = Cyvatix.Audio.AudioManager.Instance;
+                LevelLoopManager.I.MoneyLevel = LevelLoopManager.I.GetCurrentLevel().Goal;
+                Assert.True(audio.IsPlaying(ResourcesManager.I.GetSfx("complete_goal")));
+                Assert.False(audio.IsPlaying(ResourcesManager.I.GetSfx("complete_expert")));
+                LevelLoopManager.I.MoneyLevel = LevelLoopManager.I.GetCurrentLevel().Expert;
+                Assert.True(audio.IsPlaying(ResourcesManager.I.GetSfx("complete_expert")));
+            }
+        }
+
+        [Fact]
         public void LosingFocusPausesADayButNotItsStartPanel()
         {
             using (var host = Day(1))
