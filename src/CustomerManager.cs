@@ -26,7 +26,6 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
 
             for (int j = 0; j < levelClients.Count; j++)
             {
-                tables[i].Clients[j].TimeWait += GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
                 List<ClientOrder> cos = new List<ClientOrder>();
                 int clientOrdersCount = levelClients[j].Orders.Count;
                 for (int l = 0; l < clientOrdersCount; l++)
@@ -39,6 +38,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                         cos.Add(co);
                     }
                 cls.Add(new Client(levelClients[j].Type, levelClients[j].Time, levelClients[j].Delay, cos));
+                cls[j].TimeWait += GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
             }
             this.tables.Add(new Table(table.Tag, table.Number, cls));
         }

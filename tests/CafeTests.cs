@@ -182,6 +182,21 @@ namespace Tests
         }
 
         [Fact]
+        public void EachDecorUpgradeAboveOneGivesCustomersASecondMorePatience()
+        {
+            float plain;
+            using (var host = Day(1)) { Start(host); plain = Client(1).CurrentClient.TimeWait; }
+            using (var host = Day(1, () => { UserData.I.SaveUpgrade(1, "Table01", 2); UserData.I.SaveUpgrade(1, "Walls", 2); }))
+            {
+                Start(host);
+                Assert.Equal(plain + 2, Client(1).CurrentClient.TimeWait);
+                host.Run("load 4", "wait 3");
+                Start(host);
+                Assert.Equal(plain + 2, Client(1).CurrentClient.TimeWait);
+            }
+        }
+
+        [Fact]
         public void LosingFocusPausesADayButNotItsStartPanel()
         {
             using (var host = Day(1))
