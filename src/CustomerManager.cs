@@ -154,7 +154,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
             float currentDelay = 0;
             while (currentDelay <= client.Delay)
             {
-                currentDelay += Time.fixedDeltaTime;
+                currentDelay += Time.deltaTime;
                 yield return null;
             }
             

@@ -197,6 +197,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ADelayedCustomerDoesNotAppearWhilePaused()
+        {
+            using (var host = Day(1))
+            {
+                Start(host);
+                var client = new Client(2, 0, 1, new List<ClientOrder> { new ClientOrder(GameConst.GetIngredientWithValue(1)) });
+                host.Run("call UIManagerGame.Pause True");
+                CustomerManager.I.StartCoroutine(CustomerManager.I.ClientAppearing(Client(2), client, false));
+                host.Run("wait 3");
+                Assert.Null(Client(2).CurrentClient);
+                host.Run("call UIManagerGame.Unpause True", "wait 2");
+                Assert.Same(client, Client(2).CurrentClient);
+            }
+        }
+
+        [Fact]
         public void LosingFocusPausesADayButNotItsStartPanel()
         {
             using (var host = Day(1))
