@@ -283,7 +283,14 @@ namespace Tests
             using (var host = Day(21))
             {
                 Start(host);
-                host.Run("wait 6", "click Firework(Clone)", "wait 4");
+                host.Run("wait 6", "click Firework(Clone)");
+                bool moodUp = false;
+                for (int frame = 0; frame < 120 && !moodUp; frame++)
+                {
+                    Engine.Step();
+                    moodUp = Cyvatix.Audio.AudioManager.Instance.IsPlaying(ResourcesManager.I.GetSfx("firework_mood_up"));
+                }
+                Assert.True(moodUp, "the customers' mood-up sound plays");
                 Assert.Equal(9, Client(1).CurrentClient.Mood);
                 Assert.Equal(2, EffectsManager.I.Drop.Count);
                 host.Run("wait 5");
