@@ -83,6 +83,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     this.StartCoroutine(this.Leaving());
     this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
     NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnTakePayment");
+    this.TakePayment();
   }
 
   public void TurnOff()

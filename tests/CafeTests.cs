@@ -308,6 +308,7 @@ namespace Tests
                 Assert.Empty(Hands);
                 host.Run("click Photozone", "wait 4");
                 Assert.Equal(50, EffectsManager.I.Drop.Single().GetComponent<CoinObject>().Value);
+                Assert.Equal(GameConst.GetIngredientWithValue(1).GetFinalCost(), Money);
                 host.Run("wait 2");
                 Assert.Null(Client(6).CurrentClient);
             }
