@@ -122,7 +122,8 @@ namespace Host
                 "imageTask1Icon", Obj("Task1Icon", status.transform).AddComponent<Image>(), "imageTask2Icon", Obj("Task2Icon", status.transform).AddComponent<Image>(),
                 "colorCompleteTask", Color.green, "colorUncompleteTask", Color.white, "colorFailTask", Color.red,
                 "textTargetLevel", Tmp("TargetLevel", status.transform), "textDayNumber", Tmp("DayNumber", status.transform),
-                "poofPiastersEffect", status.AddComponent<ParticleSystem>());
+                "poofPiastersEffect", status.AddComponent<ParticleSystem>(), "CompleteTask", Resources.Load<Sprite>("Common/Game/taskComplete"),
+                "FailTask", Resources.Load<Sprite>("Common/Game/taskFail"));
             var score = Obj("ScoreIcon", hud.transform);
             score.AddComponent<Image>();
             Add<UIScoreIcon>(score, "fillObject", Obj("Fill", score.transform), "backgroundObject", score);
@@ -193,6 +194,7 @@ namespace Host
             var hint = Add<UIPanelHint>(hintWindow, "textHint", Tmp("Text", hintWindow.transform), "button", Obj("ButtonClose", hintWindow.transform));
             hint.transform.Find("ButtonClose").gameObject.AddComponent<Button>().onClick.AddListener(hint.ClosePanel);
             Button("ButtonSkip", hintWindow.transform, hint.SkipTutorial);
+            Button("ButtonTurnOffTips", hintWindow.transform, tutorials.TurnOffTutorials);
             foreach (string name in new[] { "PanelFinishExpert", "PanelFinishGoal", "PanelFinishFail" })
             {
                 var finish = Window(name, windows);

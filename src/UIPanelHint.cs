@@ -27,7 +27,7 @@ public class UIPanelHint : MonoBehaviour
 
     /// <summary>
     /// Resets closing and closed so each Init starts a fresh open-and-close cycle. The close button
-    /// is shown only when clicking may close the panel.
+    /// is shown when the caller asks for it (buttonExist).
     /// </summary>
     public void Init(string textHint, bool buttonExist, Action onAfterPanelClose, Action onBeforePanelClose, Vector3 position, bool canClickClose, bool timeClose, float delayClose = 1f, bool isMinigame = false)
     {
@@ -41,7 +41,7 @@ public class UIPanelHint : MonoBehaviour
 
         GetComponent<RectTransform>().position = position;
 
-        button.gameObject.SetActive(canClickClose);
+        button.gameObject.SetActive(buttonExist);
 
         if( timeClose )
         {

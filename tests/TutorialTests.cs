@@ -25,6 +25,20 @@ namespace Tests
 
         static GameObject Arrow => TutorialManager.I.ArrowTutorial;
 
+        /// <summary>The results of the levels before, as a player who got there has them: their upgrades are in the café.</summary>
+        static Action Reached(int level) => () =>
+        {
+            for (int n = 1; n < level; n++) GlobalSingletonBehaviour<UserData>.I.SaveDump(new DumpLevel(n, LevelsData.I.GetLevel(n).Goal));
+        };
+
+        /// <summary>The tutorial ended: no hint, its button hidden, the day's clock and orders running.</summary>
+        static void Ended()
+        {
+            Assert.Null(Hint);
+            Assert.False(TutorialManager.I.TutorialButton.activeSelf);
+            Assert.True(LevelLoopManager.I.TimerIsUnlock && LevelLoopManager.I.OrderIsOpen && LevelLoopManager.I.CanEnd);
+        }
+
         [Fact]
         public void LevelOneTutorialGuidesTheFirstDayToItsEnd()
         {
@@ -50,6 +64,97 @@ namespace Tests
         }
 
         [Fact]
+        public void LevelTwoTutorialPutsTheSteakInABunAndPointsAtTheTrashBin()
+        {
+            using (var host = Day(2, null, Reached(2)))
+            {
+                host.Run("click Table01", "wait 3", "click Plate01", "wait 5", "click BarTray01", "wait 3");
+                Assert.Contains("bread pipe", Hint);
+                host.Run("click BreadPipe1", "wait 4", "click Table01", "wait 4");
+                Assert.Contains("trash bin", Hint);
+                host.Run("wait 7");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelThreeTutorialMakesAJuice()
+        {
+            using (var host = Day(3, null, Reached(3)))
+            {
+                Assert.False(LevelLoopManager.I.CanEnd);
+                host.Run("click Table03", "wait 11", "click Fruitbin3", "wait 3");
+                Assert.Contains("blender", Hint);
+                host.Run("click Blender1", "wait 3", "click JuicerTray1", "wait 3", "click Table03", "wait 4");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelFourTutorialIcesTheJuiceInTheFreezer()
+        {
+            using (var host = Day(4, null, Reached(4)))
+            {
+                host.Run("click Table03", "wait 11", "click Fruitbin3", "wait 3", "click Blender1", "wait 4", "click JuicerTray1", "wait 3");
+                Assert.Contains("freezer", Hint);
+                host.Run("click Freezer1_10(Clone)", "wait 3", "click Freezer1_10(Clone)", "wait 3", "click Table03", "wait 4");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelSevenTutorialServesThreeTablesAndPointsAtTheArtifacts()
+        {
+            using (var host = Day(7, null, Reached(7)))
+            {
+                Assert.Contains("Three customers", Hint);
+                host.Run("click Table01", "click Table02", "click Table03", "wait 8", "click Fruitbin1", "click Fruitbin2", "wait 5",
+                    "click Table01", "click Table02", "wait 6", "click Fruitbin3", "click Table03", "wait 6");
+                Assert.Contains("piasters", Hint);
+                host.Run("wait 8");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelTenTutorialShowsTheSaucePipe()
+        {
+            using (var host = Day(10, null, Reached(10)))
+            {
+                host.Run("click Table01", "wait 3");
+                Assert.False(LevelLoopManager.I.TimerIsUnlock);
+                Assert.Contains("sauce pipe", Hint);
+                host.Run("click ButtonClose", "wait 1");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelTwelveTutorialServesThePhotoZoneAndTakesASnapshot()
+        {
+            using (var host = Day(12, null, Reached(12)))
+            {
+                host.Run("wait 8", "click Fruitbin1", "wait 3", "click Photozone", "wait 4", "click Photozone", "wait 6");
+                Assert.Contains("Snapshots", Hint);
+                host.Run("click ButtonClose", "wait 1");
+                Ended();
+            }
+        }
+
+        [Fact]
+        public void LevelSeventeenTutorialFollowsTheNewUpgradeHint()
+        {
+            using (var host = Day(17, null, Reached(17)))
+            {
+                Assert.Contains("new sauce", Hint);
+                host.Run("click ButtonClose", "wait 2", "click Table01", "wait 3");
+                Assert.Contains("order bubble", Hint);
+                host.Run("click ButtonClose", "wait 1");
+                Ended();
+            }
+        }
+
+        [Fact]
         public void TutorialsAreSkippedAndTurnedOffForGood()
         {
             string data;
@@ -62,7 +167,9 @@ namespace Tests
                 host.Run("click ButtonSkip", "wait 1");
                 Assert.Null(Hint);
                 Assert.True(LevelLoopManager.I.OrderIsOpen && LevelLoopManager.I.TimerIsUnlock);
-                host.Run("call TutorialManager.TurnOffTutorials", "wait 1", "click ButtonAccept", "wait 1");
+                Day(14, host);
+                host.Run("click ButtonTurnOffTips", "wait 1", "click ButtonAccept", "wait 1");
+                Assert.Null(Hint);
             }
             using (var host = Day(14, new GameHost(data)))
             {
