@@ -84,6 +84,29 @@ namespace Host
             Button("ButtonRefuse", box.transform, panel.RefuseButton);
         }
 
+        /// <summary>PanelPause of the shop and the café: resume, restart, levels, main menu and settings.</summary>
+        static void PauseWindow(Transform windows, System.Action resume)
+        {
+            var pause = Window("PanelPause", windows);
+            var panel = Add<UIPanelPause>(pause);
+            Button("ButtonResume", pause.transform, resume);
+            Button("ButtonRestart", pause.transform, panel.UIRestartLevel);
+            Button("ButtonLevels", pause.transform, panel.UIOpenLevels);
+            Button("ButtonMainMenu", pause.transform, panel.UIOpenMainMenu);
+            Button("ButtonSettings", pause.transform, panel.UIOpenSettings);
+        }
+
+        /// <summary>PanelHint of the shop and the café: the hint text, its close, skip and turn-off-tips buttons.</summary>
+        static void HintWindow(Transform windows, TutorialManager tutorials)
+        {
+            var hint = Window("PanelHint", windows);
+            var close = Obj("ButtonClose", hint.transform);
+            var panel = Add<UIPanelHint>(hint, "textHint", Tmp("Text", hint.transform), "button", close);
+            close.AddComponent<Button>().onClick.AddListener(panel.ClosePanel);
+            Button("ButtonSkip", hint.transform, panel.SkipTutorial);
+            Button("ButtonTurnOffTips", hint.transform, tutorials.TurnOffTutorials);
+        }
+
         /// <summary>PanelSettings: two volume sliders and three toggles, each wired as the scene wires them.</summary>
         static void SettingsWindow(Transform windows)
         {

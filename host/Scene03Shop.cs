@@ -121,10 +121,10 @@ namespace Host
                 "textDescUpgrade", Tmp("Description", buyArtifact.transform), "SkillMeterProgressBar", ShopSkillMeter(buyArtifact.transform));
             Set(artifactPanel, "Buttons", new[] { Button("AcceptBuy", buyArtifact.transform, artifactPanel.AcceptButton).gameObject,
                 Button("Refuse", buyArtifact.transform, artifactPanel.RefuseButton).gameObject });
-            ShopPauseWindow(windows);
+            PauseWindow(windows, () => UIManagerShop.I.Unpause(true));
             SettingsWindow(windows);
             MessageBox(windows);
-            ShopHintWindow(windows);
+            HintWindow(windows, tutorials);
         }
 
         static partial void ShopPrefabs()
@@ -168,28 +168,6 @@ namespace Host
             var go = Obj("SkillMeterProgressBar", window);
             return Add<SkillMeterProgressBar>(go, "backProgressBarImage", Add<Image>(go), "mainProgressBarFillImage", Add<Image>(Obj("Fill", go.transform)),
                 "demoProgressBarFillImage", Add<Image>(Obj("DemoFill", go.transform)), "iconType", Add<Image>(Obj("Icon", go.transform)));
-        }
-
-        /// <summary>PanelPause: restart, levels, main menu, settings, and resume.</summary>
-        static void ShopPauseWindow(Transform windows)
-        {
-            var pause = Window("PanelPause", windows);
-            var panel = Add<UIPanelPause>(pause);
-            Button("ButtonRestart", pause.transform, panel.UIRestartLevel);
-            Button("ButtonLevels", pause.transform, panel.UIOpenLevels);
-            Button("ButtonMainMenu", pause.transform, panel.UIOpenMainMenu);
-            Button("ButtonSettings", pause.transform, panel.UIOpenSettings);
-            Button("ButtonResume", pause.transform, () => UIManagerShop.I.Unpause(true));
-        }
-
-        /// <summary>PanelHint: the hint text, its close button and the skip button.</summary>
-        static void ShopHintWindow(Transform windows)
-        {
-            var hint = Window("PanelHint", windows);
-            var close = Obj("ButtonClose", hint.transform);
-            var panel = Add<UIPanelHint>(hint, "textHint", Tmp("Text", hint.transform), "button", close);
-            close.AddComponent<Button>().onClick.AddListener(panel.ClosePanel);
-            Button("ButtonSkip", hint.transform, panel.SkipTutorial);
         }
     }
 }

@@ -181,20 +181,10 @@ namespace Host
                 "expertText", Tmp("Expert", startWindow.transform), "textTaskTitle", Tmp("TasksTitle", startWindow.transform, "Tasks"),
                 "textTask1", Tmp("Task1", startWindow.transform), "textTask2", Tmp("Task2", startWindow.transform));
             Button("ButtonStart", startWindow.transform, panelStart.StartLevel);
-            var pauseWindow = Window("PanelPause", windows);
-            var pause = Add<UIPanelPause>(pauseWindow);
-            Button("ButtonResume", pauseWindow.transform, () => ui.Unpause(true));
-            Button("ButtonRestart", pauseWindow.transform, pause.UIRestartLevel);
-            Button("ButtonLevels", pauseWindow.transform, pause.UIOpenLevels);
-            Button("ButtonMainMenu", pauseWindow.transform, pause.UIOpenMainMenu);
-            Button("ButtonSettings", pauseWindow.transform, pause.UIOpenSettings);
+            PauseWindow(windows, () => ui.Unpause(true));
             MessageBox(windows);
             SettingsWindow(windows);
-            var hintWindow = Window("PanelHint", windows);
-            var hint = Add<UIPanelHint>(hintWindow, "textHint", Tmp("Text", hintWindow.transform), "button", Obj("ButtonClose", hintWindow.transform));
-            hint.transform.Find("ButtonClose").gameObject.AddComponent<Button>().onClick.AddListener(hint.ClosePanel);
-            Button("ButtonSkip", hintWindow.transform, hint.SkipTutorial);
-            Button("ButtonTurnOffTips", hintWindow.transform, tutorials.TurnOffTutorials);
+            HintWindow(windows, tutorials);
             foreach (string name in new[] { "PanelFinishExpert", "PanelFinishGoal", "PanelFinishFail" })
             {
                 var finish = Window(name, windows);
