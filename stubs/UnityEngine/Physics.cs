@@ -8,9 +8,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
-        internal Vector3 boxCenter = Vector3.zero;
-        internal Vector3 boxSize = Vector3.one;
-
         // The box, unrotated, at the transform's position and scaled by its lossy scale.
         internal bool Overlaps(Collider other)
         {
@@ -24,27 +21,13 @@ namespace UnityEngine
         private void GetBox(out Vector3 min, out Vector3 max)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 middle = transform.position + new Vector3(boxCenter.x * scale.x, boxCenter.y * scale.y, boxCenter.z * scale.z);
-            Vector3 half = new Vector3(Mathf.Abs(boxSize.x * scale.x), Mathf.Abs(boxSize.y * scale.y), Mathf.Abs(boxSize.z * scale.z)) / 2f;
-            min = middle - half;
-            max = middle + half;
+            Vector3 half = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z)) / 2f;
+            min = transform.position - half;
+            max = transform.position + half;
         }
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center
-        {
-            get { return boxCenter; }
-            set { boxCenter = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return boxSize; }
-            set { boxSize = value; }
-        }
-    }
+    public class BoxCollider : Collider { }
 
     public class Collision
     {
@@ -72,11 +55,8 @@ namespace UnityEngine
 
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
 
-        // A force, as Unity's default mode: it acts for one fixed step on the next physics step.
+        // A force, as Unity's default mode: it acts for one fixed step on the next physics step (mass 1).
         public void AddForce(Vector3 force)
         {
             this.force += force;
@@ -85,12 +65,8 @@ namespace UnityEngine
         internal override void EngineFrame()
         {
             Vector3 start = transform.position;
-            if (!isKinematic)
-            {
-                velocity += force * (Time.fixedDeltaTime / mass);
-                if (useGravity) velocity += new Vector3(0f, Gravity * Time.deltaTime, 0f);
-                transform.position = start + velocity * Time.deltaTime;
-            }
+            velocity += force * Time.fixedDeltaTime + new Vector3(0f, Gravity * Time.deltaTime, 0f);
+            transform.position = start + velocity * Time.deltaTime;
             force = Vector3.zero;
 
             Collider own = GetComponent<Collider>();
@@ -103,7 +79,7 @@ namespace UnityEngine
                 if (own.isTrigger || other.isTrigger) inside.Add(other);
                 else solids.Add(other);
             }
-            if (solids.Count > 0 && !isKinematic)
+            if (solids.Count > 0)
             {
                 transform.position = start;
                 velocity = Vector3.zero;
