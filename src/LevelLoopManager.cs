@@ -179,6 +179,9 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", (object) levelLoopManager.achievmentInfoTasks);
         }
       }
+      LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();
+      while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
+        yield return (object) null;
       levelLoopManager.CurrentDump = new DumpLevel();
       Level currLevel = levelLoopManager.GetCurrentLevel();
       levelLoopManager.CurrentDump.Number = currLevel.Number;

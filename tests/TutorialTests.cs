@@ -240,6 +240,16 @@ namespace Tests
                 for (int i = 0; i < 100 && popUp == null; i++) { host.Run("wait 0.1"); popUp = GameObject.Find("UIAchievement(Clone)"); }
                 Assert.Contains("10", Text(popUp, "Description"));
                 Assert.Equal(0, CustomerManager.I.RemainedClients());
+                // The expert score, posted after the first pop-ups, still pops up before the finish panel.
+                string expert = null;
+                for (int i = 0; i < 100 && expert == null; i++)
+                {
+                    host.Run("wait 0.1");
+                    popUp = GameObject.Find("UIAchievement(Clone)");
+                    if (popUp != null && Text(popUp, "Description").Contains("expert")) expert = Text(popUp, "Description");
+                }
+                Assert.Equal("Reach the expert score 1 times", expert);
+                Assert.False(RENDATIA.RENDATIA_WindowManager.I.IsOpenOrOpening("PanelFinishGoal"));
                 host.Run("wait 4", "call LevelInitManager.OpenMainMenu", "wait 3");
                 var served = GlobalSingletonBehaviour<UserData>.I.GetAchievments(new[] { "servecustomers", "passlevels" });
                 Assert.Equal(11, served[0].GetSumProgress());
