@@ -162,6 +162,8 @@ namespace Tests
             Assert.Equal("Play", label.text);
             Assert.Equal("Welcome, Bob!", Welcome);
             Assert.NotNull(GameObject.Find("Logo").GetComponent<UnityEngine.UI.Image>().sprite);
+            host.Run("click ButtonLanguage");
+            Assert.Equal("Играть", label.text);
         }
 
         [Fact]
