@@ -1,6 +1,6 @@
 // Scene 9, the basketball mini-game: MiniGameManager, the blurred camera, the ball on its stand, the moving basket
 // with its trigger, the walls, and the HUD with the start, pause, finish and countdown windows.
-// One world unit is one screen unit: a drag of (0, -2) lifts the ball through the hoop 5 units ahead.
+// One world unit is one screen unit: a drag of (0, -2) lifts the ball to the hoop's height 5 units ahead.
 using Basketball;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,12 +31,12 @@ namespace Host
             CourtBox("WallRight", new Vector3(7f, 5f, 5f), new Vector3(1f, 20f, 20f), "Environment");
             CourtBox("WallBack", new Vector3(0f, 5f, 9.5f), new Vector3(20f, 20f, 1f), "Environment");
 
-            // The hoop's trigger spans the basket's sweep (amplitude 2.8), so a straight throw scores at any phase.
+            // The hoop's trigger is the ring: a throw scores when the moving basket is over the ball's path.
             var basket = Obj("Basket");
             var wood = Obj("WoodBasket", basket.transform);
             wood.transform.localPosition = new Vector3(0f, 4.9f, 5f);
             var hoop = Obj("Hoop", wood.transform);
-            hoop.transform.localScale = new Vector3(7f, 1f, 1f);
+            hoop.transform.localScale = new Vector3(1f, 1f, 1f);
             Add<BoxCollider>(hoop).isTrigger = true;
 
             // The HUD is up for the whole round; nothing opens it.

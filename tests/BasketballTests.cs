@@ -7,14 +7,19 @@ namespace Tests
     /// <summary>The basketball mini-game (job 50), reached as a player continues from a day, with a 3 s round.</summary>
     public class BasketballTests
     {
-        static GameHost Round()
+        static GameHost Round(float seconds = 3f)
         {
             var host = new GameHost();
             host.Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4",
                 "call TransitionManager.LoadLevel 4", "wait 3", "call UIPanelStart.StartLevel", "wait 1");
-            TransitionManager.I.TargetTimeMinigame = 3f;
+            TransitionManager.I.TargetTimeMinigame = seconds;
             host.Run("call LevelInitManager.Continue", "wait 3");
             return host;
+        }
+
+        static void Crossing(GameHost host, WoodBasketController basket)
+        {
+            for (float x = basket.transform.localPosition.x; System.Math.Sign(x) == System.Math.Sign(basket.transform.localPosition.x); ) host.Run("wait 0");
         }
 
         static Vector3 Ball => GameHost.Find<BallController>().transform.position;
@@ -22,17 +27,25 @@ namespace Tests
         [Fact]
         public void ContinuingPlaysARoundWhoseBasketScoresThenGoesToTheNextShop()
         {
-            using (var host = Round())
+            using (var host = Round(10f))
             {
                 Assert.Equal(9, host.Scene);
                 Assert.Contains("window StartMenuPanel", host.Run("drag Ball 0 -2", "wait 0.5", "show"));
                 Assert.Equal(Vector3.zero, Ball);
 
-                host.Run("call MiniGameManager.StartGame", "drag Ball 0 -2");
+                // A throw as the basket crosses the ball's path arrives when it has moved away; one 1/multiplier - 1 s later,
+                // as it next crosses.
+                host.Run("call MiniGameManager.StartGame");
+                var basket = GameHost.Find<WoodBasketController>();
+                Crossing(host, basket);
+                Assert.Contains("text ResultText: You are looser!", host.Run("drag Ball 0 -2", "wait 1.9", "show"));
+                Crossing(host, basket);
+                for (int frames = (int)((1f / basket.multiplier - 1f) * 30f); frames > 0; frames--) host.Run("wait 0");
+                host.Run("drag Ball 0 -2");
                 Assert.Contains("+1", host.Run("wait 1.2", "show"));
                 Assert.Equal(Vector3.zero, Ball);
 
-                string finish = host.Run("wait 2", "show");
+                string finish = host.Run("wait 10", "show");
                 Assert.Contains("text Points: x1", finish);
                 Assert.Contains("text Coins: x2", finish);
                 Assert.Contains("text RecordPoints: x1", finish);
