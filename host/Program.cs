@@ -1,5 +1,6 @@
 // The start: loads scene 0 and reads the player's commands from standard input (see README.md).
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -9,6 +10,10 @@ namespace Host
         public static int Main(string[] args)
         {
             int data = Array.IndexOf(args, "--data");
+            // The edition, as a build's flags would set it.
+            Scenes.Collector |= args.Contains("--collector");
+            Scenes.Survey |= args.Contains("--survey");
+            Scenes.Trophies &= !args.Contains("--no-trophies");
             Boot(data >= 0 && data + 1 < args.Length ? args[data + 1] : "save");
             var commands = new Commands(Console.Out);
             string line;

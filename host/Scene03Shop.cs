@@ -167,7 +167,12 @@ namespace Host
         {
             var go = Obj("SkillMeterProgressBar", window);
             return Add<SkillMeterProgressBar>(go, "backProgressBarImage", Add<Image>(go), "mainProgressBarFillImage", Add<Image>(Obj("Fill", go.transform)),
-                "demoProgressBarFillImage", Add<Image>(Obj("DemoFill", go.transform)), "iconType", Add<Image>(Obj("Icon", go.transform)));
+                "demoProgressBarFillImage", Add<Image>(Obj("DemoFill", go.transform)), "iconType", Add<Image>(Obj("Icon", go.transform)),
+                "amountIconSprite", SkillIcon("amount"), "speedIconSprite", SkillIcon("speed"), "timeIconSprite", SkillIcon("time"),
+                "tipsIconSprite", SkillIcon("tips"), "moodIconSprite", SkillIcon("mood"), "costIconSprite", SkillIcon("cost"));
         }
+
+        /// <summary>The skill bar's icon for one type of upgrade.</summary>
+        static Sprite SkillIcon(string type) => Resources.Load<Sprite>("Common/UI/Sprites/SkillMeter/" + type);
     }
 }

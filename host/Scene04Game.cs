@@ -190,7 +190,8 @@ namespace Host
                 var finish = Window(name, windows);
                 Add<UIPanelFinish>(finish, "textScore", Tmp("Score", finish.transform), "textTaskTitle", Tmp("TasksTitle", finish.transform, "Tasks"),
                     "textTask1", Tmp("Task1", finish.transform), "textTask2", Tmp("Task2", finish.transform),
-                    "imageTask1Icon", Obj("Task1Icon", finish.transform).AddComponent<Image>(), "imageTask2Icon", Obj("Task2Icon", finish.transform).AddComponent<Image>());
+                    "imageTask1Icon", Obj("Task1Icon", finish.transform).AddComponent<Image>(), "imageTask2Icon", Obj("Task2Icon", finish.transform).AddComponent<Image>(),
+                    "TaskCompleteIcon", Resources.Load<Sprite>("Common/Game/taskComplete"), "TaskFailIcon", Resources.Load<Sprite>("Common/Game/taskFail"));
                 Button("ButtonReplay", finish.transform, level.Replay);
                 if (name != "PanelFinishFail") Button("ButtonContinue", finish.transform, level.Continue);
                 Button("ButtonMainMenu", finish.transform, level.OpenMainMenu);

@@ -130,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ExtrasShowOnlyInTheCollectorEditionAndTheTrophyButtonOpensTheTrophyScreen()
+        public void ExtrasShowOnlyInTheCollectorEditionAndTheTrophyButtonOnlyWithTrophies()
         {
             using (var host = new GameHost())
             {
@@ -140,11 +140,11 @@ namespace Tests
                 host.Run("click ButtonTrophy", "wait 2");
                 Assert.Equal(10, host.Scene);
             }
-            Host.Scenes.Collector = true;
             using (var collector = new GameHost())
             {
-                collector.Run("wait 1");
-                Create(collector, "Bob");
+                System.Console.SetIn(new StringReader("wait 1\ntype InputName Bob\ncall UIPanelCreatingProfile.Create\nwait 2\nload 1\nwait 1\n"));
+                Host.Program.Main(new[] { "--data", collector.Data, "--collector", "--no-trophies" });
+                Assert.Null(GameObject.Find("ButtonTrophy"));
                 collector.Run("click ButtonExtras", "wait 1");
                 Assert.True(RENDATIA_WindowManager.I.IsOpen("PanelExtras"));
                 collector.Run("call UIPanelExtras.OnBtn_Concepts", "wait 1");
@@ -164,6 +164,8 @@ namespace Tests
             Assert.NotNull(GameObject.Find("Logo").GetComponent<UnityEngine.UI.Image>().sprite);
             host.Run("click ButtonLanguage");
             Assert.Equal("Играть", label.text);
+            host.Run("click ButtonLanguage");
+            Assert.Equal("Play", label.text);
         }
 
         [Fact]
