@@ -89,7 +89,6 @@ namespace Host
             Each<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             Engine.SendMessage(go, "OnMouseDown");
             Input.ReleaseMouse(0);
-            Each<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Engine.SendMessage(go, "OnMouseUp");
             Each<IPointerClickHandler>(go, h => h.OnPointerClick(data));
         }

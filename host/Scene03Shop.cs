@@ -9,7 +9,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static partial void Shop(int world)
+        static partial void Shop()
         {
             Transform canvas = Common(), windows = Windows(canvas);
             Add<LevelLoopManager>(Obj("LevelLoopManager"));
@@ -33,9 +33,7 @@ namespace Host
 
             // The café as the shop shows it: decor and tables (sprites by upgrade) and the devices (prefabs by upgrade).
             var room = Obj("Cafe").transform;
-            var environment = new Dictionary<string, EnvironmentObject>();
-            foreach (string key in new[] { "Floor", "FloorCustomers", "Furniture", "Walls", "Photozone", "Table01", "Table02", "Table03", "Table04", "Table05" })
-                environment[key] = ShopDecor(key, room);
+            var environment = Decor(room);
             var clients = new List<ClientController>();
             var places = new GameObject[5];
             for (int i = 1; i <= 5; i++)
@@ -63,9 +61,7 @@ namespace Host
             var bread = Add<StandController>(Obj("BreadStand", room), "nameObject", Bread);
             var sauces = Add<StandController>(Obj("SauceStand", room), "nameObject", Sauces);
             var firework = Add<FireworkController>(Obj("FireworkController", room), "nameObject", Firework);
-            var hands = Obj("KattyTrays", Obj("Katty", room).transform);
-            hands.AddComponent<SpriteRenderer>();
-            var katty = Add<KattyInventory>(Obj("KattyInventory", room), "inventoryObject", hands);
+            var katty = Hands(Obj("Katty", room).transform, room);
             Add<UpgradesManager>(Obj("UpgradesManager"), "upgradeObjects",
                 new List<MonoBehaviour> { bar, juicer, freezer, fruitbins[0], fruitbins[1], fruitbins[2], bread, sauces, firework, katty });
 
@@ -131,14 +127,6 @@ namespace Host
         {
             Engine.RegisterPrefab("TutorialImplementations/TutorialImplementShop", () => Add<TutorialImplementationShop>(new GameObject("TutorialImplementShop")).gameObject);
             Engine.RegisterPrefab("TutorialImplementations/TutorialImplementCollection", () => Add<TutorialImplementationCollection>(new GameObject("TutorialImplementCollection")).gameObject);
-        }
-
-        /// <summary>A piece of decor or a table: an EnvironmentObject whose sprite is World0N/Environment/{level}/{key}.</summary>
-        static EnvironmentObject ShopDecor(string key, Transform room)
-        {
-            var go = Obj("Decor" + key, room);
-            go.AddComponent<SpriteRenderer>();
-            return Add<EnvironmentObject>(go, "KeyName", key, "PrefabName", key);
         }
 
         /// <summary>A PlateUpgradeParent with a plate (sprite, collider, panel point) for each upgrade key of one object:

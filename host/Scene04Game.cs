@@ -12,7 +12,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static partial void Game(int world)
+        static partial void Game()
         {
             Transform canvas = Common(), windows = Windows(canvas);
             var effects = Object.FindObjectOfType<EffectsManager>();
@@ -25,9 +25,7 @@ namespace Host
             var katty = Obj("Katty", cafe);
             var character = Add<CharacterSpriteController>(katty, "agent", waiter.transform, "anim", katty.AddComponent<Animator>());
             katty.AddComponent<SpriteRenderer>();
-            var hands = Obj("KattyTrays", katty.transform);
-            hands.AddComponent<SpriteRenderer>();
-            var inventory = Add<KattyInventory>(Obj("KattyInventory", cafe), "inventoryObject", hands);
+            var inventory = Hands(katty.transform, cafe);
             var home = Obj("DogHome", cafe);
             home.transform.position = new Vector3(650, 0, 250);
             var dogObject = Obj("Dog", cafe);
@@ -103,13 +101,7 @@ namespace Host
             var trash = Part<TrashbinObject>("Trashbin", cafe);
             trash.transform.position = new Vector3(50, 0, 300);
 
-            var decor = new List<EnvironmentObject>();
-            foreach (string key in new[] { "Floor", "FloorCustomers", "Furniture", "Walls", "Photozone", "Table01", "Table02", "Table03", "Table04", "Table05" })
-            {
-                var go = Obj("Decor" + key, cafe);
-                go.AddComponent<SpriteRenderer>();
-                decor.Add(Add<EnvironmentObject>(go, "KeyName", key, "PrefabName", key));
-            }
+            var decor = new List<EnvironmentObject>(Decor(cafe).Values);
 
             // The HUD: day money, goal, piasters, tasks, customers left, pause button and the waiter's hands.
             var hud = Obj("HUD", canvas);
@@ -234,6 +226,27 @@ namespace Host
         }
 
         static SpriteRenderer SpriteChild(string name, GameObject parent) => Obj(name, parent.transform).AddComponent<SpriteRenderer>();
+
+        /// <summary>The decor and the tables, by key: EnvironmentObjects whose sprite is World0N/Environment/{level}/{key}.</summary>
+        static Dictionary<string, EnvironmentObject> Decor(Transform room)
+        {
+            var decor = new Dictionary<string, EnvironmentObject>();
+            foreach (string key in new[] { "Floor", "FloorCustomers", "Furniture", "Walls", "Photozone", "Table01", "Table02", "Table03", "Table04", "Table05" })
+            {
+                var go = Obj("Decor" + key, room);
+                go.AddComponent<SpriteRenderer>();
+                decor[key] = Add<EnvironmentObject>(go, "KeyName", key, "PrefabName", key);
+            }
+            return decor;
+        }
+
+        /// <summary>The waiter's hands under Katty and the inventory that shows what they hold.</summary>
+        static KattyInventory Hands(Transform katty, Transform room)
+        {
+            var hands = Obj("KattyTrays", katty);
+            hands.AddComponent<SpriteRenderer>();
+            return Add<KattyInventory>(Obj("KattyInventory", room), "inventoryObject", hands);
+        }
 
         /// <summary>The pool's templates: 0 pointer, 1 coin, 2 coin label, 3 rocket, 4 explosion, 8 tip label (5-7 unused).</summary>
         static GameObject[] PoolItems()

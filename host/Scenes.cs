@@ -16,8 +16,8 @@ namespace Host
         static partial void Splash();
         static partial void MainMenu();
         static partial void MetaMap();
-        static partial void Shop(int world);
-        static partial void Game(int world);
+        static partial void Shop();
+        static partial void Game();
         static partial void Basketball();
         static partial void Comics(int number);
         static partial void ShopPrefabs();
@@ -33,8 +33,8 @@ namespace Host
                 case 0: Splash(); break;
                 case 1: MainMenu(); break;
                 case 2: MetaMap(); break;
-                case 3: case 5: case 7: Shop((index - 1) / 2); break;
-                case 4: case 6: case 8: Game(index / 2 - 1); break;
+                case 3: case 5: case 7: Shop(); break;
+                case 4: case 6: case 8: Game(); break;
                 case 9: Basketball(); break;
                 case 11: SceneKit.Add<SceneLoader>(SceneKit.Obj("Loader")); break;
                 case 12: case 13: case 14: case 15: case 16: case 17: Comics(index - 11); break;

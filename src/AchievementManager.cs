@@ -5,7 +5,6 @@
  * reached AchievmentTarget back to the manager's queue. StartShowAchievements, run as a coroutine,
  * drains that queue one pop-up at a time. On destroy, every achievement is saved through UserData.
  */
-using Cyvatix.Localization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

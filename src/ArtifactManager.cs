@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using Cyvatix.Audio;
 using Cyvatix.Core;
 using System.Collections;

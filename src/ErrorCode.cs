@@ -3,7 +3,6 @@
 /// </summary>
 public enum ErrorCode
 {
-    None,
     ok,
     fieldIsEmpty,
     profileIsExit,

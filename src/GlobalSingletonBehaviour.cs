@@ -20,7 +20,6 @@ public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSinglet
 
         I = (T)this;
         DontDestroyOnLoad(gameObject);
-        DoAwake();
     }
 
     private void OnDestroy()
@@ -30,13 +29,6 @@ public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSinglet
             DoDestroy();
             I = null;
         }
-    }
-
-    /// <summary>
-    /// Вызывается из Awake, когда I уже задан.
-    /// </summary>
-    public virtual void DoAwake()
-    {
     }
 
     /// <summary>

@@ -3,7 +3,6 @@
  * right after spawning. The coroutine started in Start then moves the label up by Speed each frame
  * and sets its alpha to the share of life left.
  */
-using Cyvatix.Localization;
 using Cyvatix.Core;
 using System.Collections;
 using System.Collections.Generic;

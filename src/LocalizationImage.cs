@@ -2,7 +2,6 @@
  * Localization component that sets an Image's sprite to the sprite stored for KeyName, and
  * reapplies it whenever the language changes.
  */
-using Cyvatix.Localization;
 using UnityEngine;
 
 [ExecuteInEditMode]

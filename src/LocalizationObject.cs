@@ -4,7 +4,6 @@
  * UpdateValue to write their target and return whether anything was found. It also runs in edit
  * mode.
  */
-using Cyvatix.Localization;
 using UnityEngine;
 using UnityEngine.Events;
 

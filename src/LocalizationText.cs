@@ -2,7 +2,6 @@
  * Localization component that writes the text for KeyName into a TextMeshPro label and rewrites it
  * on every language change.
  */
-using Cyvatix.Localization;
 using UnityEngine;
 
 [ExecuteInEditMode]

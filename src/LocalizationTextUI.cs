@@ -2,7 +2,6 @@
  * Localization component for a legacy UI Text label that writes the text for KeyName and rewrites
  * it on every language change.
  */
-using Cyvatix.Localization;
 using UnityEngine;
 
 [ExecuteInEditMode]

@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using System.Collections;
 using Cyvatix.Audio;
 using Cyvatix.Profiles;

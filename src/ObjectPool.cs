@@ -59,7 +59,7 @@ public class ObjectPool : LocalSingletonBehaviour<ObjectPool>
         item.SetActive(false);
 
         GameObject prefab;
-        if (prefabs.TryGetValue(item, out prefab) && !freeItems[prefab].Contains(item))
+        if (prefabs.TryGetValue(item, out prefab))
         {
             freeItems[prefab].Add(item);
         }
@@ -82,9 +82,6 @@ public class ObjectPool : LocalSingletonBehaviour<ObjectPool>
             free = new List<GameObject>();
             freeItems[prefab] = free;
         }
-
-        // Уничтоженные копии равны null и пропускаются.
-        free.RemoveAll(x => x == null);
 
         GameObject item;
         if (free.Count > 0)

@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using UnityEngine;
 using System;
 using UnityEngine.Events;

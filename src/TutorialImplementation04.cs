@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using UnityEngine;
 
 public class TutorialImplementation10 : TutorialImplementation

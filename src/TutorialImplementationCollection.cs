@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using RENDATIA;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using RENDATIA;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 /// <summary>
 /// Окно создания профиля
 /// </summary>
-using Cyvatix.Localization;
 using System;
 using Cyvatix.Audio;
 using TMPro;

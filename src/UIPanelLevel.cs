@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

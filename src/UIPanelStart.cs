@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using RENDATIA;
 using Cyvatix.Audio;
 using Cyvatix.Core;

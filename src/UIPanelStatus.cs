@@ -1,4 +1,3 @@
-using Cyvatix.Localization;
 using RENDATIA;
 using Cyvatix.Core;
 using TMPro;

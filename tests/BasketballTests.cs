@@ -9,9 +9,8 @@ namespace Tests
     {
         static GameHost Round(float seconds = 3f)
         {
-            var host = new GameHost();
-            host.Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4",
-                "call TransitionManager.LoadLevel 4", "wait 3", "call UIPanelStart.StartLevel", "wait 1");
+            var host = new GameHost().Play();
+            host.Run("call TransitionManager.LoadLevel 4", "wait 3", "call UIPanelStart.StartLevel", "wait 1");
             TransitionManager.I.TargetTimeMinigame = seconds;
             host.Run("call LevelInitManager.Continue", "wait 3");
             return host;

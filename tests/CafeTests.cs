@@ -12,8 +12,7 @@ namespace Tests
     {
         static GameHost Day(int level, Action profile = null)
         {
-            var host = new GameHost();
-            host.Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4");
+            var host = new GameHost().Play();
             profile?.Invoke();
             host.Run("call TransitionManager.LoadLevel " + level, "wait 3");
             return host;

@@ -35,6 +35,13 @@ namespace Tests
             return output.ToString().Substring(start);
         }
 
+        /// <summary>Plays from the main menu as a new player: a profile is made and the game goes on to the meta map.</summary>
+        public GameHost Play()
+        {
+            Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4");
+            return this;
+        }
+
         /// <summary>All that was printed since the start.</summary>
         public string Log => output.ToString();
 

@@ -12,8 +12,7 @@ namespace Tests
         /// <summary>Plays from the main menu with a new profile; with levels passed, saves their goals and opens the map again.</summary>
         static GameHost Map(int passed = 0)
         {
-            var host = new GameHost();
-            host.Run("call MainMenuManager.Play", "wait 1", "type InputName Ann", "call UIPanelCreatingProfile.Create", "wait 4");
+            var host = new GameHost().Play();
             if (passed == 0) return host;
             Pass(passed);
             host.Run("load 2", "wait 2");

@@ -14,8 +14,7 @@ namespace Tests
         /// <summary>A new profile whose first days scored these amounts, in the shop of the next day.</summary>
         static GameHost Shop(params int[] scores)
         {
-            var host = new GameHost();
-            host.Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4");
+            var host = new GameHost().Play();
             for (int i = 0; i < scores.Length; i++) UserData.I.SaveDump(new DumpLevel(i + 1, scores[i]));
             host.Run("load 2", "wait 2", "click Level" + (scores.Length + 1), "call MetaMapManager.Play", "wait 4");
             return host;

@@ -12,7 +12,7 @@ namespace Tests
         {
             host = host ?? new GameHost();
             if (host.Scene == 1)
-                host.Run("call MainMenuManager.Play", "wait 1", "type InputName Bob", "call UIPanelCreatingProfile.Create", "wait 4");
+                host.Play();
             profile?.Invoke();
             host.Run("call TransitionManager.LoadLevel " + level, "wait 3", "call UIPanelStart.StartLevel", "wait 1");
             return host;

@@ -111,7 +111,7 @@ namespace RENDATIA
         }
 
         /// <summary>
-        /// Окно ищется среди дочерних объектов менеджера, затем среди всех окон сцены, включая выключенные.
+        /// Окно ищется среди дочерних объектов менеджера, включая выключенные.
         /// </summary>
         private RENDATIA_BaseWindow FindWindow(string name)
         {
@@ -119,16 +119,7 @@ namespace RENDATIA
             {
                 if (child.name == name)
                 {
-                    var found = child.GetComponent<RENDATIA_BaseWindow>();
-                    return found != null ? found : child.gameObject.AddComponent<RENDATIA_BaseWindow>();
-                }
-            }
-
-            foreach (var window in FindObjectsOfType<RENDATIA_BaseWindow>(true))
-            {
-                if (window.name == name)
-                {
-                    return window;
+                    return child.GetComponent<RENDATIA_BaseWindow>();
                 }
             }
 

@@ -1,20 +1,16 @@
-// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces the host calls, their event data and the selection holder.
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces the host calls, their event data and the current event system.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 
     public class PointerEventData
     {
-        public Vector2 position;
-
-        public PointerEventData() { }
         public PointerEventData(EventSystem eventSystem) { }
     }
 
@@ -32,9 +28,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        public void SetSelectedGameObject(GameObject selected) { }
 
         private void OnEnable() => enabledSystems.Add(this);
         private void OnDisable() => enabledSystems.Remove(this);

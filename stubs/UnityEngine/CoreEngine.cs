@@ -47,8 +47,6 @@ namespace UnityEngine
         public static Action<int> SceneBuilder;
         public static string[] SceneNames = new string[0];
         public static bool QuitRequested { get; internal set; }
-        /// <summary>Exceptions thrown by the game's messages and coroutines (logged, as Unity does, and counted).</summary>
-        public static int ExceptionCount { get; private set; }
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static int buildingAsset;
@@ -118,7 +116,6 @@ namespace UnityEngine
 
         internal static void LogException(Exception e)
         {
-            ExceptionCount++;
             Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
@@ -216,12 +213,7 @@ namespace UnityEngine
         internal static T Clone<T>(T original, Transform parent) where T : Object
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                T copy = (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-                return copy;
-            }
+            GameObject source = original as GameObject;
             var map = new Dictionary<object, object>();
             GameObject result = null;
             Build(() =>
@@ -232,7 +224,7 @@ namespace UnityEngine
                     if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, map);
                 if (parent != null) result.transform.SetParent(parent, false);
             });
-            return original is GameObject ? (T)(Object)result : (T)map[original];
+            return (T)(Object)result;
         }
 
         static GameObject CopyTree(GameObject source, Dictionary<object, object> map)

@@ -35,8 +35,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             T copy = Engine.Clone(original, null);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
+            Transform t = (copy as GameObject).transform;
+            t.position = position; t.rotation = rotation;
             return copy;
         }
 
@@ -96,7 +96,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault(c => !(c as Object).destroyed);
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.OfType<T>().Where(c => !(c as Object).destroyed).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -122,8 +121,6 @@ namespace UnityEngine
             }
             return Engine.objects.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
         }
-
-        public void SendMessage(string methodName, object value = null) => Engine.SendMessage(this, methodName, value);
     }
 
     public class Component : Object
@@ -141,8 +138,6 @@ namespace UnityEngine
         public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public bool CompareTag(string t) => m_gameObject.tag == t;
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -239,8 +234,6 @@ namespace UnityEngine
         }
         public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
         public Vector3 right => Vector3.right;
-        public Vector3 up => Vector3.up;
-        public Vector3 forward => Vector3.forward;
     }
 
     public sealed class RectTransform : Transform

@@ -27,24 +27,17 @@ namespace UnityEngine
 
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; private set; }
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 
     public static class Random
     {
         private static readonly System.Random generator = new System.Random();
-
-        public static float value
-        {
-            get { return (float)generator.NextDouble(); }
-        }
 
         // Both bounds can be returned.
         public static float Range(float min, float max)

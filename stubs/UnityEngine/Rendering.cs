@@ -28,12 +28,9 @@ namespace UnityEngine
         {
         }
 
-        public Rect rect { get; private set; }
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { name = texture.name, texture = texture, rect = rect };
+            return new Sprite { name = texture.name };
         }
     }
 

@@ -81,8 +81,6 @@ namespace WyrmTale
                 case string text: writer.WriteStringValue(text); break;
                 case bool flag: writer.WriteBooleanValue(flag); break;
                 case float single: writer.WriteNumberValue(single); break;
-                case double real: writer.WriteNumberValue(real); break;
-                case decimal exact: writer.WriteNumberValue(exact); break;
                 case JSON json:
                     writer.WriteStartObject();
                     foreach (KeyValuePair<string, object> field in json.fields)

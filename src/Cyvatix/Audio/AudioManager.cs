@@ -38,7 +38,6 @@ namespace Cyvatix.Audio
         /// </summary>
         public float Volume
         {
-            get { return volume; }
             set { volume = value; UpdateVolumes(); }
         }
 
@@ -47,7 +46,6 @@ namespace Cyvatix.Audio
         /// </summary>
         public float VolumeMusic
         {
-            get { return volumeMusic; }
             set { volumeMusic = value; UpdateVolumes(); }
         }
 
@@ -56,7 +54,6 @@ namespace Cyvatix.Audio
         /// </summary>
         public float VolumeSounds
         {
-            get { return volumeSounds; }
             set { volumeSounds = value; UpdateVolumes(); }
         }
 
@@ -82,11 +79,6 @@ namespace Cyvatix.Audio
         /// <param name="loop">Повторять.</param>
         public void PlaySound(AudioClip clip, TypesAudioSource type = TypesAudioSource.Sfx, bool loop = false)
         {
-            if (clip == null)
-            {
-                return;
-            }
-
             var sources = type == TypesAudioSource.Music ? musicSources : sfxSources;
             var source = sources.Find(x => !x.isPlaying);
             if (source == null)

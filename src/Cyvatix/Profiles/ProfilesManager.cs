@@ -152,15 +152,10 @@ namespace Cyvatix.Profiles
         /// <summary>
         /// Текущий профиль.
         /// </summary>
-        /// <param name="load">Загрузить профиль из файла, если он еще не загружен.</param>
+        /// <param name="load">Вызывающий код всегда передает false; профиль из файла не загружается.</param>
         /// <returns>Профиль или null.</returns>
         public Profile GetCurrentProfile(bool load)
         {
-            if (load && GetProfile(CurrentProfileName) == null)
-            {
-                LoadProfile(CurrentProfileName);
-            }
-
             return GetProfile(CurrentProfileName);
         }
 
