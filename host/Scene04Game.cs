@@ -109,13 +109,13 @@ namespace Host
             money.transform.position = new Vector3(100, 0, 900);
             money.gameObject.AddComponent<MoneyBar>();
             var status = Obj("PanelStatus", hud.transform);
+            Sprite taskComplete = Resources.Load<Sprite>("Common/Game/taskComplete"), taskFail = Resources.Load<Sprite>("Common/Game/taskFail");
             Obj("BoxTasks", status.transform);
             var panelStatus = Add<UIPanelStatus>(status, "textTask1", Tmp("Task1", status.transform), "textTask2", Tmp("Task2", status.transform),
                 "imageTask1Icon", Obj("Task1Icon", status.transform).AddComponent<Image>(), "imageTask2Icon", Obj("Task2Icon", status.transform).AddComponent<Image>(),
                 "colorCompleteTask", Color.green, "colorUncompleteTask", Color.white, "colorFailTask", Color.red,
                 "textTargetLevel", Tmp("TargetLevel", status.transform), "textDayNumber", Tmp("DayNumber", status.transform),
-                "poofPiastersEffect", status.AddComponent<ParticleSystem>(), "CompleteTask", Resources.Load<Sprite>("Common/Game/taskComplete"),
-                "FailTask", Resources.Load<Sprite>("Common/Game/taskFail"));
+                "poofPiastersEffect", status.AddComponent<ParticleSystem>(), "CompleteTask", taskComplete, "FailTask", taskFail);
             var score = Obj("ScoreIcon", hud.transform);
             score.AddComponent<Image>();
             Add<UIScoreIcon>(score, "fillObject", Obj("Fill", score.transform), "backgroundObject", score);
@@ -183,7 +183,7 @@ namespace Host
                 Add<UIPanelFinish>(finish, "textScore", Tmp("Score", finish.transform), "textTaskTitle", Tmp("TasksTitle", finish.transform, "Tasks"),
                     "textTask1", Tmp("Task1", finish.transform), "textTask2", Tmp("Task2", finish.transform),
                     "imageTask1Icon", Obj("Task1Icon", finish.transform).AddComponent<Image>(), "imageTask2Icon", Obj("Task2Icon", finish.transform).AddComponent<Image>(),
-                    "TaskCompleteIcon", Resources.Load<Sprite>("Common/Game/taskComplete"), "TaskFailIcon", Resources.Load<Sprite>("Common/Game/taskFail"));
+                    "TaskCompleteIcon", taskComplete, "TaskFailIcon", taskFail);
                 Button("ButtonReplay", finish.transform, level.Replay);
                 if (name != "PanelFinishFail") Button("ButtonContinue", finish.transform, level.Continue);
                 Button("ButtonMainMenu", finish.transform, level.OpenMainMenu);
