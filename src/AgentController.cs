@@ -58,6 +58,7 @@ public class AgentController : MonoBehaviour
 
     void Awake()
     {
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnArtifactBought");
         this.ApplySpeed();
     }
 

@@ -90,7 +90,7 @@ public class BarController : ObjectController, IUpgradeObject {
 				SetTraies(upgradeValue.Value);
 				break;
 			case "Bar1Speed":
-				SetTimeMultiplier(upgradeValue.Value);
+				SetTimeMultiplier(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("Bar1Speed_{0}", upgradeValue.Value), "TimeMultiplier")));
 				break;
 		}
 	}

@@ -366,7 +366,7 @@ public class TaskGame
 
         set
         {
-            progress = UnityEngine.Mathf.Clamp(value, progress, Target);
+            progress = UnityEngine.Mathf.Clamp(value, 0, Target);
 
             CheckTask();
         }

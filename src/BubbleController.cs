@@ -77,8 +77,9 @@ public class BubbleController : MonoBehaviour
 
     private void Awake()
     {
-        // The first fade of each kind runs at 2.5 alpha per second. Each coroutine replaces itself
-        // with a speed-3 instance when it finishes, so later fades run faster.
+        // The first fade of each kind would run at 2.5 alpha per second, but the Clean at the end
+        // of Awake stops and replaces them, and each coroutine replaces itself with a speed-3
+        // instance when it finishes, so fades run at 3.
         this.showing = Showing(2.5f);
         this.showingCash = ShowCashBubble(2.5f);
         this.hiding = Hiding(2.5f);
@@ -208,9 +209,9 @@ public class BubbleController : MonoBehaviour
 
     public void Clean()
     {
-        // Halts any fade in progress. The slots are then switched off, but their current alpha is
-        // left as it is.
-        StopAllCoroutines();
+        // Halts any fade in progress and replaces it. The slots are then switched off, but their
+        // current alpha is left as it is.
+        this.StopCoroutinesBubble();
         this.orderSprite.gameObject.SetActive(false);
         this.secondOrderBubble.gameObject.SetActive(false);
         this.secondOrderSprite.gameObject.SetActive(false);
@@ -316,21 +317,25 @@ public class BubbleController : MonoBehaviour
 
     /// <summary>
     /// exception is the one iterator to leave running; with the default null, all four are stopped.
+    /// A stopped iterator would resume mid-loop when started again, so each is replaced by a fresh
+    /// one.
     /// </summary>
     private void StopCoroutinesBubble(IEnumerator exception = null)
     {
-        this.StopCoroutineBubble(showing, exception);
-        this.StopCoroutineBubble(showingCash, exception);
-        this.StopCoroutineBubble(hiding, exception);
-        this.StopCoroutineBubble(hidingCash, exception);
+        if ( this.StopCoroutineBubble(showing, exception) ) showing = Showing(3);
+        if ( this.StopCoroutineBubble(showingCash, exception) ) showingCash = ShowCashBubble(3);
+        if ( this.StopCoroutineBubble(hiding, exception) ) hiding = Hiding(3);
+        if ( this.StopCoroutineBubble(hidingCash, exception) ) hidingCash = HideCashBubble(3);
     }
 
-    private void StopCoroutineBubble(IEnumerator coroutine, IEnumerator exception = null)
+    private bool StopCoroutineBubble(IEnumerator coroutine, IEnumerator exception = null)
     {
         // The comparison is by reference, so only the exact stored iterator is spared.
         if ( coroutine != null && coroutine != exception )
         {
             StopCoroutine(coroutine);
+            return true;
         }
+        return false;
     }
 }

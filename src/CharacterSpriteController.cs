@@ -57,9 +57,10 @@ public class CharacterSpriteController : MonoBehaviour
     {
         if ( !doAnything )
         {
-            // Any x that is not above zero, including a character standing still, selects the
-            // left-facing mirrored scale.
-            this.transform.localScale = dir.x > 0 ? rightScale : leftScale;
+            // A positive x selects the right-facing scale and a negative one the left-facing
+            // mirrored scale; with no x, as when standing still, the character keeps its facing.
+            if ( dir.x != 0 )
+                this.transform.localScale = dir.x > 0 ? rightScale : leftScale;
             if ( dir.magnitude > 0 )
             {
                 anim.SetBool("Run", true);

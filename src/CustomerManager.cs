@@ -96,6 +96,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                 {
                     clientsQueue[tables[i].Number].Enqueue(t.Clients[j]);
                     t.Clients.Remove(t.Clients[j]);
+                    j--;
                 }
             }            
         }

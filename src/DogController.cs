@@ -63,6 +63,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
 
   private void Awake()
   {
+    NotificationCenter.DefaultCenter().AddObserver((Component) this, "OnArtifactBought");
     this.ApplySpeed();
   }
 

@@ -95,7 +95,7 @@ public abstract class InteractiveObject : RootObject, IPointerDownHandler
         }
         else
         { 
-            pointerTr.transform.position   = pointers[pointers.Count - 1].position + pointerHorizontalOffset;
+            pointerTr.transform.position   = pointers[pointers.Count - 1].position + pointerHorizontalOffset / 2.0f;
 
             foreach (Transform t in pointers)
             {

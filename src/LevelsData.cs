@@ -144,7 +144,7 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
     {
         get
         {
-            if (Levels != null) {  return Levels.Count(); }
+            if (IsLoaded) {  return Levels.Count(); }
 
             return GetJsonLevels().Length;
         }

@@ -393,8 +393,8 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 					skillMeterData.Value = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(keyNextUpgrade, "WorkDuration"));
 					skillMeterData.DemoValue = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(keyPreviousUpgrade, "WorkDuration"));
 					skillMeterData.MaxValue = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(keyPreviousUpgrade, "WorkDuration"));
+					skillMeterData.Type = SkillMeterData.Types.Speed;
 				}
-				skillMeterData.Type = SkillMeterData.Types.Speed;
 				break;
 			//JuicerTraies
 			case "JuicerTraies":

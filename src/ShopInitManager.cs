@@ -151,12 +151,12 @@ public class ShopInitManager : LocalSingletonBehaviour<ShopInitManager>
 
         for (int i = 0; i < count; i++)
         {
-            lastLevelNumber = i;
-
             if (!CheckLevelPassed(dumps[i]))
             {
                 break;
             }
+
+            lastLevelNumber = i + 1;
         }
 
         return lastLevelNumber;

@@ -175,5 +175,8 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
     LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = true;
     LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = true;
     NotificationCenter.DefaultCenter().PostNotification((Component) this, "SetActiveAllObjects", (object) true);
+    LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(false);
+    LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
+    this.SirenEnd = true;
   }
 }

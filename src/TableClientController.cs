@@ -163,8 +163,9 @@ public class TableClientController : ClientController, IClientController
         {
             return;
         }
-        foreach (ClientOrder order in CurrentClient.Orders)
+        foreach (ClientOrder order in new List<ClientOrder>(CurrentClient.Orders))
         {
+            CurrentClient.Orders.Remove(order);
             base.completeOrders.Add(order);
             NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderCompleted", order);
             UpdateMood(CurrentClient.MoodFromWaiter, false);

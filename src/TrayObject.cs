@@ -58,7 +58,8 @@ public class TrayObject : InteractiveObject, INotificationCallback
 
         if (!canCombine)
         {
-            NotificationCenter.DefaultCenter().PostNotification(this, "AddToInventory", currentIngredient);
+            if (currentIngredient != null)
+                NotificationCenter.DefaultCenter().PostNotification(this, "AddToInventory", currentIngredient);
         }
         else
         {

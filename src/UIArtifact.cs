@@ -161,11 +161,12 @@ public class UIArtifact : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
         if (isAccept)
         {
-            NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactBought");
-
             GlobalSingletonBehaviour<UserData>.I.Piasters -= GetCostUpgrade();
             GlobalSingletonBehaviour<UserData>.I.SavePiasters();
             GlobalSingletonBehaviour<UserData>.I.SaveArtifact(keyArtifact, upgradeValue + 1);
+
+            // Posted once the new level is saved, so the observers read it.
+            NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactBought");
 
             Init();
         }

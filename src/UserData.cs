@@ -757,7 +757,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
     /// <returns></returns>
     public Dictionary<string, int> GetFinalUpgradesForShop(int world) {
         // Same start as GetFinalUpgrades, but the score comes from the dump of level l itself and
-        // is checked against the previous level's Goal. A failing level is skipped rather than
+        // is checked against that level's own Goal. A failing level is skipped rather than
         // ending the loop, so later levels that pass are still merged.
         Dictionary<string, int> upgrades = UserData.I.GetUpgrades(world);
         int startNumberLevel = 20 * (world - 1) + 1;
@@ -767,7 +767,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
 
             DumpLevel dumpLevel = GetDumpLevel(l);
 
-            if ( prevLevel != null && dumpLevel != null && dumpLevel.Scores >= prevLevel.Goal ) {
+            if ( prevLevel != null && dumpLevel != null && dumpLevel.Scores >= currLevel.Goal ) {
                 upgrades = MergeUpgrades(upgrades, currLevel.ObjectsUpgrades);
             } else {
                 if ( l == startNumberLevel ) {
@@ -807,7 +807,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
 
     /// <summary>
     /// Scores of the world's levels are summed over the same range as the upgrade helpers. The full
-    /// cost of the upgrades recorded for the world of the current scene is subtracted, and
+    /// cost of the upgrades recorded for that world is subtracted, and
     /// CheatMoney is added. For example, 500 in scores, 120 spent and no cheat money gives 380. The
     /// total can go negative.
     /// </summary>
@@ -819,7 +819,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
             money += level.Scores;
         }
 
-        Dictionary<string, ObjectUpgrade> usedUpgrades = GetObjectUpgrades(TransitionManager.I.GetCurrentSceneWorld());
+        Dictionary<string, ObjectUpgrade> usedUpgrades = GetObjectUpgrades(world);
         foreach ( string objName in usedUpgrades.Keys ) {
             money -= usedUpgrades[objName].GetFullCost();
         }

@@ -61,6 +61,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ABubbleShownAgainWhileFadingOutFadesOutWholeLater()
+        {
+            using (var host = Day(1))
+            {
+                var bubble = Client(1).transform.Find("Bubble").GetComponent<BubbleController>();
+                bubble.Show(null, BubbleController.Type.None);
+                host.Run("wait 1");
+                bubble.Hide();
+                host.Run("wait 0.1");
+                bubble.Show(null, BubbleController.Type.None);
+                bubble.LightOnOrder();
+                host.Run("wait 1");
+                bubble.Hide();
+                host.Run("wait 1");
+                Assert.False(bubble.transform.Find("Blink").gameObject.activeSelf);
+                Assert.True(bubble.GetComponent<SpriteRenderer>().color.a <= 0);
+            }
+        }
+
+        [Fact]
         public void RightClickCancelsTheWaitersQueue()
         {
             using (var host = Day(1))
@@ -208,6 +228,22 @@ namespace Tests
                 Assert.Null(Client(2).CurrentClient);
                 host.Run("call UIManagerGame.Unpause True", "wait 2");
                 Assert.Same(client, Client(2).CurrentClient);
+            }
+        }
+
+        [Fact]
+        public void ClientsDueTogetherAtOneTableAreAllQueued()
+        {
+            using (var host = Day(2))
+            {
+                CustomerManager.I.DoInit();
+                CustomerManager.I.AddClientInQueue(100);
+                CustomerManager.I.ActivateClient(100);
+                host.Run("wait 2");
+                Client(1).Kick();
+                CustomerManager.I.ActivateClient(100);
+                host.Run("wait 2");
+                Assert.Equal(14, Client(1).CurrentClient.Time);
             }
         }
 

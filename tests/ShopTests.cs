@@ -49,6 +49,13 @@ namespace Tests
         }
 
         [Fact]
+        public void ADayPassedBelowThePreviousDaysGoalBringsItsDeviceToTheShop()
+        {
+            using var host = Shop(10, 20, 25, 30, 55, 50);
+            Assert.True(GameObject.Find("UpgradeFruitbin1"));
+        }
+
+        [Fact]
         public void HoverPreviewsAndClickAcceptBuysSavesAndLowersMoney()
         {
             using var host = Shop(25, 20);
@@ -62,6 +69,14 @@ namespace Tests
             Assert.False(Open("PanelBuy"));
             Assert.False(GameObject.Find("UpgradeBar1Speed"));
             Assert.Equal(2, BarTrays);
+        }
+
+        [Fact]
+        public void BlenderBelowItsFourthShowsAnAmountBar()
+        {
+            using var host = Shop(10, 20, 25);
+            host.Run("hover UpgradeJuicerBlenders");
+            Assert.Equal("amount", Commands.Find("PanelBuy/SkillMeterProgressBar/Icon").GetComponent<Image>().sprite.name);
         }
 
         [Fact]

@@ -191,6 +191,8 @@ namespace Tests
                 Assert.Null(Hint);
                 Assert.False(Arrow.activeSelf);
                 Assert.True(LevelLoopManager.I.TimerIsUnlock && LevelLoopManager.I.OrderIsOpen);
+                Assert.True(SirenUpgradesManager.I.SirenEnd);
+                Assert.False(TutorialManager.I.TutorialButton.activeSelf);
             }
         }
 
