@@ -16,7 +16,7 @@ public class LocalizationImage : LocalizationObject
     {
         // Falls back to an Image component on the same object when none is assigned in the
         // Inspector.
-        m_image = m_image ?? GetComponent<UnityEngine.UI.Image>();
+        m_image = m_image != null ? m_image : GetComponent<UnityEngine.UI.Image>();
         if (m_image == null)
             Debug.LogWarning("Компонент Image не найден.");
 

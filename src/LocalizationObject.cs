@@ -44,6 +44,11 @@ public abstract class LocalizationObject : MonoBehaviour
         LocalizationManager.Instance.OnChangeLanguage.AddListener(HandleChangeLanguage);
     }
 
+    protected virtual void OnDestroy()
+    {
+        LocalizationManager.Instance.OnChangeLanguage.RemoveListener(HandleChangeLanguage);
+    }
+
     private void HandleChangeLanguage(string language)
     {
         UpdateValue();

@@ -16,7 +16,7 @@ public class LocalizationText : LocalizationObject
     {
         // Falls back to a TextMeshPro component on the same object when none is assigned in the
         // Inspector.
-        m_text = m_text ?? GetComponent<TMPro.TextMeshProUGUI>();
+        m_text = m_text != null ? m_text : GetComponent<TMPro.TextMeshProUGUI>();
         if (m_text == null)
             Debug.LogWarning("Компонент Text не найден.");
 

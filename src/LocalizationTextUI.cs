@@ -16,7 +16,7 @@ public class LocalizationTextUI : LocalizationObject
     {
         // Falls back to a UI Text component on the same object when none is assigned in the
         // Inspector.
-        m_text = m_text ?? GetComponent<UnityEngine.UI.Text>();
+        m_text = m_text != null ? m_text : GetComponent<UnityEngine.UI.Text>();
         if (m_text == null)
             Debug.LogWarning("Компонент Text не найден.");
 

@@ -74,6 +74,14 @@ namespace Cyvatix.Localization
         }
 
         /// <summary>
+        /// Снимает обработчик изменения языка с уничтожаемого объекта.
+        /// </summary>
+        protected virtual void OnDestroy()
+        {
+            LocalizationManager.Instance.OnChangeLanguage.RemoveListener(HandleChangeLanguage);
+        }
+
+        /// <summary>
         /// Обработчик изменения текущего языка.
         /// </summary>
         /// <param name="language">Название текущего языка.</param>

@@ -21,7 +21,7 @@ namespace Cyvatix.Localization
         /// </summary>
         protected override void Start()
         {
-            m_audioSource = m_audioSource ?? GetComponent<AudioSource>();
+            m_audioSource = m_audioSource != null ? m_audioSource : GetComponent<AudioSource>();
             if (m_audioSource == null)
             {
                 Debug.LogWarning("Компонент AudioSource не найден.");

@@ -23,7 +23,7 @@ namespace Cyvatix.Localization
         /// </summary>
         protected override void Start()
         {
-            m_text = m_text ?? GetComponent<TextMeshProUGUI>();
+            m_text = m_text != null ? m_text : GetComponent<TextMeshProUGUI>();
 
             if (m_text == null)
             {

@@ -22,7 +22,7 @@ namespace Cyvatix.Localization
         /// </summary>
         protected override void Start()
         {
-            m_text = m_text ?? GetComponent<Text>();
+            m_text = m_text != null ? m_text : GetComponent<Text>();
             if (m_text == null)
             {
                 Debug.LogWarning("Компонент Text не найден.");

@@ -18,11 +18,16 @@ namespace Cyvatix.Localization
         protected Image m_image;
 
         /// <summary>
+        /// Спрайт, созданный этим объектом.
+        /// </summary>
+        private Sprite m_sprite;
+
+        /// <summary>
         /// Start calls on the frame when a script is enabled just before any of the Update methods are called the first time.
         /// </summary>
         protected override void Start()
         {
-            m_image = m_image ?? GetComponent<Image>();
+            m_image = m_image != null ? m_image : GetComponent<Image>();
             if (m_image == null)
             {
                 Debug.LogWarning("Компонент Image не найден.");
@@ -53,8 +58,8 @@ namespace Cyvatix.Localization
                 return false;
             }
 
-            DestroyImmediate(m_image.sprite);
-            m_image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
+            DestroyImmediate(m_sprite);
+            m_image.sprite = m_sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.one * 0.5f);
             return m_image.sprite != null;
         }
     }

@@ -59,6 +59,7 @@ namespace Cyvatix.Localization
         {
             Groups = new List<Group>(project.Groups);
             Languages = new List<string>(project.Languages);
+            m_keys = null;
         }
     }
 }
