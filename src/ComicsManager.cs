@@ -57,7 +57,7 @@ public class ComicsManager : LocalSingletonBehaviour<ComicsManager>
                 button.gameObject.SetActive(true);
                 if (autoTrasitionPage)
                 {
-                    yield return button.WaitClick();
+                    yield return null;
                 }
                 else
                 {

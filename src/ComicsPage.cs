@@ -94,7 +94,7 @@ public class ComicsPage : MonoBehaviour
     {
         if (Application.isMobilePlatform)
         {
-            while (!Input.touchCount.Equals(0))
+            while (Input.touchCount.Equals(0))
             {
                 yield return null;
             }

@@ -88,6 +88,8 @@ public class TutorialImplementation02 : TutorialImplementation
 		NotificationCenter.DefaultCenter().PostNotification(this, "TurnOnObject", "BarTray01");
 
 		StartObserve("AddToInventory");
+
+		StopObserve("OnBarOrderComplete");
 	}
 
 	private void OnOrderCompleted(Notification notification)

@@ -122,6 +122,7 @@ public class TutorialImplementation04 : TutorialImplementation
 		LocalSingletonBehaviour<TutorialManager>.I.SetArrow(cachedTable, SidesTutorialArrow.Right, 250f);
 		LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("tutorial_hnt_level4_hint6"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().x, 0f, 0f), SidesTutorialArrow.Right), false, false, 1f);
 		StartObserve("OnOrderCompleted");
+		StopObserve("FreezerEndWork");
 	}
 
 	private void OnOrderCompleted(Notification notification)

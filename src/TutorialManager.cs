@@ -193,10 +193,6 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
             ArrowTutorial.GetComponent<PulsationArrow>().Init(lastPositionArrow, false);
         }
-        else
-        {
-            ArrowTutorial.SetActive(false);
-        }
     }
     public void SetArrowMinigame(Vector3 pos, SidesTutorialArrow side = SidesTutorialArrow.None, float offset = -1)
     {
@@ -242,10 +238,6 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
             ArrowTutorial.GetComponent<PulsationArrow>().Init(lastPositionArrow, true);
         }
-        else
-        {
-            ArrowTutorial.SetActive(false);
-        }
     }
 
     public void SetArrow()
@@ -279,7 +271,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             case SidesTutorialArrow.Right:
                 return new Vector3(lastPositionArrow.x + offset.x, lastPositionArrow.y, lastPositionArrow.z);
             case SidesTutorialArrow.Top:
-                return new Vector3(lastPositionArrow.x, lastPositionArrow.z + offset.z, lastPositionArrow.y);
+                return new Vector3(lastPositionArrow.x, lastPositionArrow.y, lastPositionArrow.z + offset.z);
             case SidesTutorialArrow.Bot:
                 return new Vector3(lastPositionArrow.x, lastPositionArrow.y, lastPositionArrow.z - offset.z);
             default:

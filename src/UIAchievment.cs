@@ -41,7 +41,7 @@ public class UIAchievment : MonoBehaviour
         // Resets alpha and scale on every Init so a reused pool object starts fully visible at
         // normal size.
         canvasGroup.alpha = 1f;
-        transform.localScale = Vector2.one;
+        transform.localScale = Vector3.one;
         StartCoroutine(Move(startPos, endPos));
     }
 
@@ -65,8 +65,9 @@ public class UIAchievment : MonoBehaviour
     /// <summary>
     /// Returns at once when the two points are equal. Otherwise progress along the curve is the
     /// distance travelled divided by the straight distance: at speed 600 over a 300-unit gap, t
-    /// reaches 1 after about half a second. The loop stops once it is within 10 units of the target
-    /// and does not snap onto it. Alpha rises with progress when isOpen and falls otherwise.
+    /// reaches 1 after about half a second and goes no further, so a long step lands on the target.
+    /// The loop stops once it is within 10 units of the target. Alpha rises with progress when
+    /// isOpen and falls otherwise.
     /// </summary>
     IEnumerator MoveToPoint(Vector3 from, Vector3 to, float speed, bool isOpen)
     {
@@ -98,7 +99,7 @@ public class UIAchievment : MonoBehaviour
                 canvasGroup.alpha = (currDistance) / startDistance;
             currValue = fly_direction * speed * Time.deltaTime;
             curr_distance += currValue.magnitude;
-            currPos = Utils.GetBezier2Point(from, middle_pnt, to, curr_distance / distance);
+            currPos = Utils.GetBezier2Point(from, middle_pnt, to, Mathf.Clamp01(curr_distance / distance));
             curr_direction = currPos - GetComponent<RectTransform>().localPosition;
             curr_direction.Normalize();
             GetComponent<RectTransform>().localPosition = currPos;

@@ -126,6 +126,7 @@ public class UILevelButton : MonoBehaviour, IPointerClickHandler
         transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = (id + 1 + (((int)world - 1) * 20)).ToString();
 
         CurrentWorld = world;
+        this.isEnable = isEnable;
 
         if (!isEnable)
         {
@@ -133,7 +134,6 @@ public class UILevelButton : MonoBehaviour, IPointerClickHandler
             return;
         }
 
-        this.isEnable = isEnable;
         ID = id;
 
         LevelInfo.Level = LevelsData.I.GetLevel(NumberLevel);

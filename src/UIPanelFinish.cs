@@ -69,5 +69,9 @@ public class UIPanelFinish : MonoBehaviour {
         {
             textTaskTitle.gameObject.SetActive(false);
         }
+        else
+        {
+            textTaskTitle.gameObject.SetActive(true);
+        }
     }
 }

@@ -259,5 +259,18 @@ namespace Tests
                 Assert.True(served[1].Targets[0].Done);
             }
         }
+
+        [Fact]
+        public void TrophyPopUpWhoseStepPassesItsTargetStillGoesBackToThePool()
+        {
+            using (var host = Day(1))
+            {
+                var popUp = ObjectPool.I.GetItem(UIPoolingObject.UIAchievement, GameObject.Find("Achievements").transform).GetComponent<UIAchievment>();
+                // 100 units at the pop-up's speed: a frame's step goes from 11 units short of the target to 11 past it.
+                popUp.Init(new Vector3(0, 100, 0), Vector3.zero, "Serve 10 customers", 0, "servecustomers");
+                host.Run("wait 2");
+                Assert.False(popUp.gameObject.activeSelf);
+            }
+        }
     }
 }

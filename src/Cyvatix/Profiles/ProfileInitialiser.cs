@@ -38,7 +38,8 @@ namespace Cyvatix.Profiles
                 return;
             }
 
-            var struc = this.commonFields.GetComponents<BaseValueProvider>();
+            // A missing common-fields object gives settings with no common fields.
+            var struc = this.commonFields == null ? new BaseValueProvider[0] : this.commonFields.GetComponents<BaseValueProvider>();
             var player = this.defaultPlayerFields.GetComponents<BaseValueProvider>();
             // A missing CryptProvider is allowed, and null is then passed on as the cipher.
             var crypt = this.crypt == null ? null : this.crypt.GetCrypt();
