@@ -193,6 +193,10 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
 
             ArrowTutorial.GetComponent<PulsationArrow>().Init(lastPositionArrow, false);
         }
+        else
+        {
+            ArrowTutorial.SetActive(false);
+        }
     }
     public void SetArrowMinigame(Vector3 pos, SidesTutorialArrow side = SidesTutorialArrow.None, float offset = -1)
     {
@@ -237,6 +241,10 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
             ArrowTutorial.GetComponent<RectTransform>().position = lastPositionArrow;
 
             ArrowTutorial.GetComponent<PulsationArrow>().Init(lastPositionArrow, true);
+        }
+        else
+        {
+            ArrowTutorial.SetActive(false);
         }
     }
 

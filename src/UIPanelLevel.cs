@@ -44,6 +44,7 @@ public class UIPanelLevel : MonoBehaviour {
 		if (Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.IsPlaying(LocalSingletonBehaviour<ResourcesManager>.I.GetMusic("mainmenu"))) {
 			Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.StopSound(LocalSingletonBehaviour<ResourcesManager>.I.GetMusic("mainmenu"), 0.1f);
 		}
+		Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
 		LocalSingletonBehaviour<EffectsManager>.I.StartFadeIn();
 		yield return LocalSingletonBehaviour<EffectsManager>.I.WaitForEndEffects(false);
 		GlobalSingletonBehaviour<TransitionManager>.I.LoadShop(LocalSingletonBehaviour<MetaMapManager>.I.UILevelFlag.TargetLevel, true, 0);
