@@ -59,7 +59,9 @@ public class TrayObject : InteractiveObject, INotificationCallback
         if (!canCombine)
         {
             if (currentIngredient != null)
+            {
                 NotificationCenter.DefaultCenter().PostNotification(this, "AddToInventory", currentIngredient);
+            }
         }
         else
         {
