@@ -2,5 +2,5 @@ using UnityEngine;
 
 public class PrefabManager : LocalSingletonBehaviour<PrefabManager>
 {
-  public Sprite GetPrefab(string title) => Resources.Load<Sprite>(string.Format("{0}/{1}", (object) "Prefabs", (object) title));
+  public Sprite GetPrefab(string title) => Resources.Load<Sprite>(string.Format("{0}/{1}", "Prefabs", title));
 }

@@ -7,49 +7,49 @@ public class ResourcesManager : LocalSingletonBehaviour<ResourcesManager>
 
   public void DoInit() => Resources.UnloadUnusedAssets();
 
-  public Sprite GetIngridientSprite(Ingredient ing) => !ing.ExclusiveSprite ? Resources.Load<Sprite>(string.Format("{0}/{1}/{2}", (object) "Sprites", (object) "Ingredients", (object) ing.SpriteId)) : Resources.Load<Sprite>(string.Format("{0}/{1}/World{2}/{3}", (object) "Sprites", (object) "Ingredients", (object) GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), (object) ing.SpriteId));
+  public Sprite GetIngridientSprite(Ingredient ing) => !ing.ExclusiveSprite ? Resources.Load<Sprite>(string.Format("{0}/{1}/{2}", "Sprites", "Ingredients", ing.SpriteId)) : Resources.Load<Sprite>(string.Format("{0}/{1}/World{2}/{3}", "Sprites", "Ingredients", GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), ing.SpriteId));
 
-  public Sprite GetCommonSprite(string title) => Resources.Load<Sprite>(string.Format("Common/Game/{0}", (object) title));
+  public Sprite GetCommonSprite(string title) => Resources.Load<Sprite>(string.Format("Common/Game/{0}", title));
 
-  public Sprite GetEnvironmentSprite(int world, string name, int upgrade) => Resources.Load<Sprite>(string.Format("World{0:00}/Environment/{1}/{2}", (object) world, (object) upgrade, (object) name));
+  public Sprite GetEnvironmentSprite(int world, string name, int upgrade) => Resources.Load<Sprite>(string.Format("World{0:00}/Environment/{1}/{2}", world, upgrade, name));
 
   public RuntimeAnimatorController GetClientAnimator(int type, int world)
   {
-    RuntimeAnimatorController animator = this.GetClientAnimatorFromCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) world));
-    if ((Object) animator == (Object) null)
-      animator = this.GetClientAnimatorFromCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) 1));
-    if ((Object) animator != (Object) null)
+    RuntimeAnimatorController animator = this.GetClientAnimatorFromCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, world));
+    if (animator == null)
+      animator = this.GetClientAnimatorFromCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, 1));
+    if (animator != null)
       return animator;
-    animator = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) world));
-    if ((Object) animator == (Object) null)
+    animator = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, world));
+    if (animator == null)
     {
-      animator = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) 1));
-      this.AddClientAnimatorToCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) 1), animator);
+      animator = Resources.Load<RuntimeAnimatorController>(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, 1));
+      this.AddClientAnimatorToCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, 1), animator);
     }
     else
-      this.AddClientAnimatorToCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", (object) type, (object) world), animator);
+      this.AddClientAnimatorToCache(string.Format("Animations/Clients/{0:00}/{1:00}/Client{0:00}", type, world), animator);
     return animator;
   }
 
-  public GameObject GetObject(int world, string name, int upgrade) => Resources.Load<GameObject>(string.Format("World{0:00}/Objects/{1}/Prefabs/{1}_{2}", (object) world, (object) name, (object) upgrade));
+  public GameObject GetObject(int world, string name, int upgrade) => Resources.Load<GameObject>(string.Format("World{0:00}/Objects/{1}/Prefabs/{1}_{2}", world, name, upgrade));
 
-  public GameObject GetTutorialImplement(string name) => Resources.Load<GameObject>(string.Format("TutorialImplementations/TutorialImplement{0}", (object) name));
+  public GameObject GetTutorialImplement(string name) => Resources.Load<GameObject>(string.Format("TutorialImplementations/TutorialImplement{0}", name));
 
-  public GameObject GetObject(int world, string folderObject, string fullNamePrefab) => Resources.Load<GameObject>(string.Format("World{0:00}/Objects/{1}/Prefabs/{2}", (object) world, (object) folderObject, (object) fullNamePrefab));
+  public GameObject GetObject(int world, string folderObject, string fullNamePrefab) => Resources.Load<GameObject>(string.Format("World{0:00}/Objects/{1}/Prefabs/{2}", world, folderObject, fullNamePrefab));
 
-  public Sprite GetObjectSprite(int world, string name, string fullNamePrefab) => Resources.Load<Sprite>(string.Format("World{0:00}/Objects/{1}/Sprites/{2}", (object) world, (object) name, (object) fullNamePrefab));
+  public Sprite GetObjectSprite(int world, string name, string fullNamePrefab) => Resources.Load<Sprite>(string.Format("World{0:00}/Objects/{1}/Sprites/{2}", world, name, fullNamePrefab));
 
-  public GameObject GetUIPrefab(string title) => Resources.Load<GameObject>(string.Format("Common/UI/Prefabs/{0}", (object) title));
+  public GameObject GetUIPrefab(string title) => Resources.Load<GameObject>(string.Format("Common/UI/Prefabs/{0}", title));
 
-  public Sprite GetUISprite(string title) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/{0}", (object) title));
+  public Sprite GetUISprite(string title) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/{0}", title));
 
-  public Sprite GetSpriteArtifact(int upgrade, string key) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/Artifacts/{0}/{1}", (object) upgrade, (object) key));
+  public Sprite GetSpriteArtifact(int upgrade, string key) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/Artifacts/{0}/{1}", upgrade, key));
 
-  public AudioClip GetMusic(string title) => Resources.Load<AudioClip>(string.Format("Audio/Music/{0}", (object) title));
+  public AudioClip GetMusic(string title) => Resources.Load<AudioClip>(string.Format("Audio/Music/{0}", title));
 
-  public AudioClip GetSfx(string title) => Resources.Load<AudioClip>(string.Format("Audio/Sfx/{0}", (object) title));
+  public AudioClip GetSfx(string title) => Resources.Load<AudioClip>(string.Format("Audio/Sfx/{0}", title));
 
-  public Sprite GetAchievmentIcon(string title, string value) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/Achievments/{0}_{1}", (object) title, (object) value));
+  public Sprite GetAchievmentIcon(string title, string value) => Resources.Load<Sprite>(string.Format("Common/UI/Sprites/Achievments/{0}_{1}", title, value));
 
   public void LoadAllAnimatorsToCache()
   {
@@ -57,7 +57,7 @@ public class ResourcesManager : LocalSingletonBehaviour<ResourcesManager>
       this.GetClientAnimator(type, GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
   }
 
-  private RuntimeAnimatorController GetClientAnimatorFromCache(string key) => this.c_ClientAnimators.ContainsKey(key) ? this.c_ClientAnimators[key] : (RuntimeAnimatorController) null;
+  private RuntimeAnimatorController GetClientAnimatorFromCache(string key) => this.c_ClientAnimators.ContainsKey(key) ? this.c_ClientAnimators[key] : null;
 
   private void AddClientAnimatorToCache(string key, RuntimeAnimatorController animator, bool overwrite = true)
   {
