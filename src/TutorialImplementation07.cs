@@ -114,6 +114,6 @@ public class TutorialImplementation07 : TutorialImplementation
 			zero.y += objects[i].transform.position.y;
 			zero.z += objects[i].transform.position.z;
 		}
-		return zero / (float)count;
+		return zero / count;
 	}
 }

@@ -44,7 +44,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         if (!LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix))
             return;
 
-    	GameObject tutorialImplement = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+    	GameObject tutorialImplement = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
         tutorialImplement.name = string.Format("{0}{1}", "TutorialImplement", postfix);
         tutorialImplements.Add(tutorialImplement.GetComponent<TutorialImplementation>());
         tutorialImplements[tutorialImplements.Count-1].Launch();
@@ -57,7 +57,7 @@ public class TutorialManager : LocalSingletonBehaviour<TutorialManager>
         if (!LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix))
             return;
 
-        GameObject tutorialImplement = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject tutorialImplement = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetTutorialImplement(postfix), Vector3.zero, Quaternion.identity);
         tutorialImplement.name = string.Format("{0}{1}", "TutorialImplement", postfix);
         tutorialImplements.Add(tutorialImplement.GetComponent<TutorialImplementation>());
         tutorialImplements[tutorialImplements.Count-1].Launch();
