@@ -30,7 +30,7 @@ public class ComicsPage : MonoBehaviour
         {
             yield break;
         }
-        yield return new WaitForSeconds(0.2f);
+        yield return new WaitForSeconds(startComicsDelay);
         while (CurrentIndex < Frames.Length)
         {
             Frames[CurrentIndex].gameObject.SetActive(true);               
