@@ -214,13 +214,13 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
     /// </summary>
     public void SuccessOrder(ClientController clientController, int cost)
     {
-        var itemCoin = LocalSingletonBehaviour<ObjectPool>.I.GetItem(8);
-        itemCoin.transform.localPosition = Vector3.zero;
-        itemCoin.transform.position = clientController.SuccessTipPoint.transform.position;
-        itemCoin.transform.SetParent(LocalSingletonBehaviour<EffectsManager>.I.CanvasUI.transform, true);
-        itemCoin.transform.localScale = new Vector3(1, 1, 1);
-        itemCoin.transform.localRotation = Quaternion.identity;
-        itemCoin.GetComponent<UISuccessClientElement>().Init(cost);
+        var tipElement = LocalSingletonBehaviour<ObjectPool>.I.GetItem(8);
+        tipElement.transform.localPosition = Vector3.zero;
+        tipElement.transform.position = clientController.SuccessTipPoint.transform.position;
+        tipElement.transform.SetParent(LocalSingletonBehaviour<EffectsManager>.I.CanvasUI.transform, true);
+        tipElement.transform.localScale = new Vector3(1, 1, 1);
+        tipElement.transform.localRotation = Quaternion.identity;
+        tipElement.GetComponent<UISuccessClientElement>().Init(cost);
     }
 
     public void RemoveMeFromDrop(GameObject drop)

@@ -52,9 +52,9 @@ public class TutorialImplementationCollection : TutorialImplementation
 
     private void OnPanelAcceptArtifactOpen(Notification notification)
     {
-        GameObject buttonBack = GameObject.Find("AcceptBuy");
+        GameObject buttonBuy = GameObject.Find("AcceptBuy");
 
-        LocalSingletonBehaviour<TutorialManager>.I.SetArrow(buttonBack, SidesTutorialArrow.Left, 170f);
+        LocalSingletonBehaviour<TutorialManager>.I.SetArrow(buttonBuy, SidesTutorialArrow.Left, 170f);
         LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("tutorial_hnt_artifactshop_hint3"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().x, 0), SidesTutorialArrow.Left), false, false, 1f);
 
         SetInteretableButton("Refuse", false);
