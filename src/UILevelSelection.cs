@@ -37,23 +37,23 @@ public class UILevelSelection : MonoBehaviour
             targetScores = LevelInfo.DumpLevel.Scores;
         }
 
-        List<TaskGame> keysBonusTasks = new List<TaskGame>();
+        List<TaskGame> bonusTasks = new List<TaskGame>();
 
-        foreach (string i in LevelInfo.Level.BonusTasks.Keys)
+        foreach (string taskKey in LevelInfo.Level.BonusTasks.Keys)
         {
-            TaskGame task = new TaskGame(LevelInfo.Level.BonusTasks[i]);
-            task.MessageTask = string.Format(LocalizationManager.Instance.GetText(i), LevelInfo.Level.BonusTasks[i]);
-            task.KeyTask = i;
-            keysBonusTasks.Add(task);
+            TaskGame task = new TaskGame(LevelInfo.Level.BonusTasks[taskKey]);
+            task.MessageTask = string.Format(LocalizationManager.Instance.GetText(taskKey), LevelInfo.Level.BonusTasks[taskKey]);
+            task.KeyTask = taskKey;
+            bonusTasks.Add(task);
         }
 
         TaskGame bonusTaskFirst = null;
         TaskGame bonusTaskSecond = null;
 
-        if (keysBonusTasks.Count >= 2)
+        if (bonusTasks.Count >= 2)
         {
-            bonusTaskFirst = keysBonusTasks[0];
-            bonusTaskSecond = keysBonusTasks[1];
+            bonusTaskFirst = bonusTasks[0];
+            bonusTaskSecond = bonusTasks[1];
 
             if (LevelInfo.DumpLevel != null)
             {
@@ -68,9 +68,9 @@ public class UILevelSelection : MonoBehaviour
                 }
             }
         }
-        else if (keysBonusTasks.Count >= 1)
+        else if (bonusTasks.Count >= 1)
         {
-            bonusTaskFirst = keysBonusTasks[0];
+            bonusTaskFirst = bonusTasks[0];
             
             if (LevelInfo.DumpLevel != null && LevelInfo.DumpLevel.ProgressTasks.ContainsKey(bonusTaskFirst.KeyTask) && LevelInfo.DumpLevel.ProgressTasks[bonusTaskFirst.KeyTask])
             {
