@@ -39,12 +39,12 @@ namespace Cyvatix.Profiles
             }
 
             // A missing common-fields object gives settings with no common fields.
-            var struc = this.commonFields == null ? new BaseValueProvider[0] : this.commonFields.GetComponents<BaseValueProvider>();
+            var common = this.commonFields == null ? new BaseValueProvider[0] : this.commonFields.GetComponents<BaseValueProvider>();
             var player = this.defaultPlayerFields.GetComponents<BaseValueProvider>();
             // A missing CryptProvider is allowed, and null is then passed on as the cipher.
             var crypt = this.crypt == null ? null : this.crypt.GetCrypt();
 
-            ProfilesManager.Instance.Initialize(struc, player, version, crypt);
+            ProfilesManager.Instance.Initialize(common, player, version, crypt);
 
             Destroy(this.gameObject);
         }
