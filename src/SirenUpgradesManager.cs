@@ -53,7 +53,7 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
       else
       {
         LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(true);
-        NotificationCenter.DefaultCenter().PostNotification((Component) sirenUpgradesManager, "SetActiveAllObjects", (object) false);
+        NotificationCenter.DefaultCenter().PostNotification(sirenUpgradesManager, "SetActiveAllObjects", false);
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = false;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = false;
         Level currentLevel = LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel;
@@ -70,18 +70,18 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
         foreach (string nameObject in currentLevel.ObjectsUpgrades.Keys)
         {
           while (LocalSingletonBehaviour<LevelLoopManager>.I.IsPause)
-            yield return (object) null;
+            yield return null;
           if (previousUpgrades.ContainsKey(nameObject))
           {
             if (currentLevel.ObjectsUpgrades[nameObject] - previousUpgrades[nameObject] > 0)
-              yield return (object) sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
+              yield return sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
           }
           else
-            yield return (object) sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
+            yield return sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
         }
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = true;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = true;
-        NotificationCenter.DefaultCenter().PostNotification((Component) sirenUpgradesManager, "SetActiveAllObjects", (object) true);
+        NotificationCenter.DefaultCenter().PostNotification(sirenUpgradesManager, "SetActiveAllObjects", true);
         LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(false);
         LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
         sirenUpgradesManager.SirenEnd = true;
@@ -97,7 +97,7 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
       if (tables[index1].Number.Equals(index))
         return tables[index1];
     }
-    return (Table) null;
+    return null;
   }
 
   private IEnumerator HandlerUpgrade(string nameObject, int value)
@@ -110,49 +110,49 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
           if (value > 1)
           {
             LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.breadStand.GetInstance().GetComponent<StandObject>().GetPipe(value).transform.position, SidesTutorialArrow.Bot, 150f);
-            LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update02"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
-            yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+            LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update02"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
+            yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
             LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
             break;
           }
           break;
         case "Bar1PlatesNum":
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.bar.BarPlates[value - 1].gameObject.transform.position, SidesTutorialArrow.Bot, 200f);
-          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update01"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
-          yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update01"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
+          yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
           break;
         case "Fruitbin1":
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.fruitbin1.gameObject.transform.position, SidesTutorialArrow.Top, 200f);
-          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
-          yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
+          yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
           break;
         case "Fruitbin2":
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.fruitbin2.gameObject.transform.position, SidesTutorialArrow.Top, 200f);
-          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
-          yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
+          yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
           break;
         case "Fruitbin3":
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.fruitbin3.gameObject.transform.position, SidesTutorialArrow.Top, 200f);
-          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
-          yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+          LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update05"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Top));
+          yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
           LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
           break;
         case "Sauces1Ingredients":
           if (value > 1)
           {
             LocalSingletonBehaviour<TutorialManager>.I.SetArrow(this.saucesStand.GetInstance().GetComponent<StandObject>().GetPipe(value).transform.position, SidesTutorialArrow.Bot, 200f);
-            LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update04"), true, (Action) null, (Action) null, (Action) null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
-            yield return (object) LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
+            LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(LocalizationManager.Instance.GetText("game_txt_upgrade_update04"), true, null, null, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(0.0f, 0.0f, LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().z), SidesTutorialArrow.Bot));
+            yield return LocalSingletonBehaviour<UIManagerGame>.I.WaitForClosePanelHint();
             LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
             break;
           }
           break;
       }
     }
-    yield return (object) null;
+    yield return null;
   }
 
   private void Update()
@@ -169,12 +169,12 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
     this.StopAllCoroutines();
     if (!LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsClosing("PanelHint"))
     {
-      LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow((Action) null, (Action) null, "PanelHint");
+      LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint");
       LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
     }
     LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = true;
     LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = true;
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "SetActiveAllObjects", (object) true);
+    NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", true);
     LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(false);
     LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
     this.SirenEnd = true;
