@@ -37,23 +37,22 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
 
   public IEnumerator DoInit()
   {
-    SirenUpgradesManager sirenUpgradesManager = this;
-    sirenUpgradesManager.SirenEnd = false;
+    this.SirenEnd = false;
     if (GlobalSingletonBehaviour<UserData>.I.GetTutorialTurnState())
     {
-      sirenUpgradesManager.SirenEnd = true;
+      this.SirenEnd = true;
     }
     else
     {
       if (LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number.Equals(1) || LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number.Equals(21) || LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number.Equals(41))
       {
         LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
-        sirenUpgradesManager.SirenEnd = true;
+        this.SirenEnd = true;
       }
       else
       {
         LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(true);
-        NotificationCenter.DefaultCenter().PostNotification(sirenUpgradesManager, "SetActiveAllObjects", false);
+        NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", false);
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = false;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = false;
         Level currentLevel = LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel;
@@ -74,17 +73,17 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
           if (previousUpgrades.ContainsKey(nameObject))
           {
             if (currentLevel.ObjectsUpgrades[nameObject] - previousUpgrades[nameObject] > 0)
-              yield return sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
+              yield return this.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
           }
           else
-            yield return sirenUpgradesManager.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
+            yield return this.HandlerUpgrade(nameObject, currentLevel.ObjectsUpgrades[nameObject]);
         }
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = true;
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = true;
-        NotificationCenter.DefaultCenter().PostNotification(sirenUpgradesManager, "SetActiveAllObjects", true);
+        NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", true);
         LocalSingletonBehaviour<TutorialManager>.I.TutorialButton.SetActive(false);
         LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation();
-        sirenUpgradesManager.SirenEnd = true;
+        this.SirenEnd = true;
       }
     }
   }
