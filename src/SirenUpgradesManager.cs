@@ -88,13 +88,13 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
     }
   }
 
-  private Table GetTable(int index, List<Table> tables)
+  private Table GetTable(int number, List<Table> tables)
   {
     int count = tables.Count;
-    for (int index1 = 0; index1 < count; ++index1)
+    for (int i = 0; i < count; ++i)
     {
-      if (tables[index1].Number.Equals(index))
-        return tables[index1];
+      if (tables[i].Number.Equals(number))
+        return tables[i];
     }
     return null;
   }
