@@ -71,7 +71,7 @@ public class ShopInitManager : LocalSingletonBehaviour<ShopInitManager>
         // Инициализируем список апгрейдов для окружения
         LocalSingletonBehaviour<EnvironmentManager>.I.DoInit(numberWorld, GlobalSingletonBehaviour<UserData>.I.GetFinalUpgradesForShop(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()));
 
-        int costUpgrade = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue($"{"Bar1TraiesNum"}_{2}", $"CostUpgradeWorld{(int)LocalSingletonBehaviour<ShopInitManager>.I.CurrentWorld}"));
+        int costUpgrade = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue("Bar1TraiesNum_2", $"CostUpgradeWorld{(int)LocalSingletonBehaviour<ShopInitManager>.I.CurrentWorld}"));
 
         int lastPassedLevel = GetLastPassedLevel(GlobalSingletonBehaviour<UserData>.I.LoadedDumps);
 
