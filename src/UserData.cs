@@ -386,9 +386,9 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
                             break;
                     }
                 }
-                JSON tmpTml = new JSON();
-                tmpTml["options"] = arrJson;
-                ProfilesManager.Instance.Settings.SetValue(key, tmpTml.serialized);
+                JSON optionsJson = new JSON();
+                optionsJson["options"] = arrJson;
+                ProfilesManager.Instance.Settings.SetValue(key, optionsJson.serialized);
             }
         }
         ProfilesManager.Instance.SaveSettings();
@@ -523,37 +523,37 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
     /// <summary>
     /// Сохранить цацку.
     /// </summary>
-    /// <param name="needKey"></param>
+    /// <param name="key"></param>
     /// <param name="value"></param>
-    public void SaveArtifact(string needKey, int value) {
+    public void SaveArtifact(string key, int value) {
         // The cache uses the same prefixed key as storage, so "gem" is cached and saved as
         // "artifact_gem". The stored record is {"value": value}.
-        if ( !cachedArtifacts.ContainsKey(string.Format("artifact_{0}", needKey)) ) {
-            cachedArtifacts.Add(string.Format("artifact_{0}", needKey), value);
+        if ( !cachedArtifacts.ContainsKey(string.Format("artifact_{0}", key)) ) {
+            cachedArtifacts.Add(string.Format("artifact_{0}", key), value);
         } else {
-            cachedArtifacts[string.Format("artifact_{0}", needKey)] = value;
+            cachedArtifacts[string.Format("artifact_{0}", key)] = value;
         }
         JSON json = new JSON();
         json["value"] = value;
-        ProfilesManager.Instance.GetCurrentProfile(false).SetValue(string.Format("artifact_{0}", needKey), json.serialized);
+        ProfilesManager.Instance.GetCurrentProfile(false).SetValue(string.Format("artifact_{0}", key), json.serialized);
         ProfilesManager.Instance.SaveCurrentProfile();
     }
 
     /// <summary>
     /// Получить цацку. Если её нет, то -1.
     /// </summary>
-    /// <param name="needKey"></param>
+    /// <param name="key"></param>
     /// <returns></returns>
-    public int GetArtifact(string needKey) {
+    public int GetArtifact(string key) {
 
         // When the cache is not consulted, the value is read from the profile. The result is -1
         // when the record lacks "value", so 0 is a real stored count and not "absent".
-        if ( cachedArtifactsIsActual && cachedArtifacts.ContainsKey(string.Format("artifact_{0}", needKey)) ) {
-            return cachedArtifacts[string.Format("artifact_{0}", needKey)];
+        if ( cachedArtifactsIsActual && cachedArtifacts.ContainsKey(string.Format("artifact_{0}", key)) ) {
+            return cachedArtifacts[string.Format("artifact_{0}", key)];
         }
 
         JSON json = new JSON();
-        json.serialized = ProfilesManager.Instance.GetCurrentProfile(false).GetValue<string>(string.Format("artifact_{0}", needKey));
+        json.serialized = ProfilesManager.Instance.GetCurrentProfile(false).GetValue<string>(string.Format("artifact_{0}", key));
         if ( json.fields.ContainsKey("value") ) {
             return json.ToInt("value");
         }
@@ -710,7 +710,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
         // key.
         Dictionary<string, int> upgrades = new Dictionary<string, int>();
         int startNumberLevel = 20 * (world - 1) + 1;
-        for ( int currentLevelNumber = 20 * world, l = startNumberLevel; l < currentLevelNumber; l++ ) {
+        for ( int endNumberLevel = 20 * world, l = startNumberLevel; l < endNumberLevel; l++ ) {
             Level level = LevelsData.I.GetLevel(l);
             upgrades = MergeUpgrades(upgrades, level.ObjectsUpgrades);
         }
@@ -730,7 +730,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
         // no level past the first locked one adds caps.
         Dictionary<string, int> upgrades = UserData.I.GetUpgrades(world);
         int startNumberLevel = 20 * (world - 1) + 1;
-        for ( int currentLevelNumber = 20 * world, l = startNumberLevel; l < currentLevelNumber; l++ ) {
+        for ( int endNumberLevel = 20 * world, l = startNumberLevel; l < endNumberLevel; l++ ) {
             Level currLevel = LevelsData.I.GetLevel(l);
             Level prevLevel = LevelsData.I.GetLevel(l - 1);
 
@@ -761,7 +761,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
         // ending the loop, so later levels that pass are still merged.
         Dictionary<string, int> upgrades = UserData.I.GetUpgrades(world);
         int startNumberLevel = 20 * (world - 1) + 1;
-        for ( int currentLevelNumber = 20 * world, l = startNumberLevel; l < currentLevelNumber; l++ ) {
+        for ( int endNumberLevel = 20 * world, l = startNumberLevel; l < endNumberLevel; l++ ) {
             Level currLevel = LevelsData.I.GetLevel(l);
             Level prevLevel = LevelsData.I.GetLevel(l - 1);
 
@@ -814,7 +814,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
     public int GetMoney(int world) {
         int money = 0;
         int startNumberLevel = 20 * (world - 1) + 1;
-        for ( int currentLevelNumber = 20 * world, l = startNumberLevel; l < currentLevelNumber; l++ ) {
+        for ( int endNumberLevel = 20 * world, l = startNumberLevel; l < endNumberLevel; l++ ) {
             DumpLevel level = UserData.I.GetDumpLevel(l);
             money += level.Scores;
         }
