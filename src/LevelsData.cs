@@ -18,8 +18,7 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
         JSON json = new JSON();
         json.serialized = jsonstring;
 
-        JSON[] _loadedData = json.ToArray<JSON>("levels");
-        return _loadedData;
+        return json.ToArray<JSON>("levels");
     }
 
 	public void LoadLevels()
@@ -31,9 +30,9 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
 
 		JSON[] json = GetJsonLevels();
 		Levels = new Dictionary<int, Level>();
-		int i = json.Length, number = 0, time = 0, goalMoney = 0, expertMoney = 0, maxBonus = 0, bonusId = 0, upKeyValue = 0;
-        int tablesCount = 0, customersCount = 0, clientTime = 0, typeCustomer = 0, itemRequest = 0, countOrders = 0, delay = 0;
-        for (int l = 0; l < i; l++)
+		int levelsCount = json.Length, number = 0, time = 0, goalMoney = 0, expertMoney = 0, maxBonus = 0, bonusValue = 0, upKeyValue = 0;
+        int tablesCount = 0, customersCount = 0, clientTime = 0, typeCustomer = 0, upgradesCount = 0, countOrders = 0, delay = 0;
+        for (int l = 0; l < levelsCount; l++)
 		{
 			number = json[l].ToInt("number");
 			time = json[l].ToInt("time");
@@ -77,7 +76,7 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
 				}
 				tables.Add(new Table(tag, numTable, clients));
 			}
-			itemRequest = jsonUpgrades.Length;
+			upgradesCount = jsonUpgrades.Length;
 			for (int m = 0; m < jsonUpgrades.Length; m++)
 			{
 				string upkey = jsonUpgrades[m].ToString("key");
@@ -88,16 +87,16 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
 				}
 				upgrades.Add(upkey, upKeyValue);
 			}
-			bonusId = jsonBonusTasks.Length;
+			bonusValue = jsonBonusTasks.Length;
 			for (int m = 0; m < jsonBonusTasks.Length; m++)
 			{
 				string bkey = jsonBonusTasks[m].ToString("key");
-				bonusId = jsonBonusTasks[m].ToInt("value");
+				bonusValue = jsonBonusTasks[m].ToInt("value");
 				if (bonusTasks.ContainsKey(bkey))
 				{
 					continue;
 				}
-				bonusTasks.Add(bkey, bonusId);
+				bonusTasks.Add(bkey, bonusValue);
 			}
 			Levels.Add(number, (new Level(number, time, goalMoney, expertMoney, maxBonus, tables, upgrades, bonusTasks)));
 		}
