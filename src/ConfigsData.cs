@@ -60,13 +60,13 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
         for (int i = 0; i < customersJSONArray.Length; i++)
         {
             string nameObject = customersJSONArray[i].ToString("tag");
-            JSON[] customernParamsJSONArray = customersJSONArray[i].ToArray<JSON>("properties");
+            JSON[] customerParamsJSONArray = customersJSONArray[i].ToArray<JSON>("properties");
             Dictionary<string, object> customerProps = new Dictionary<string, object>();
 
-            for (int j = 0; j < customernParamsJSONArray.Length; j++)
+            for (int j = 0; j < customerParamsJSONArray.Length; j++)
             {
-                string nameObjectProperty = customernParamsJSONArray[j].ToString("name");
-                object valueObjectProperty = customernParamsJSONArray[j]["value"];
+                string nameObjectProperty = customerParamsJSONArray[j].ToString("name");
+                object valueObjectProperty = customerParamsJSONArray[j]["value"];
                 customerProps.Add(nameObjectProperty, valueObjectProperty);
             }
             customersConfigs.Add(nameObject, customerProps);
@@ -74,10 +74,10 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
 
         string serializedIngredients = File.ReadAllText(String.Format("{0}/Configs/{1}", Application.streamingAssetsPath, _fileConfigIngredients));
 
-        JSON ingredientssNode = new JSON();
-        ingredientssNode.serialized = serializedIngredients;
+        JSON ingredientsJSON = new JSON();
+        ingredientsJSON.serialized = serializedIngredients;
 
-        JSON[] ingredientsJSONArray = ingredientssNode.ToArray<JSON>("ingredients");
+        JSON[] ingredientsJSONArray = ingredientsJSON.ToArray<JSON>("ingredients");
         for (int i = 0; i < ingredientsJSONArray.Length; i++)
         {
             string name = ingredientsJSONArray[i].ToString("tag");
@@ -103,15 +103,15 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
         {
             string name = artifactsJSONArray[i].ToString("name");
             JSON[] artifactParamsJSONArray = artifactsJSONArray[i].ToArray<JSON>("properties");
-            Dictionary<string, object> artifcatProps = new Dictionary<string, object>();
+            Dictionary<string, object> artifactProps = new Dictionary<string, object>();
 
             for (int j = 0; j < artifactParamsJSONArray.Length; j++)
             {
                 string nameObjectProperty = artifactParamsJSONArray[j].ToString("name");
                 object valueObjectProperty = artifactParamsJSONArray[j]["value"];
-                artifcatProps.Add(nameObjectProperty, valueObjectProperty);
+                artifactProps.Add(nameObjectProperty, valueObjectProperty);
             }
-            artifactsConfigs.Add(name, artifcatProps);
+            artifactsConfigs.Add(name, artifactProps);
         }
     }
 
