@@ -19,7 +19,7 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
     /// <summary>
     /// The pop-up currently on screen, or null; at most one exists at a time.
     /// </summary>
-    UIAchievment observerUIAchievment;
+    UIAchievment currentUIAchievment;
     bool achievmentShowing;
 
     /// <summary>
@@ -59,26 +59,26 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
     /// </summary>
     public IEnumerator StartShowAchievements()
     {
-        while (queueTargets.Count > 0 || observerUIAchievment != null)
+        while (queueTargets.Count > 0 || currentUIAchievment != null)
         {
-            if (observerUIAchievment == null)
+            if (currentUIAchievment == null)
             {
-                observerUIAchievment = LocalSingletonBehaviour<ObjectPool>.I.GetItem(UIPoolingObject.UIAchievement, parent.transform).GetComponent<UIAchievment>();
+                currentUIAchievment = LocalSingletonBehaviour<ObjectPool>.I.GetItem(UIPoolingObject.UIAchievement, parent.transform).GetComponent<UIAchievment>();
 
                 // The localized name text is used as a format string whose argument is the target
                 // Value, e.g. a target of 50 fills {0} with 50.
-                observerUIAchievment.Init(pointStart.localPosition, pointEnd.localPosition, 
+                currentUIAchievment.Init(pointStart.localPosition, pointEnd.localPosition, 
                                           string.Format(LocalizationManager.Instance.GetText(GetIdAchievementName(queueTargets[0].ShortNameAchivement)), queueTargets[0].Value),
                                           queueTargets[0].Index, queueTargets[0].ShortNameAchivement);
-                observerUIAchievment.transform.SetAsFirstSibling();
+                currentUIAchievment.transform.SetAsFirstSibling();
                 // The head is removed only after Init has read it, keeping the queue in arrival
                 // order.
                 queueTargets.RemoveAt(0);
             }
-            else if (observerUIAchievment.IsDone)
+            else if (currentUIAchievment.IsDone)
             {
                 // Clearing the reference lets the next frame take the next queued target.
-                observerUIAchievment = null;
+                currentUIAchievment = null;
             }
 
             yield return null;
@@ -214,8 +214,8 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
 	{
 		// The notification data must be an AchievmentInfo, otherwise the cast throws; its Single
 		// flag is not read here.
-		AchievmentInfo inf = (AchievmentInfo)notification.data;
-		string shortName = inf.ShortName;
+		AchievmentInfo info = (AchievmentInfo)notification.data;
+		string shortName = info.ShortName;
 
         // Every achievement with a matching ShortName is updated, so duplicates created by
         // CreateAchievment would each receive the progress.
@@ -223,7 +223,7 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
         {
 			if (item.ShortName == shortName)
 			{
-                item.UpdateProgress(inf.DeltaProgress, inf.Count);
+                item.UpdateProgress(info.DeltaProgress, info.Count);
             }
         }
 	}
@@ -314,21 +314,21 @@ public class Achievment
     
     public void CheckUnlock()
 	{
-		AchievmentTarget tmpTarget = null;
+		AchievmentTarget reachedTarget = null;
         // Among targets not yet done whose Value is reached, only the last in list order is marked
         // and queued per call.
         foreach (var item in Targets)
         {
 			if (!item.Done && GetSumProgress() >= item.Value)
 			{
-                tmpTarget = item;
+                reachedTarget = item;
 			}
 		}
 
-		if (tmpTarget != null)
+		if (reachedTarget != null)
 		{
-            tmpTarget.Done = true;
-            LocalSingletonBehaviour<AchievementManager>.I.ShowUnlockAchivement(tmpTarget);
+            reachedTarget.Done = true;
+            LocalSingletonBehaviour<AchievementManager>.I.ShowUnlockAchivement(reachedTarget);
 		}
 	}
 
