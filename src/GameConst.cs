@@ -70,18 +70,18 @@ public static class GameConst
 
     public static int GetTimeWaitForCustomers(int world)
     {
-        var currId = 0;
+        var upgradedDecors = 0;
         Dictionary<string, int> upgrades = GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(world);
 
         foreach (string decor in DecorUpgrades)
         {
             if (upgrades.ContainsKey(decor) && upgrades[decor] > 1)
             {
-            	++currId;
+            	++upgradedDecors;
             }
         }
 
-    	return currId;
+    	return upgradedDecors;
     }
 	
 	/// <summary>
