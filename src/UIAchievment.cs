@@ -84,22 +84,22 @@ public class UIAchievment : MonoBehaviour
         middle_pnt.x = from.x + 0.0001f;
         middle_pnt.y = to.y + 0.0001f;
 
-        float curr_distance = 0f;
+        float travelledDistance = 0f;
         Vector3 currValue = Vector3.zero;
         Vector3 currPos = from;
         float startDistance = Vector3.Distance(currPos, to);
-        float currDistance = 0f;
+        float remainingDistance = 0f;
 
         while (Vector3.Distance(currPos, to) > 10f)
         {
-            currDistance = Vector3.Distance(currPos, to);
+            remainingDistance = Vector3.Distance(currPos, to);
             if (isOpen)
-                canvasGroup.alpha = (startDistance - currDistance) / startDistance;
+                canvasGroup.alpha = (startDistance - remainingDistance) / startDistance;
             else
-                canvasGroup.alpha = (currDistance) / startDistance;
+                canvasGroup.alpha = (remainingDistance) / startDistance;
             currValue = fly_direction * speed * Time.deltaTime;
-            curr_distance += currValue.magnitude;
-            currPos = Utils.GetBezier2Point(from, middle_pnt, to, Mathf.Clamp01(curr_distance / distance));
+            travelledDistance += currValue.magnitude;
+            currPos = Utils.GetBezier2Point(from, middle_pnt, to, Mathf.Clamp01(travelledDistance / distance));
             curr_direction = currPos - GetComponent<RectTransform>().localPosition;
             curr_direction.Normalize();
             GetComponent<RectTransform>().localPosition = currPos;
