@@ -93,11 +93,11 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 		}
 			
 		value = Mathf.Clamp(value, minUpgrade, int.MaxValue);
-		string KeyUpgradeNext = string.Format("{0}_{1}", KeyUpgrade, value);
+		string keyUpgradeNext = string.Format("{0}_{1}", KeyUpgrade, value);
 
 		if (objectController != null)
 		{
-			if (!objectController.CanBeUpgrade(KeyUpgradeNext))
+			if (!objectController.CanBeUpgrade(keyUpgradeNext))
 			{
 				base.gameObject.SetActive(false);
 				return;
@@ -105,11 +105,11 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 		}
 		else
 		{
-			bool NextCanBeUpgrated = Convert.ToBoolean(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(KeyUpgradeNext, "CanUpgradeNext"));
+			bool nextCanBeUpgraded = Convert.ToBoolean(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(keyUpgradeNext, "CanUpgradeNext"));
 
 			if (typeUpgrade == TypeUpgrade.Object)
 			{
-				if (!NextCanBeUpgrated)
+				if (!nextCanBeUpgraded)
 				{
 					base.gameObject.SetActive(false);
 					return;
@@ -119,7 +119,7 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 			{
 				if (value > 0)
 				{
-					if (!NextCanBeUpgrated)
+					if (!nextCanBeUpgraded)
 					{
 						base.gameObject.SetActive(false);
 						return;
