@@ -183,10 +183,10 @@ public class UIArtifact : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             return;
         }
 
-        SkillMeterData info = GetSkillMeterData(keyArtifact, upgradeValue);
+        SkillMeterData skillMeterData = GetSkillMeterData(keyArtifact, upgradeValue);
 
         LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(OnPanelAcceptOpen ,null, "PanelBuyArtifact", false, true, false, 0);
-        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelBuyArtifact").GetComponent<UIPanelBuyArtifact>().SkillMeterProgressBar.UpdateBar(info.Value, info.MaxValue, info.DemoValue, info.Type);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelBuyArtifact").GetComponent<UIPanelBuyArtifact>().SkillMeterProgressBar.UpdateBar(skillMeterData.Value, skillMeterData.MaxValue, skillMeterData.DemoValue, skillMeterData.Type);
         LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelBuyArtifact").GetComponent<UIPanelBuyArtifact>().Init(LocalizationManager.Instance.GetText("gui_txt10"), string.Format(LocalizationManager.Instance.GetText(string.Format("{0}_desc", GetIDArtifact(keyArtifact))), GetValueUpgradeForBar(keyArtifact, upgradeValue)), BuyCallback);
     }
 
@@ -297,42 +297,42 @@ public class UIArtifact : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
     private SkillMeterData GetSkillMeterData(string idArtifact, int currentUpgrade)
     {
-        SkillMeterData sk = new SkillMeterData();
+        SkillMeterData skillMeterData = new SkillMeterData();
 
         switch (idArtifact)
         {
             case "speedwaiter":
-                sk.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
-                sk.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
-                sk.MaxValue = 130;
-                sk.Type = SkillMeterData.Types.Speed;
+                skillMeterData.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
+                skillMeterData.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
+                skillMeterData.MaxValue = 130;
+                skillMeterData.Type = SkillMeterData.Types.Speed;
                 break;
             case "startmood":
-                sk.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "mood"));
-                sk.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "mood"));
-                sk.MaxValue = 9;
-                sk.Type = SkillMeterData.Types.Mood;
+                skillMeterData.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "mood"));
+                skillMeterData.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "mood"));
+                skillMeterData.MaxValue = 9;
+                skillMeterData.Type = SkillMeterData.Types.Mood;
                 break;
             case "timewait":
-                sk.Value = Mathf.RoundToInt(80 * System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", "timewait", currentUpgrade), "time"))) + GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
-                sk.DemoValue = sk.Value + 8;
-                sk.MaxValue = 113;
-                sk.Type = SkillMeterData.Types.Time;
+                skillMeterData.Value = Mathf.RoundToInt(80 * System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", "timewait", currentUpgrade), "time"))) + GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
+                skillMeterData.DemoValue = skillMeterData.Value + 8;
+                skillMeterData.MaxValue = 113;
+                skillMeterData.Type = SkillMeterData.Types.Time;
                 break;
             case "firework":
-                sk.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "tips"));
-                sk.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "tips"));
-                sk.MaxValue = 100;
-                sk.Type = SkillMeterData.Types.Tips;
+                skillMeterData.Value = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "tips"));
+                skillMeterData.DemoValue = System.Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "tips"));
+                skillMeterData.MaxValue = 100;
+                skillMeterData.Type = SkillMeterData.Types.Tips;
                 break;
             case "speeddog":
-                sk.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
-                sk.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
-                sk.MaxValue = 130;
-                sk.Type = SkillMeterData.Types.Speed;
+                skillMeterData.Value = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade), "speed")) * 100f);
+                skillMeterData.DemoValue = Mathf.RoundToInt(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("{0}_{1}", idArtifact, currentUpgrade + 1), "speed")) * 100f);
+                skillMeterData.MaxValue = 130;
+                skillMeterData.Type = SkillMeterData.Types.Speed;
                 break;
         }
 
-        return sk;
+        return skillMeterData;
     }
 }
