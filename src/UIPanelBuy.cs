@@ -34,9 +34,9 @@ public class UIPanelBuy : MonoBehaviour {
         }
     }
 
-    public void Init(string nameUpgrade, string descUpgrade, string costUpgrade, Vector3 position, MethodCallBack m_CallBack)
+    public void Init(string nameUpgrade, string descUpgrade, string costUpgrade, Vector3 position, MethodCallBack callBack)
     {
-        this.m_CallBack = m_CallBack;
+        this.m_CallBack = callBack;
 
         textNameUpgrade.text = nameUpgrade;
         textDescUpgrade.text = descUpgrade;

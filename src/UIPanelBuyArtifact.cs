@@ -32,9 +32,9 @@ public class UIPanelBuyArtifact : MonoBehaviour {
         }
     }
 
-    public void Init(string nameUpgrade, string descUpgrade, MethodCallBack m_CallBack)
+    public void Init(string nameUpgrade, string descUpgrade, MethodCallBack callBack)
     {
-        this.m_CallBack = m_CallBack;
+        this.m_CallBack = callBack;
 
         textNameUpgrade.text = nameUpgrade;
         textDescUpgrade.text = descUpgrade;
