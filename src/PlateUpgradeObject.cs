@@ -162,7 +162,7 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 
 	bool CanUpgrade()
 	{
-		return GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()) >= CostUpgrade ? true : false;
+		return GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()) >= CostUpgrade;
 	}
 
 	void Upgrade()

@@ -302,7 +302,7 @@ public class UserData : GlobalSingletonBehaviour<UserData> {
 
     public bool CurrentProfileIsSet() {
         // True exactly when the manager reports a current profile.
-        return ProfilesManager.Instance.GetCurrentProfile(false) != null ? true : false;
+        return ProfilesManager.Instance.GetCurrentProfile(false) != null;
     }
 
     #endregion
