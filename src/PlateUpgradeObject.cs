@@ -82,13 +82,13 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 	{
 		if (parentObject != null && !parentObject.activeSelf)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			return;
 		}
 
 		if (ObjectUpgrades.Length == 1 && !ObjectUpgrades[0].gameObject.activeSelf)
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 			return;
 		}
 			
@@ -99,7 +99,7 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 		{
 			if (!objectController.CanBeUpgrade(keyUpgradeNext))
 			{
-				base.gameObject.SetActive(false);
+				gameObject.SetActive(false);
 				return;
 			}
 		}
@@ -111,7 +111,7 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 			{
 				if (!nextCanBeUpgraded)
 				{
-					base.gameObject.SetActive(false);
+					gameObject.SetActive(false);
 					return;
 				}
 			}
@@ -121,14 +121,14 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 				{
 					if (!nextCanBeUpgraded)
 					{
-						base.gameObject.SetActive(false);
+						gameObject.SetActive(false);
 						return;
 					}
 				}
 				else
 				{
 					this.UpgradeValue = value + 1;
-					base.gameObject.SetActive(true);
+					gameObject.SetActive(true);
 					spriteRenderer.color = ColorPointerExit;
 					CostUpgrade = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", KeyUpgrade, this.UpgradeValue + 1), string.Format("CostUpgradeWorld{0}", (int)LocalSingletonBehaviour<ShopInitManager>.I.CurrentWorld)));
 
@@ -144,7 +144,7 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
 
 		if (CostUpgrade.Equals(0))
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 
 		CheckReady(GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()));
