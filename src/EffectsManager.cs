@@ -127,11 +127,11 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
     /// </summary>
     public bool EffectsIsExist(bool allowDrop = true)
     {
-        var drop = Drop.Count > 0 ? true : false;
-        var effects = countEffects > 0 ? true : false;
+        var drop = Drop.Count > 0;
+        var effects = countEffects > 0;
 
         if (allowDrop)
-            return drop || effects ? true : false;
+            return drop || effects;
         else
             return effects;
     }

@@ -29,7 +29,7 @@ public class LevelInfo
     {
         if (DumpLevel != null && Level != null)
         {
-            return DumpLevel.Scores >= Level.Goal ? true : false;
+            return DumpLevel.Scores >= Level.Goal;
         }
 
         return DumpLevel == null ? false : true;
