@@ -100,7 +100,7 @@ public abstract class ClientController : RootObject
     this.UpdateMood(0, false);
     this.cachedClientType = this.CurrentClient.Type;
     this.Animator.runtimeAnimatorController = LocalSingletonBehaviour<ResourcesManager>.I.GetClientAnimator(this.cachedClientType, GlobalSingletonBehaviour<TransitionManager>.I.GetWorldNum(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number));
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnOrderAdded", (object) client.Orders);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnOrderAdded", client.Orders);
     this.Animator.SetBool("LeavingAngry", false);
     this.Animator.SetTrigger("Appearing");
     this.StartCoroutine(this.Appearing());
@@ -169,17 +169,17 @@ public abstract class ClientController : RootObject
 
   protected void PlayPlayRandomSfxOrderComplete()
   {
-    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_bring{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_bring{0:00}", UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
   }
 
   protected void PlayPlayRandomSfxMenuGived()
   {
-    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_menu_give{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_menu_give{0:00}", UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
   }
 
   protected void PlayPlayRandomSfxMoneyTaked()
   {
-    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_money_take{0:00}", (object) UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
+    Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_money_take{0:00}", UnityEngine.Random.Range(1, 6))), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
   }
 
   private void PlayRandomSfx(AudioClip[] arrayClips, int indexStart, int indexEnd)
@@ -217,7 +217,7 @@ public abstract class ClientController : RootObject
   {
     this.isAppeared = true;
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_appear"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientAppear", (object) this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientAppear", this.clientTable);
     LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
   }
 
@@ -233,8 +233,8 @@ public abstract class ClientController : RootObject
     if (this.completeOrders != null)
       this.completeOrders.Clear();
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_exit_happy"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "AchievmentHandler", (object) this.achievmentInfo);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "ServeCustomersTask", (object) 1);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "AchievmentHandler", this.achievmentInfo);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "ServeCustomersTask", 1);
     this.bubble.Clean();
     this.ClearSpriteRenderer();
     this.IsReserved = false;
@@ -270,14 +270,14 @@ public abstract class ClientController : RootObject
   {
     this.IsLeaving = true;
     this.Animator.SetBool("LeavingAngry", true);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "NotToMissTask", (object) false);
-    yield return (object) new WaitForSeconds(this.CurrentClient.TimeExitAngry);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "NotToMissTask", false);
+    yield return new WaitForSeconds(this.CurrentClient.TimeExitAngry);
     if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
       this.Animator = this.GetComponent<Animator>();
-    while (!this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", (object) this.cachedClientType)))
-      yield return (object) null;
-    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", (object) this.cachedClientType)))
-      yield return (object) null;
+    while (!this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", this.cachedClientType)))
+      yield return null;
+    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", this.cachedClientType)))
+      yield return null;
     this.Animator.SetBool("LeavingAngry", false);
     if (this.CurrentClient.Orders.Count > 0)
       this.CurrentClient.Orders[0].Revealed = false;
@@ -285,7 +285,7 @@ public abstract class ClientController : RootObject
     this.ClearSpriteRenderer();
     this.CurrentClient = (Client) null;
     this.IsReserved = false;
-    yield return (object) new WaitForSeconds(0.1f);
+    yield return new WaitForSeconds(0.1f);
     this.ClearSpriteRenderer();
   }
 
@@ -297,9 +297,9 @@ public abstract class ClientController : RootObject
 
   protected System.Collections.IEnumerator Appearing()
   {
-    yield return (object) new WaitForSeconds(0.2f);
-    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Appearing", (object) this.cachedClientType)))
-      yield return (object) null;
+    yield return new WaitForSeconds(0.2f);
+    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Appearing", this.cachedClientType)))
+      yield return null;
     this.OnAppear();
   }
 
@@ -310,9 +310,9 @@ public abstract class ClientController : RootObject
     while (clientController.CurrentClient != null)
     {
       while (!clientController.IsMoodEnable)
-        yield return (object) null;
+        yield return null;
       while (!LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave)
-        yield return (object) null;
+        yield return null;
       if (clientController.CurrentClient != null)
       {
         if (clientController.CurrentClient.Mood > 0)
@@ -323,7 +323,7 @@ public abstract class ClientController : RootObject
             clientController.UpdateMood(-1, true);
             clientController.downTimeMood = 0.0f;
           }
-          yield return (object) null;
+          yield return null;
         }
         else
         {
@@ -345,14 +345,14 @@ public abstract class ClientController : RootObject
     clientController.CurrentState = ClientController.State.Ordering;
     clientController.bubble.Hide();
     clientController.Animator.SetBool("Ordering", true);
-    yield return (object) new WaitForSeconds(clientController.CurrentClient.TimeOrder);
+    yield return new WaitForSeconds(clientController.CurrentClient.TimeOrder);
     clientController.Animator.SetBool("Ordering", false);
     clientController.bubble.Show(clientController.CurrentClient.Orders, (BubbleController.Type) clientController.CurrentClient.Orders.Count);
     if (clientController.CurrentClient.Orders.Count > 0)
       clientController.CurrentClient.Orders[0].Revealed = true;
-    yield return (object) new WaitForSeconds(0.1f);
+    yield return new WaitForSeconds(0.1f);
     NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "UpdateInventory");
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnOrderAppear", (object) clientController.CurrentClient.Orders[0]);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnOrderAppear", clientController.CurrentClient.Orders[0]);
     clientController.CurrentState = ClientController.State.WaitForOrder;
     clientController.OnOrder();
   }
@@ -365,14 +365,14 @@ public abstract class ClientController : RootObject
     if (clientController.CurrentClient.MoodExitHappy > 0)
     {
       Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("boy_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-      NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnUpdateMoodCustomers", (object) clientController.CurrentClient.MoodExitHappy);
+      NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnUpdateMoodCustomers", clientController.CurrentClient.MoodExitHappy);
     }
     if ((UnityEngine.Object) clientController.Animator == (UnityEngine.Object) null)
       clientController.Animator = clientController.GetComponent<Animator>();
     clientController.Animator.SetTrigger("Leaving");
-    yield return (object) new WaitForSeconds(0.01f);
-    while (clientController.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Leaving", (object) clientController.cachedClientType)))
-      yield return (object) null;
+    yield return new WaitForSeconds(0.01f);
+    while (clientController.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Leaving", clientController.cachedClientType)))
+      yield return null;
     clientController.OnLeave();
   }
 
@@ -381,8 +381,8 @@ public abstract class ClientController : RootObject
     ClientController clientController = this;
     clientController.bubble.Hide();
     clientController.Animator.SetBool("Paying", true);
-    yield return (object) new WaitForSeconds(clientController.CurrentClient.TimePay);
-    yield return (object) new WaitForSeconds(0.6f);
+    yield return new WaitForSeconds(clientController.CurrentClient.TimePay);
+    yield return new WaitForSeconds(0.6f);
     clientController.Animator.SetBool("Paying", false);
     clientController.OnPay();
   }
@@ -390,7 +390,7 @@ public abstract class ClientController : RootObject
   public void b_GiveMenu()
   {
     this.IsOrdering = true;
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnMenuGived", (object) this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnMenuGived", this.clientTable);
     this.StartCoroutine(this.Ordering());
     this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
   }

@@ -70,7 +70,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
   private void ApplySpeed()
   {
     int artifact = GlobalSingletonBehaviour<UserData>.I.GetArtifact("speeddog");
-    this.SpeedFactor = System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("speeddog_{0}", (object) artifact), "speed"));
+    this.SpeedFactor = System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetArtifactPropertieValue(string.Format("speeddog_{0}", artifact), "speed"));
   }
 
   private void OnArtifactBought(Notification notification)

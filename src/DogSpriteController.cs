@@ -53,7 +53,7 @@ public class DogSpriteController : MonoBehaviour
     while (true)
     {
       this.anim.SetInteger("RandomIdle", UnityEngine.Random.Range(0, 3));
-      yield return (object) new WaitForSeconds(2f);
+      yield return new WaitForSeconds(2f);
     }
   }
 }

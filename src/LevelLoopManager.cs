@@ -78,8 +78,8 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           this.expertSfxPlayed = true;
         }
       }
-      NotificationCenter.DefaultCenter().PostNotification((Component) this, "EarnTask", (object) this.moneyLevel);
-      NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnMoneyCountChanged", (object) value);
+      NotificationCenter.DefaultCenter().PostNotification((Component) this, "EarnTask", this.moneyLevel);
+      NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnMoneyCountChanged", value);
     }
   }
 
@@ -125,15 +125,15 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
   {
     LevelLoopManager levelLoopManager = this;
     levelLoopManager.GameCycleStarted = true;
-    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "OnLevelStart", (object) levelLoopManager.Level.Number);
+    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "OnLevelStart", levelLoopManager.Level.Number);
     while (true)
     {
       while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
       {
         while (!levelLoopManager.TimerIsUnlock)
-          yield return (object) null;
+          yield return null;
         while (levelLoopManager.IsPause)
-          yield return (object) null;
+          yield return null;
         if (levelLoopManager.CanEnd)
           levelLoopManager.TimeLevel += Time.deltaTime;
         else if ((double) levelLoopManager.TimeLevel < (double) Mathf.FloorToInt((float) levelLoopManager.Level.Time * 0.95f))
@@ -143,18 +143,18 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           LocalSingletonBehaviour<CustomerManager>.I.AddClientInQueue(levelLoopManager.TimeLevel);
           LocalSingletonBehaviour<CustomerManager>.I.ActivateClient(levelLoopManager.TimeLevel);
         }
-        yield return (object) null;
+        yield return null;
       }
       while (LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
-        yield return (object) null;
+        yield return null;
       break;
     }
     LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();
-    yield return (object) new WaitForSeconds(0.1f);
+    yield return new WaitForSeconds(0.1f);
     while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
-      yield return (object) null;
+      yield return null;
     int HighMoneyLevel = GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores < levelLoopManager.MoneyLevel ? levelLoopManager.MoneyLevel : GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores;
-    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "NotToMissTask", (object) true);
+    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "NotToMissTask", true);
     if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Goal)
     {
       GlobalSingletonBehaviour<UserData>.I.Piasters += levelLoopManager.LocalEarnedPiasters;
@@ -164,9 +164,9 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
       {
         foreach (ParticleSystem expertEffect in levelLoopManager.expertEffects)
           expertEffect.Play();
-        yield return (object) new WaitForSeconds(2f);
+        yield return new WaitForSeconds(2f);
         levelLoopManager.achievmentInfoLevels.DeltaProgress = levelLoopManager.Level.Number;
-        NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", (object) levelLoopManager.achievmentInfoLevels);
+        NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoLevels);
       }
       System.Collections.Generic.Dictionary<string, bool> doneTasks = LocalSingletonBehaviour<BonusTaskManager>.I.GetDoneTasks();
       List<string> keysDoneTask = new List<string>();
@@ -176,12 +176,12 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
         {
           keysDoneTask.Add(key);
           levelLoopManager.achievmentInfoTasks.DeltaProgress = keysDoneTask.Count - 1;
-          NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", (object) levelLoopManager.achievmentInfoTasks);
+          NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoTasks);
         }
       }
       LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();
       while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
-        yield return (object) null;
+        yield return null;
       levelLoopManager.CurrentDump = new DumpLevel();
       Level currLevel = levelLoopManager.GetCurrentLevel();
       levelLoopManager.CurrentDump.Number = currLevel.Number;
@@ -191,7 +191,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     }
     else
       SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("time_is_up"));
-    yield return (object) new WaitForSeconds(0.3f);
+    yield return new WaitForSeconds(0.3f);
     if (GlobalSingletonBehaviour<ProjectSettings>.I.isLORVOZA_Survey && levelLoopManager.Level.Number.Equals(16))
     {
       GlobalSingletonBehaviour<TransitionManager>.I.MustOpenDemoWindow = true;

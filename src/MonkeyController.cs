@@ -37,8 +37,8 @@ public class MonkeyController : MonoBehaviour
     monkeyController.IsEating = true;
     monkeyController.animator.SetBool("eating", true);
     while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
-      yield return (object) null;
-    yield return (object) new WaitForSeconds(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue("Monkey", "EatDuration")));
+      yield return null;
+    yield return new WaitForSeconds(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue("Monkey", "EatDuration")));
     monkeyController.animator.SetBool("eating", false);
     monkeyController.IsEating = false;
   }
@@ -49,9 +49,9 @@ public class MonkeyController : MonoBehaviour
     monkeyController.IsStanding = true;
     monkeyController.animator.SetTrigger("standing");
     while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
-      yield return (object) null;
+      yield return null;
     while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Standing"))
-      yield return (object) null;
+      yield return null;
     monkeyController.IsStanding = false;
   }
 }

@@ -48,7 +48,7 @@ public class PhotoZoneClientController : ClientController, IClientController
   public override void OnAppear()
   {
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("photozone_customer_appear"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnClientAppear", (object) this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnClientAppear", this.clientTable);
     this.CurrentState = ClientController.State.WaitForOrder;
     this.bubble.Show(this.CurrentClient.Orders, BubbleController.Type.One);
     if (this.CurrentClient.Orders.Count > 0)
@@ -63,7 +63,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     this.bubble.Hide();
     this.monkeyController.Eat();
     while (this.monkeyController.IsEating)
-      yield return (object) null;
+      yield return null;
     this.bubble.Show((List<ClientOrder>) null, BubbleController.Type.Snapshot);
     NotificationCenter.DefaultCenter().PostNotification((Component) this, "ClientReadyToSnapshot");
     this.CanShapshot = true;
@@ -74,7 +74,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     this.bubble.Hide();
     this.monkeyController.Stand();
     while (this.monkeyController.IsStanding)
-      yield return (object) null;
+      yield return null;
     this.IsLeaving = true;
     this.CurrentState = ClientController.State.None;
     this.bubble.Hide();
@@ -125,8 +125,8 @@ public class PhotoZoneClientController : ClientController, IClientController
             else
               this.bubble.Show(this.CurrentClient.Orders, BubbleController.Type.One);
             this.PlayPlayRandomSfxOrderComplete();
-            NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", (object) current);
-            NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", (object) current.ingredient);
+            NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", current);
+            NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", current.ingredient);
             this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
             break;
           }
@@ -157,8 +157,8 @@ public class PhotoZoneClientController : ClientController, IClientController
         this.CurrentClient.Orders.Remove(current);
         this.completeOrders.Add(current);
         this.PlayPlayRandomSfxOrderComplete();
-        NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", (object) current);
-        NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", (object) current.ingredient);
+        NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", current);
+        NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", current.ingredient);
         this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
       }
     }

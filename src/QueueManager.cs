@@ -56,9 +56,9 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
         queueManager.orderQueue.RemoveAt(0);
         queueManager.agentController.Target = queueManager.currentObject.Target;
         queueManager.processing = true;
-        yield return (object) queueManager.WaitForArrival();
+        yield return queueManager.WaitForArrival();
       }
-      yield return (object) null;
+      yield return null;
     }
   }
 
@@ -66,9 +66,9 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
   {
     QueueManager queueManager = this;
     while ((double) Vector3.Distance(queueManager.GetCorrectPosition(queueManager.currentObject.Target.position), queueManager.GetCorrectPosition(queueManager.GetAgentPos())) > 70.0)
-      yield return (object) null;
+      yield return null;
     queueManager.agentController.Target = (Transform) null;
-    yield return (object) queueManager.currentObject.StartCoroutine(queueManager.currentObject.ProcessOrder());
+    yield return queueManager.currentObject.StartCoroutine(queueManager.currentObject.ProcessOrder());
   }
 
   public Vector3 GetCorrectPosition(Vector3 input) => new Vector3(input.x, 0.0f, input.z);
