@@ -83,9 +83,9 @@ public abstract class ClientController : RootObject
     this.clientParticleSystem = this.GetComponent<ParticleSystem>();
     this.moodMeter.Show(false);
     this.IsReserved = false;
-    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnFireworkBlownUp");
-    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnInventoryUpdate");
-    NotificationCenter.DefaultCenter().AddObserver((UnityEngine.Component) this, "OnUpdateMoodCustomers");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnFireworkBlownUp");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnInventoryUpdate");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnUpdateMoodCustomers");
   }
 
   public virtual void Init(Client client)
@@ -100,7 +100,7 @@ public abstract class ClientController : RootObject
     this.UpdateMood(0, false);
     this.cachedClientType = this.CurrentClient.Type;
     this.Animator.runtimeAnimatorController = LocalSingletonBehaviour<ResourcesManager>.I.GetClientAnimator(this.cachedClientType, GlobalSingletonBehaviour<TransitionManager>.I.GetWorldNum(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number));
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnOrderAdded", client.Orders);
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderAdded", client.Orders);
     this.Animator.SetBool("LeavingAngry", false);
     this.Animator.SetTrigger("Appearing");
     this.StartCoroutine(this.Appearing());
@@ -217,7 +217,7 @@ public abstract class ClientController : RootObject
   {
     this.isAppeared = true;
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_appear"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientAppear", this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnClientAppear", this.clientTable);
     LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
   }
 
@@ -225,7 +225,7 @@ public abstract class ClientController : RootObject
   {
     this.bubble.Show((System.Collections.Generic.List<ClientOrder>) null, BubbleController.Type.Cash);
     this.CurrentState = ClientController.State.WaitForCheck;
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnClientPay");
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnClientPay");
   }
 
   public void OnLeave()
@@ -233,8 +233,8 @@ public abstract class ClientController : RootObject
     if (this.completeOrders != null)
       this.completeOrders.Clear();
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("customer_exit_happy"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "AchievmentHandler", this.achievmentInfo);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "ServeCustomersTask", 1);
+    NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", this.achievmentInfo);
+    NotificationCenter.DefaultCenter().PostNotification(this, "ServeCustomersTask", 1);
     this.bubble.Clean();
     this.ClearSpriteRenderer();
     this.IsReserved = false;
@@ -270,7 +270,7 @@ public abstract class ClientController : RootObject
   {
     this.IsLeaving = true;
     this.Animator.SetBool("LeavingAngry", true);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "NotToMissTask", false);
+    NotificationCenter.DefaultCenter().PostNotification(this, "NotToMissTask", false);
     yield return new WaitForSeconds(this.CurrentClient.TimeExitAngry);
     if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
       this.Animator = this.GetComponent<Animator>();
@@ -351,8 +351,8 @@ public abstract class ClientController : RootObject
     if (clientController.CurrentClient.Orders.Count > 0)
       clientController.CurrentClient.Orders[0].Revealed = true;
     yield return new WaitForSeconds(0.1f);
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "UpdateInventory");
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnOrderAppear", clientController.CurrentClient.Orders[0]);
+    NotificationCenter.DefaultCenter().PostNotification(clientController, "UpdateInventory");
+    NotificationCenter.DefaultCenter().PostNotification(clientController, "OnOrderAppear", clientController.CurrentClient.Orders[0]);
     clientController.CurrentState = ClientController.State.WaitForOrder;
     clientController.OnOrder();
   }
@@ -365,7 +365,7 @@ public abstract class ClientController : RootObject
     if (clientController.CurrentClient.MoodExitHappy > 0)
     {
       Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("boy_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-      NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) clientController, "OnUpdateMoodCustomers", clientController.CurrentClient.MoodExitHappy);
+      NotificationCenter.DefaultCenter().PostNotification(clientController, "OnUpdateMoodCustomers", clientController.CurrentClient.MoodExitHappy);
     }
     if ((UnityEngine.Object) clientController.Animator == (UnityEngine.Object) null)
       clientController.Animator = clientController.GetComponent<Animator>();
@@ -390,7 +390,7 @@ public abstract class ClientController : RootObject
   public void b_GiveMenu()
   {
     this.IsOrdering = true;
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnMenuGived", this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnMenuGived", this.clientTable);
     this.StartCoroutine(this.Ordering());
     this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
   }
@@ -411,7 +411,7 @@ public abstract class ClientController : RootObject
   public void b_TakePayment()
   {
     this.StartCoroutine(this.Leaving());
-    NotificationCenter.DefaultCenter().PostNotification((UnityEngine.Component) this, "OnTakePayment");
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnTakePayment");
     this.TakePayment();
     this.bubble.HideCash();
     this.TryDropTips();

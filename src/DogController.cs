@@ -63,7 +63,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
 
   private void Awake()
   {
-    NotificationCenter.DefaultCenter().AddObserver((Component) this, "OnArtifactBought");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnArtifactBought");
     this.ApplySpeed();
   }
 

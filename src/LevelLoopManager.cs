@@ -78,8 +78,8 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           this.expertSfxPlayed = true;
         }
       }
-      NotificationCenter.DefaultCenter().PostNotification((Component) this, "EarnTask", this.moneyLevel);
-      NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnMoneyCountChanged", value);
+      NotificationCenter.DefaultCenter().PostNotification(this, "EarnTask", this.moneyLevel);
+      NotificationCenter.DefaultCenter().PostNotification(this, "OnMoneyCountChanged", value);
     }
   }
 
@@ -125,7 +125,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
   {
     LevelLoopManager levelLoopManager = this;
     levelLoopManager.GameCycleStarted = true;
-    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "OnLevelStart", levelLoopManager.Level.Number);
+    NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "OnLevelStart", levelLoopManager.Level.Number);
     while (true)
     {
       while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
@@ -154,7 +154,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
       yield return null;
     int HighMoneyLevel = GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores < levelLoopManager.MoneyLevel ? levelLoopManager.MoneyLevel : GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores;
-    NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "NotToMissTask", true);
+    NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "NotToMissTask", true);
     if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Goal)
     {
       GlobalSingletonBehaviour<UserData>.I.Piasters += levelLoopManager.LocalEarnedPiasters;
@@ -166,7 +166,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           expertEffect.Play();
         yield return new WaitForSeconds(2f);
         levelLoopManager.achievmentInfoLevels.DeltaProgress = levelLoopManager.Level.Number;
-        NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoLevels);
+        NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoLevels);
       }
       System.Collections.Generic.Dictionary<string, bool> doneTasks = LocalSingletonBehaviour<BonusTaskManager>.I.GetDoneTasks();
       List<string> keysDoneTask = new List<string>();
@@ -176,7 +176,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
         {
           keysDoneTask.Add(key);
           levelLoopManager.achievmentInfoTasks.DeltaProgress = keysDoneTask.Count - 1;
-          NotificationCenter.DefaultCenter().PostNotification((Component) levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoTasks);
+          NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoTasks);
         }
       }
       LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();

@@ -7,9 +7,9 @@ public class OrdersManager : LocalSingletonBehaviour<OrdersManager>
 
   public void DoInit()
   {
-    NotificationCenter.DefaultCenter().AddObserver((Component) this, "OnInventoryUpdate");
-    NotificationCenter.DefaultCenter().AddObserver((Component) this, "OnOrderAdded");
-    NotificationCenter.DefaultCenter().AddObserver((Component) this, "OnOrderCompleted");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnInventoryUpdate");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnOrderAdded");
+    NotificationCenter.DefaultCenter().AddObserver(this, "OnOrderCompleted");
   }
 
   private void OnOrderAdded(Notification notification)

@@ -26,7 +26,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     base.Init(client);
     if (this.CurrentClient.Orders.Count > 0)
       this.CurrentClient.Orders[0].Revealed = true;
-    NotificationCenter.DefaultCenter().AddObserver((Component) this, "SnapshotCamera");
+    NotificationCenter.DefaultCenter().AddObserver(this, "SnapshotCamera");
   }
 
   public override void WaiterArrived()
@@ -41,20 +41,20 @@ public class PhotoZoneClientController : ClientController, IClientController
   {
     this.UpdateMood(2, false);
     this.StartCoroutine(this.Snapshoting());
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnClientSnapshoted");
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnClientSnapshoted");
     this.IsMoodEnable = true;
   }
 
   public override void OnAppear()
   {
     Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("photozone_customer_appear"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnClientAppear", this.clientTable);
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnClientAppear", this.clientTable);
     this.CurrentState = ClientController.State.WaitForOrder;
     this.bubble.Show(this.CurrentClient.Orders, BubbleController.Type.One);
     if (this.CurrentClient.Orders.Count > 0)
       this.CurrentClient.Orders[0].Revealed = true;
     this.ShowMoodMeter(true);
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "UpdateInventory");
+    NotificationCenter.DefaultCenter().PostNotification(this, "UpdateInventory");
     this.isAppeared = true;
   }
 
@@ -65,7 +65,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     while (this.monkeyController.IsEating)
       yield return null;
     this.bubble.Show((List<ClientOrder>) null, BubbleController.Type.Snapshot);
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "ClientReadyToSnapshot");
+    NotificationCenter.DefaultCenter().PostNotification(this, "ClientReadyToSnapshot");
     this.CanShapshot = true;
   }
 
@@ -82,7 +82,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     this.TryDropTips(this.dropValue);
     this.StartCoroutine(this.Leaving());
     this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
-    NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnTakePayment");
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnTakePayment");
     this.TakePayment();
   }
 
@@ -125,8 +125,8 @@ public class PhotoZoneClientController : ClientController, IClientController
             else
               this.bubble.Show(this.CurrentClient.Orders, BubbleController.Type.One);
             this.PlayPlayRandomSfxOrderComplete();
-            NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", current);
-            NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", current.ingredient);
+            NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderCompleted", current);
+            NotificationCenter.DefaultCenter().PostNotification(this, "RemoveFromInventory", current.ingredient);
             this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
             break;
           }
@@ -157,8 +157,8 @@ public class PhotoZoneClientController : ClientController, IClientController
         this.CurrentClient.Orders.Remove(current);
         this.completeOrders.Add(current);
         this.PlayPlayRandomSfxOrderComplete();
-        NotificationCenter.DefaultCenter().PostNotification((Component) this, "OnOrderCompleted", current);
-        NotificationCenter.DefaultCenter().PostNotification((Component) this, "RemoveFromInventory", current.ingredient);
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderCompleted", current);
+        NotificationCenter.DefaultCenter().PostNotification(this, "RemoveFromInventory", current.ingredient);
         this.UpdateMood(this.CurrentClient.MoodFromWaiter, false);
       }
     }
