@@ -305,30 +305,29 @@ public abstract class ClientController : RootObject
 
   private System.Collections.IEnumerator Processing()
   {
-    ClientController clientController = this;
-    clientController.downTimeMood = 0.0f;
-    while (clientController.CurrentClient != null)
+    this.downTimeMood = 0.0f;
+    while (this.CurrentClient != null)
     {
-      while (!clientController.IsMoodEnable)
+      while (!this.IsMoodEnable)
         yield return null;
       while (!LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave)
         yield return null;
-      if (clientController.CurrentClient != null)
+      if (this.CurrentClient != null)
       {
-        if (clientController.CurrentClient.Mood > 0)
+        if (this.CurrentClient.Mood > 0)
         {
-          clientController.downTimeMood += UnityEngine.Time.deltaTime;
-          if ((double) clientController.downTimeMood >= (double) clientController.CurrentClient.GetTimeDropOneMoodPoint())
+          this.downTimeMood += UnityEngine.Time.deltaTime;
+          if ((double) this.downTimeMood >= (double) this.CurrentClient.GetTimeDropOneMoodPoint())
           {
-            clientController.UpdateMood(-1, true);
-            clientController.downTimeMood = 0.0f;
+            this.UpdateMood(-1, true);
+            this.downTimeMood = 0.0f;
           }
           yield return null;
         }
         else
         {
-          clientController.ShowMoodMeter(false);
-          clientController.OnPreAngryLeave();
+          this.ShowMoodMeter(false);
+          this.OnPreAngryLeave();
           yield break;
         }
       }
@@ -341,50 +340,47 @@ public abstract class ClientController : RootObject
 
   protected System.Collections.IEnumerator Ordering()
   {
-    ClientController clientController = this;
-    clientController.CurrentState = ClientController.State.Ordering;
-    clientController.bubble.Hide();
-    clientController.Animator.SetBool("Ordering", true);
-    yield return new WaitForSeconds(clientController.CurrentClient.TimeOrder);
-    clientController.Animator.SetBool("Ordering", false);
-    clientController.bubble.Show(clientController.CurrentClient.Orders, (BubbleController.Type) clientController.CurrentClient.Orders.Count);
-    if (clientController.CurrentClient.Orders.Count > 0)
-      clientController.CurrentClient.Orders[0].Revealed = true;
+    this.CurrentState = ClientController.State.Ordering;
+    this.bubble.Hide();
+    this.Animator.SetBool("Ordering", true);
+    yield return new WaitForSeconds(this.CurrentClient.TimeOrder);
+    this.Animator.SetBool("Ordering", false);
+    this.bubble.Show(this.CurrentClient.Orders, (BubbleController.Type) this.CurrentClient.Orders.Count);
+    if (this.CurrentClient.Orders.Count > 0)
+      this.CurrentClient.Orders[0].Revealed = true;
     yield return new WaitForSeconds(0.1f);
-    NotificationCenter.DefaultCenter().PostNotification(clientController, "UpdateInventory");
-    NotificationCenter.DefaultCenter().PostNotification(clientController, "OnOrderAppear", clientController.CurrentClient.Orders[0]);
-    clientController.CurrentState = ClientController.State.WaitForOrder;
-    clientController.OnOrder();
+    NotificationCenter.DefaultCenter().PostNotification(this, "UpdateInventory");
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderAppear", this.CurrentClient.Orders[0]);
+    this.CurrentState = ClientController.State.WaitForOrder;
+    this.OnOrder();
   }
 
   protected System.Collections.IEnumerator Leaving()
   {
-    ClientController clientController = this;
-    clientController.IsLeaving = true;
-    clientController.ShowMoodMeter(false);
-    if (clientController.CurrentClient.MoodExitHappy > 0)
+    this.IsLeaving = true;
+    this.ShowMoodMeter(false);
+    if (this.CurrentClient.MoodExitHappy > 0)
     {
       Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("boy_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
-      NotificationCenter.DefaultCenter().PostNotification(clientController, "OnUpdateMoodCustomers", clientController.CurrentClient.MoodExitHappy);
+      NotificationCenter.DefaultCenter().PostNotification(this, "OnUpdateMoodCustomers", this.CurrentClient.MoodExitHappy);
     }
-    if ((UnityEngine.Object) clientController.Animator == (UnityEngine.Object) null)
-      clientController.Animator = clientController.GetComponent<Animator>();
-    clientController.Animator.SetTrigger("Leaving");
+    if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
+      this.Animator = this.GetComponent<Animator>();
+    this.Animator.SetTrigger("Leaving");
     yield return new WaitForSeconds(0.01f);
-    while (clientController.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Leaving", clientController.cachedClientType)))
+    while (this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_Leaving", this.cachedClientType)))
       yield return null;
-    clientController.OnLeave();
+    this.OnLeave();
   }
 
   protected System.Collections.IEnumerator Paying()
   {
-    ClientController clientController = this;
-    clientController.bubble.Hide();
-    clientController.Animator.SetBool("Paying", true);
-    yield return new WaitForSeconds(clientController.CurrentClient.TimePay);
+    this.bubble.Hide();
+    this.Animator.SetBool("Paying", true);
+    yield return new WaitForSeconds(this.CurrentClient.TimePay);
     yield return new WaitForSeconds(0.6f);
-    clientController.Animator.SetBool("Paying", false);
-    clientController.OnPay();
+    this.Animator.SetBool("Paying", false);
+    this.OnPay();
   }
 
   public void b_GiveMenu()

@@ -123,25 +123,24 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 
   private IEnumerator GameCycle()
   {
-    LevelLoopManager levelLoopManager = this;
-    levelLoopManager.GameCycleStarted = true;
-    NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "OnLevelStart", levelLoopManager.Level.Number);
+    this.GameCycleStarted = true;
+    NotificationCenter.DefaultCenter().PostNotification(this, "OnLevelStart", this.Level.Number);
     while (true)
     {
       while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
       {
-        while (!levelLoopManager.TimerIsUnlock)
+        while (!this.TimerIsUnlock)
           yield return null;
-        while (levelLoopManager.IsPause)
+        while (this.IsPause)
           yield return null;
-        if (levelLoopManager.CanEnd)
-          levelLoopManager.TimeLevel += Time.deltaTime;
-        else if ((double) levelLoopManager.TimeLevel < (double) Mathf.FloorToInt((float) levelLoopManager.Level.Time * 0.95f))
-          levelLoopManager.TimeLevel += Time.deltaTime;
-        if (levelLoopManager.OrderIsOpen)
+        if (this.CanEnd)
+          this.TimeLevel += Time.deltaTime;
+        else if ((double) this.TimeLevel < (double) Mathf.FloorToInt((float) this.Level.Time * 0.95f))
+          this.TimeLevel += Time.deltaTime;
+        if (this.OrderIsOpen)
         {
-          LocalSingletonBehaviour<CustomerManager>.I.AddClientInQueue(levelLoopManager.TimeLevel);
-          LocalSingletonBehaviour<CustomerManager>.I.ActivateClient(levelLoopManager.TimeLevel);
+          LocalSingletonBehaviour<CustomerManager>.I.AddClientInQueue(this.TimeLevel);
+          LocalSingletonBehaviour<CustomerManager>.I.ActivateClient(this.TimeLevel);
         }
         yield return null;
       }
@@ -153,20 +152,20 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     yield return new WaitForSeconds(0.1f);
     while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
       yield return null;
-    int HighMoneyLevel = GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores < levelLoopManager.MoneyLevel ? levelLoopManager.MoneyLevel : GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(levelLoopManager.GetCurrentLevel().Number).Scores;
-    NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "NotToMissTask", true);
-    if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Goal)
+    int HighMoneyLevel = GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(this.GetCurrentLevel().Number).Scores < this.MoneyLevel ? this.MoneyLevel : GlobalSingletonBehaviour<UserData>.I.GetDumpLevel(this.GetCurrentLevel().Number).Scores;
+    NotificationCenter.DefaultCenter().PostNotification(this, "NotToMissTask", true);
+    if (this.MoneyLevel >= this.GetCurrentLevel().Goal)
     {
-      GlobalSingletonBehaviour<UserData>.I.Piasters += levelLoopManager.LocalEarnedPiasters;
-      levelLoopManager.LocalEarnedPiasters = 0;
+      GlobalSingletonBehaviour<UserData>.I.Piasters += this.LocalEarnedPiasters;
+      this.LocalEarnedPiasters = 0;
       GlobalSingletonBehaviour<UserData>.I.SavePiasters();
-      if (levelLoopManager.MoneyLevel >= levelLoopManager.GetCurrentLevel().Expert)
+      if (this.MoneyLevel >= this.GetCurrentLevel().Expert)
       {
-        foreach (ParticleSystem expertEffect in levelLoopManager.expertEffects)
+        foreach (ParticleSystem expertEffect in this.expertEffects)
           expertEffect.Play();
         yield return new WaitForSeconds(2f);
-        levelLoopManager.achievmentInfoLevels.DeltaProgress = levelLoopManager.Level.Number;
-        NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoLevels);
+        this.achievmentInfoLevels.DeltaProgress = this.Level.Number;
+        NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", this.achievmentInfoLevels);
       }
       System.Collections.Generic.Dictionary<string, bool> doneTasks = LocalSingletonBehaviour<BonusTaskManager>.I.GetDoneTasks();
       List<string> keysDoneTask = new List<string>();
@@ -175,24 +174,24 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
         if (doneTasks[key])
         {
           keysDoneTask.Add(key);
-          levelLoopManager.achievmentInfoTasks.DeltaProgress = keysDoneTask.Count - 1;
-          NotificationCenter.DefaultCenter().PostNotification(levelLoopManager, "AchievmentHandler", levelLoopManager.achievmentInfoTasks);
+          this.achievmentInfoTasks.DeltaProgress = keysDoneTask.Count - 1;
+          NotificationCenter.DefaultCenter().PostNotification(this, "AchievmentHandler", this.achievmentInfoTasks);
         }
       }
       LocalSingletonBehaviour<EffectsManager>.I.ShowAchievments();
       while (LocalSingletonBehaviour<EffectsManager>.I.EffectsIsExist())
         yield return null;
-      levelLoopManager.CurrentDump = new DumpLevel();
-      Level currLevel = levelLoopManager.GetCurrentLevel();
-      levelLoopManager.CurrentDump.Number = currLevel.Number;
-      levelLoopManager.CurrentDump.Scores = HighMoneyLevel;
-      levelLoopManager.CurrentDump.ProgressTasks = doneTasks;
-      GlobalSingletonBehaviour<UserData>.I.SaveDump(levelLoopManager.CurrentDump);
+      this.CurrentDump = new DumpLevel();
+      Level currLevel = this.GetCurrentLevel();
+      this.CurrentDump.Number = currLevel.Number;
+      this.CurrentDump.Scores = HighMoneyLevel;
+      this.CurrentDump.ProgressTasks = doneTasks;
+      GlobalSingletonBehaviour<UserData>.I.SaveDump(this.CurrentDump);
     }
     else
       SingletonGlobal<AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("time_is_up"));
     yield return new WaitForSeconds(0.3f);
-    if (GlobalSingletonBehaviour<ProjectSettings>.I.isLORVOZA_Survey && levelLoopManager.Level.Number.Equals(16))
+    if (GlobalSingletonBehaviour<ProjectSettings>.I.isLORVOZA_Survey && this.Level.Number.Equals(16))
     {
       GlobalSingletonBehaviour<TransitionManager>.I.MustOpenDemoWindow = true;
       GlobalSingletonBehaviour<TransitionManager>.I.LoadMetaMap();

@@ -33,25 +33,23 @@ public class MonkeyController : MonoBehaviour
 
   private IEnumerator Eating()
   {
-    MonkeyController monkeyController = this;
-    monkeyController.IsEating = true;
-    monkeyController.animator.SetBool("eating", true);
-    while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
+    this.IsEating = true;
+    this.animator.SetBool("eating", true);
+    while (this.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
       yield return null;
     yield return new WaitForSeconds(System.Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue("Monkey", "EatDuration")));
-    monkeyController.animator.SetBool("eating", false);
-    monkeyController.IsEating = false;
+    this.animator.SetBool("eating", false);
+    this.IsEating = false;
   }
 
   private IEnumerator Standing()
   {
-    MonkeyController monkeyController = this;
-    monkeyController.IsStanding = true;
-    monkeyController.animator.SetTrigger("standing");
-    while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
+    this.IsStanding = true;
+    this.animator.SetTrigger("standing");
+    while (this.animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
       yield return null;
-    while (monkeyController.animator.GetCurrentAnimatorStateInfo(0).IsName("Standing"))
+    while (this.animator.GetCurrentAnimatorStateInfo(0).IsName("Standing"))
       yield return null;
-    monkeyController.IsStanding = false;
+    this.IsStanding = false;
   }
 }

@@ -47,16 +47,15 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   private IEnumerator ProcessQueue()
   {
-    QueueManager queueManager = this;
     while (true)
     {
-      if (queueManager.orderQueue.Count > 0)
+      if (this.orderQueue.Count > 0)
       {
-        queueManager.currentObject = queueManager.orderQueue[0];
-        queueManager.orderQueue.RemoveAt(0);
-        queueManager.agentController.Target = queueManager.currentObject.Target;
-        queueManager.processing = true;
-        yield return queueManager.WaitForArrival();
+        this.currentObject = this.orderQueue[0];
+        this.orderQueue.RemoveAt(0);
+        this.agentController.Target = this.currentObject.Target;
+        this.processing = true;
+        yield return this.WaitForArrival();
       }
       yield return null;
     }
@@ -64,11 +63,10 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   private IEnumerator WaitForArrival()
   {
-    QueueManager queueManager = this;
-    while ((double) Vector3.Distance(queueManager.GetCorrectPosition(queueManager.currentObject.Target.position), queueManager.GetCorrectPosition(queueManager.GetAgentPos())) > 70.0)
+    while ((double) Vector3.Distance(this.GetCorrectPosition(this.currentObject.Target.position), this.GetCorrectPosition(this.GetAgentPos())) > 70.0)
       yield return null;
-    queueManager.agentController.Target = (Transform) null;
-    yield return queueManager.currentObject.StartCoroutine(queueManager.currentObject.ProcessOrder());
+    this.agentController.Target = (Transform) null;
+    yield return this.currentObject.StartCoroutine(this.currentObject.ProcessOrder());
   }
 
   public Vector3 GetCorrectPosition(Vector3 input) => new Vector3(input.x, 0.0f, input.z);
