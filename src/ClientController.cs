@@ -56,7 +56,7 @@ public abstract class ClientController : RootObject
   {
     get
     {
-      if ((UnityEngine.Object) this.animator == (UnityEngine.Object) null)
+      if (this.animator == null)
         this.animator = this.GetComponent<Animator>();
       return this.animator;
     }
@@ -272,7 +272,7 @@ public abstract class ClientController : RootObject
     this.Animator.SetBool("LeavingAngry", true);
     NotificationCenter.DefaultCenter().PostNotification(this, "NotToMissTask", false);
     yield return new WaitForSeconds(this.CurrentClient.TimeExitAngry);
-    if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
+    if (this.Animator == null)
       this.Animator = this.GetComponent<Animator>();
     while (!this.Animator.GetCurrentAnimatorStateInfo(0).IsName(string.Format("Client{0:00}_LeavingAngry", this.cachedClientType)))
       yield return null;
@@ -364,7 +364,7 @@ public abstract class ClientController : RootObject
       Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("boy_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
       NotificationCenter.DefaultCenter().PostNotification(this, "OnUpdateMoodCustomers", this.CurrentClient.MoodExitHappy);
     }
-    if ((UnityEngine.Object) this.Animator == (UnityEngine.Object) null)
+    if (this.Animator == null)
       this.Animator = this.GetComponent<Animator>();
     this.Animator.SetTrigger("Leaving");
     yield return new WaitForSeconds(0.01f);

@@ -38,7 +38,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
     set
     {
       this.target = value;
-      if ((UnityEngine.Object) this.target != (UnityEngine.Object) null)
+      if (this.target != null)
       {
         this.agent.SetDestination(this.target.position);
         this.agent.Resume();
@@ -81,11 +81,11 @@ public class DogController : MonoBehaviour, IUpgradeObject
   private void Update()
   {
     this.ttarget = this.Target;
-    if ((UnityEngine.Object) this.Target == (UnityEngine.Object) null)
+    if (this.Target == null)
     {
       foreach (TargetDog targetDog in this.targets)
       {
-        if (!((UnityEngine.Object) targetDog.Target == (UnityEngine.Object) null) && !targetDog.IsActive)
+        if (!(targetDog.Target == null) && !targetDog.IsActive)
         {
           this.Target = targetDog.Target;
           targetDog.IsActive = true;

@@ -23,7 +23,7 @@ public class DogSpriteController : MonoBehaviour
 
   private void Start()
   {
-    if ((UnityEngine.Object) this.pivotSort == (UnityEngine.Object) null)
+    if (this.pivotSort == null)
       this.pivotSort = this.gameObject;
     this.StartCoroutine(this.ChangeIdleAnim());
     this.lastPos = this.transform.position;

@@ -43,7 +43,7 @@ public class OrdersManager : LocalSingletonBehaviour<OrdersManager>
           if (clientOrder.ingredient.SpriteId.Equals(ingredientList[index].SpriteId) && clientOrder.Revealed)
           {
             clientController = LocalSingletonBehaviour<TablesManager>.I.FindCurrentClient(key);
-            if ((bool) (Object) clientController)
+            if ((bool) clientController)
               clientController.OnHighlightOnCurrentOrder();
           }
         }

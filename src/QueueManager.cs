@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public class QueueManager : LocalSingletonBehaviour<QueueManager>
 {
@@ -20,7 +19,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   private void Update()
   {
-    if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame() || !Input.GetMouseButtonDown(1) || !((Object) this.currentObject != (Object) null))
+    if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame() || !Input.GetMouseButtonDown(1) || !(this.currentObject != null))
       return;
     this.agentController.Target = (Transform) null;
     this.currentObject.CleanAllPointers();
@@ -35,7 +34,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   public void AddTargetToQueue(InteractiveObject sender) => this.orderQueue.Add(sender);
 
-  public void RemoveTargetsFromQueue(InteractiveObject sender) => this.orderQueue.RemoveAll((Predicate<InteractiveObject>) (x => (Object) x == (Object) sender));
+  public void RemoveTargetsFromQueue(InteractiveObject sender) => this.orderQueue.RemoveAll((Predicate<InteractiveObject>) (x => x == sender));
 
   public void NextOrder()
   {
