@@ -223,7 +223,7 @@ public abstract class ClientController : RootObject
 
   public void OnPay()
   {
-    this.bubble.Show((System.Collections.Generic.List<ClientOrder>) null, BubbleController.Type.Cash);
+    this.bubble.Show(null, BubbleController.Type.Cash);
     this.CurrentState = ClientController.State.WaitForCheck;
     NotificationCenter.DefaultCenter().PostNotification(this, "OnClientPay");
   }
@@ -238,7 +238,7 @@ public abstract class ClientController : RootObject
     this.bubble.Clean();
     this.ClearSpriteRenderer();
     this.IsReserved = false;
-    this.CurrentClient = (Client) null;
+    this.CurrentClient = null;
     LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
   }
 
@@ -249,7 +249,7 @@ public abstract class ClientController : RootObject
     this.ClearSpriteRenderer();
     this.IsReserved = false;
     this.ShowMoodMeter(false);
-    this.CurrentClient = (Client) null;
+    this.CurrentClient = null;
   }
 
   public void OnPreAngryLeave()
@@ -283,7 +283,7 @@ public abstract class ClientController : RootObject
       this.CurrentClient.Orders[0].Revealed = false;
     this.bubble.Clean();
     this.ClearSpriteRenderer();
-    this.CurrentClient = (Client) null;
+    this.CurrentClient = null;
     this.IsReserved = false;
     yield return new WaitForSeconds(0.1f);
     this.ClearSpriteRenderer();
@@ -291,7 +291,7 @@ public abstract class ClientController : RootObject
 
   public void ClearSpriteRenderer()
   {
-    this.GetComponent<SpriteRenderer>().sprite = (Sprite) null;
+    this.GetComponent<SpriteRenderer>().sprite = null;
     this.GetComponent<SpriteRenderer>().color = UnityEngine.Color.white;
   }
 

@@ -98,14 +98,14 @@ public class DogController : MonoBehaviour, IUpgradeObject
     {
       if (!this.Target.gameObject.activeSelf)
       {
-        this.Target = (Transform) null;
+        this.Target = null;
       }
       else
       {
         if ((double) Vector3.Distance((Vector3) new Vector2(this.transform.position.x, this.transform.position.z), (Vector3) new Vector2(this.Target.transform.position.x, this.Target.transform.position.z)) >= 20.0)
           return;
         this.Target.GetComponent<DropObject>().Take();
-        this.Target = (Transform) null;
+        this.Target = null;
         if (this.targets.Count <= 0)
           return;
         TargetDog targetDog = ((IEnumerable<TargetDog>) this.targets).FirstOrDefault<TargetDog>((Func<TargetDog, bool>) (e => !e.IsActive));

@@ -104,7 +104,7 @@ public class LevelInitManager : LocalSingletonBehaviour<LevelInitManager>
         LocalSingletonBehaviour<BonusTaskManager>.I.DoInit(level.BonusTasks);
         LocalSingletonBehaviour<CustomerManager>.I.CheckTables(level.Tables);
         LocalSingletonBehaviour<ClocksController>.I.UpdateClients(LocalSingletonBehaviour<CustomerManager>.I.RemainedClients());
-        ((UIPanelStart)LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelStart").GetComponent<UIPanelStart>()).Init(level);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelStart").GetComponent<UIPanelStart>().Init(level);
 
         yield return new WaitForSeconds(0.5f);
         LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelStart", false, true, false, 0);

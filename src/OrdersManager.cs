@@ -32,7 +32,7 @@ public class OrdersManager : LocalSingletonBehaviour<OrdersManager>
   private void OnInventoryUpdate(Notification notification)
   {
     List<Ingredient> ingredientList = notification.data as List<Ingredient>;
-    ClientController clientController = (ClientController) null;
+    ClientController clientController = null;
     foreach (int key in this.orders.Keys)
     {
       foreach (ClientOrder clientOrder in this.orders[key])

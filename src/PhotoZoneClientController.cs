@@ -64,7 +64,7 @@ public class PhotoZoneClientController : ClientController, IClientController
     this.monkeyController.Eat();
     while (this.monkeyController.IsEating)
       yield return null;
-    this.bubble.Show((List<ClientOrder>) null, BubbleController.Type.Snapshot);
+    this.bubble.Show(null, BubbleController.Type.Snapshot);
     NotificationCenter.DefaultCenter().PostNotification(this, "ClientReadyToSnapshot");
     this.CanShapshot = true;
   }

@@ -21,7 +21,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
   {
     if (!GlobalSingletonBehaviour<TransitionManager>.I.CurrentSceneIsGame() || !Input.GetMouseButtonDown(1) || !(this.currentObject != null))
       return;
-    this.agentController.Target = (Transform) null;
+    this.agentController.Target = null;
     this.currentObject.CleanAllPointers();
     foreach (InteractiveObject order in this.orderQueue)
       order.CleanAllPointers();
@@ -64,7 +64,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
   {
     while ((double) Vector3.Distance(this.GetCorrectPosition(this.currentObject.Target.position), this.GetCorrectPosition(this.GetAgentPos())) > 70.0)
       yield return null;
-    this.agentController.Target = (Transform) null;
+    this.agentController.Target = null;
     yield return this.currentObject.StartCoroutine(this.currentObject.ProcessOrder());
   }
 
