@@ -92,7 +92,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
           break;
         }
       }
-      this.targets.ToList<TargetDog>().Where<TargetDog>((Func<TargetDog, bool>) (dog => dog.IsActive)).ToList<TargetDog>().ForEach((Action<TargetDog>) (dog => this.targets.Remove(dog)));
+      this.targets.ToList<TargetDog>().Where<TargetDog>(dog => dog.IsActive).ToList<TargetDog>().ForEach(dog => this.targets.Remove(dog));
     }
     else
     {
@@ -108,7 +108,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
         this.Target = null;
         if (this.targets.Count <= 0)
           return;
-        TargetDog targetDog = ((IEnumerable<TargetDog>) this.targets).FirstOrDefault<TargetDog>((Func<TargetDog, bool>) (e => !e.IsActive));
+        TargetDog targetDog = this.targets.FirstOrDefault<TargetDog>(e => !e.IsActive);
         if (targetDog == null)
           return;
         this.Target = targetDog.Target.transform;

@@ -6,7 +6,7 @@ using Cyvatix.Core;
 
 public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
 {
-  public System.Action<int> OnLocalEarnedPiastersChanged = (System.Action<int>) (a => {});
+  public System.Action<int> OnLocalEarnedPiastersChanged = a => {};
   public bool CanClosePanelBuy = true;
   private Level Level;
   private float timeLevel;

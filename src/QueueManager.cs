@@ -34,7 +34,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   public void AddTargetToQueue(InteractiveObject sender) => this.orderQueue.Add(sender);
 
-  public void RemoveTargetsFromQueue(InteractiveObject sender) => this.orderQueue.RemoveAll((Predicate<InteractiveObject>) (x => x == sender));
+  public void RemoveTargetsFromQueue(InteractiveObject sender) => this.orderQueue.RemoveAll(x => x == sender);
 
   public void NextOrder()
   {
