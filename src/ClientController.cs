@@ -317,7 +317,7 @@ public abstract class ClientController : RootObject
         if (this.CurrentClient.Mood > 0)
         {
           this.downTimeMood += UnityEngine.Time.deltaTime;
-          if ((double) this.downTimeMood >= (double) this.CurrentClient.GetTimeDropOneMoodPoint())
+          if (this.downTimeMood >= this.CurrentClient.GetTimeDropOneMoodPoint())
           {
             this.UpdateMood(-1, true);
             this.downTimeMood = 0.0f;

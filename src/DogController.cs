@@ -102,7 +102,7 @@ public class DogController : MonoBehaviour, IUpgradeObject
       }
       else
       {
-        if ((double) Vector3.Distance((Vector3) new Vector2(this.transform.position.x, this.transform.position.z), (Vector3) new Vector2(this.Target.transform.position.x, this.Target.transform.position.z)) >= 20.0)
+        if (Vector3.Distance((Vector3) new Vector2(this.transform.position.x, this.transform.position.z), (Vector3) new Vector2(this.Target.transform.position.x, this.Target.transform.position.z)) >= 20.0)
           return;
         this.Target.GetComponent<DropObject>().Take();
         this.Target = null;

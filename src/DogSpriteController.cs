@@ -39,8 +39,8 @@ public class DogSpriteController : MonoBehaviour
 
   public void Animate(Vector3 dir)
   {
-    this.transform.localScale = (double) dir.x <= 0.0 ? this.leftScale : this.rightScale;
-    if ((double) dir.magnitude > 0.0)
+    this.transform.localScale = dir.x <= 0.0 ? this.leftScale : this.rightScale;
+    if (dir.magnitude > 0.0)
       this.anim.SetBool("Run", true);
     else
       this.anim.SetBool("Run", false);

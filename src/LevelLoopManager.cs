@@ -135,7 +135,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
           yield return null;
         if (this.CanEnd)
           this.TimeLevel += Time.deltaTime;
-        else if ((double) this.TimeLevel < (double) Mathf.FloorToInt((float) this.Level.Time * 0.95f))
+        else if (this.TimeLevel < Mathf.FloorToInt((float) this.Level.Time * 0.95f))
           this.TimeLevel += Time.deltaTime;
         if (this.OrderIsOpen)
         {

@@ -62,7 +62,7 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
   private IEnumerator WaitForArrival()
   {
-    while ((double) Vector3.Distance(this.GetCorrectPosition(this.currentObject.Target.position), this.GetCorrectPosition(this.GetAgentPos())) > 70.0)
+    while (Vector3.Distance(this.GetCorrectPosition(this.currentObject.Target.position), this.GetCorrectPosition(this.GetAgentPos())) > 70.0)
       yield return null;
     this.agentController.Target = null;
     yield return this.currentObject.StartCoroutine(this.currentObject.ProcessOrder());
