@@ -110,15 +110,15 @@ public class Ingredient : IEquatable<Ingredient>
 
     public int GetFinalCost()
     {
-        int num = 0;
+        int cost = 0;
         string[] array = SpriteId.Split(new char[] { '+' });
         string[] array2 = array;
 
         for (int i = 0; i < array2.Length; i++)
         {
             string name = array2[i];
-            num += Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetIngredientPropertieValue(name, "Cost"));
+            cost += Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetIngredientPropertieValue(name, "Cost"));
         }
-        return num + AddedCost;
+        return cost + AddedCost;
     }
 }

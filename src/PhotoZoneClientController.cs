@@ -95,12 +95,12 @@ public class PhotoZoneClientController : ClientController, IClientController
 
   public override void TakePayment()
   {
-    int b = 0;
+    int payment = 0;
     int count = this.completeOrders.Count;
     for (int index = 0; index < count; ++index)
-      b += this.completeOrders[index].ingredient.GetFinalCost();
-    LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel += b;
-    LocalSingletonBehaviour<EffectsManager>.I.SuccessOrder(this, b);
+      payment += this.completeOrders[index].ingredient.GetFinalCost();
+    LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel += payment;
+    LocalSingletonBehaviour<EffectsManager>.I.SuccessOrder(this, payment);
   }
 
   public void WaitForMenuAction()

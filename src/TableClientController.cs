@@ -58,15 +58,15 @@ public class TableClientController : ClientController, IClientController
 
     public override void TakePayment()
     {
-        int num = 0;
+        int payment = 0;
         int count = base.completeOrders.Count;
         for (int i = 0; i < count; i++)
         {
-            num = num + base.completeOrders[i].ingredient.GetFinalCost();
+            payment = payment + base.completeOrders[i].ingredient.GetFinalCost();
         }
         LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel =
-            LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel + num;
-        LocalSingletonBehaviour<EffectsManager>.I.SuccessOrder(this, num);
+            LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel + payment;
+        LocalSingletonBehaviour<EffectsManager>.I.SuccessOrder(this, payment);
     }
 
     public override void OnAppear()
