@@ -15,12 +15,9 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
     public void CheckTables(List<Table> tables)
     {
         int levelTablesCount = tables.Count;
-        int tempInt;
         for (int i = 0; i < levelTablesCount; i++)
         {
             var table = tables[i];
-            string tag = table.Tag;
-            tempInt = table.Number;
             List<Client> cls = new List<Client>();
             List<Client> levelClients = table.Clients;
 
@@ -188,8 +185,6 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
         {
             value += table.Clients.Count;
         }
-        
-        int qValue = value;
         
         foreach (var queueIndex in clientsQueue.Keys)
         {

@@ -111,12 +111,11 @@ public class Ingredient : IEquatable<Ingredient>
     public int GetFinalCost()
     {
         int cost = 0;
-        string[] array = SpriteId.Split(new char[] { '+' });
-        string[] array2 = array;
+        string[] spriteIds = SpriteId.Split(new char[] { '+' });
 
-        for (int i = 0; i < array2.Length; i++)
+        for (int i = 0; i < spriteIds.Length; i++)
         {
-            string name = array2[i];
+            string name = spriteIds[i];
             cost += Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetIngredientPropertieValue(name, "Cost"));
         }
         return cost + AddedCost;
