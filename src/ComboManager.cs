@@ -45,7 +45,7 @@ public class ComboManager : LocalSingletonBehaviour<ComboManager>
     }
 
     // обработка комбинации
-    private void CheckCombo(ActionTypes type, UnityEngine.Vector3 pos, UnityEngine.Component c)
+    private void CheckCombo(ActionTypes type, UnityEngine.Vector3 pos, UnityEngine.Component sender)
     {
         DataCombo dataCombo = new DataCombo();
 
@@ -64,7 +64,7 @@ public class ComboManager : LocalSingletonBehaviour<ComboManager>
                 dataCombo.ValueCombo = TypesQueue.Count - 1;
                 dataCombo.ActionTypes = type;
 
-                dataCombo.ClientController = (ClientController)c;
+                dataCombo.ClientController = (ClientController)sender;
 
                 NotificationCenter.DefaultCenter().PostNotification(this, "SuccessCombo", dataCombo);
             }

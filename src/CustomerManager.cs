@@ -18,12 +18,12 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
         for (int i = 0; i < levelTablesCount; i++)
         {
             var table = tables[i];
-            List<Client> cls = new List<Client>();
+            List<Client> tableClients = new List<Client>();
             List<Client> levelClients = table.Clients;
 
             for (int j = 0; j < levelClients.Count; j++)
             {
-                List<ClientOrder> cos = new List<ClientOrder>();
+                List<ClientOrder> clientOrders = new List<ClientOrder>();
                 int clientOrdersCount = levelClients[j].Orders.Count;
                 for (int l = 0; l < clientOrdersCount; l++)
                     {
@@ -31,13 +31,13 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                             continue;
                         if(levelClients[j].Orders[l].ingredient == null)
                             continue;
-                        ClientOrder co = new ClientOrder(GameConst.GetIngredientWithValue(levelClients[j].Orders[l].ingredient.Value));
-                        cos.Add(co);
+                        ClientOrder clientOrder = new ClientOrder(GameConst.GetIngredientWithValue(levelClients[j].Orders[l].ingredient.Value));
+                        clientOrders.Add(clientOrder);
                     }
-                cls.Add(new Client(levelClients[j].Type, levelClients[j].Time, levelClients[j].Delay, cos));
-                cls[j].TimeWait += GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
+                tableClients.Add(new Client(levelClients[j].Type, levelClients[j].Time, levelClients[j].Delay, clientOrders));
+                tableClients[j].TimeWait += GameConst.GetTimeWaitForCustomers(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
             }
-            this.tables.Add(new Table(table.Tag, table.Number, cls));
+            this.tables.Add(new Table(table.Tag, table.Number, tableClients));
         }
         
         SetActiveTables();

@@ -31,9 +31,9 @@ public class DogSpriteController : MonoBehaviour
 
   private void Update()
   {
-    Vector3 vector3 = new Vector3(this.agent.transform.position.x, Utils.SortSprite(this.pivotSort.transform.position.z) + this.zOffset, this.agent.transform.position.z);
-    this.transform.position = vector3;
-    this.Animate((vector3 - this.lastPos).normalized);
+    Vector3 pos = new Vector3(this.agent.transform.position.x, Utils.SortSprite(this.pivotSort.transform.position.z) + this.zOffset, this.agent.transform.position.z);
+    this.transform.position = pos;
+    this.Animate((pos - this.lastPos).normalized);
     this.lastPos = this.transform.position;
   }
 

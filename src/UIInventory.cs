@@ -32,12 +32,12 @@ public class UIInventory : MonoBehaviour
     {
         Clean();
 
-        var i = notification.data as List<Ingredient>;
+        var ingredients = notification.data as List<Ingredient>;
 
-        if(i.Count > 0)
+        if(ingredients.Count > 0)
         {
-            items[i.Count - 1].gameObject.SetActive(true);
-            items[i.Count - 1].Init(i);
+            items[ingredients.Count - 1].gameObject.SetActive(true);
+            items[ingredients.Count - 1].Init(ingredients);
         }
     }
 
