@@ -24,7 +24,7 @@ public class CharacterSpriteController : MonoBehaviour
     [SerializeField]
     private GameObject pivotSort;
 
-    private bool doAnything = false;
+    private bool isSnapshotPlaying = false;
 
     readonly Vector3 leftScale = new Vector3(-1,1,1);
     readonly Vector3 rightScale = new Vector3(1, 1, 1);
@@ -55,7 +55,7 @@ public class CharacterSpriteController : MonoBehaviour
 
     public void Animate(Vector3 dir)
     {
-        if ( !doAnything )
+        if ( !isSnapshotPlaying )
         {
             // A positive x selects the right-facing scale and a negative one the left-facing
             // mirrored scale; with no x, as when standing still, the character keeps its facing.
@@ -83,14 +83,14 @@ public class CharacterSpriteController : MonoBehaviour
     {
         anim.SetBool("Run", false);
         // Blocks Animate, so Update cannot flip the sprite or restart running during the snapshot.
-        doAnything = true;
+        isSnapshotPlaying = true;
         transform.localScale = rightScale;
         anim.SetTrigger("Snapshot");
     }
 
     public void ExitSnapshotAnimate()
     {
-        doAnything = false;
+        isSnapshotPlaying = false;
         anim.SetTrigger("ExitSnapshot");
     }
 
