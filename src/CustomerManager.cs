@@ -164,7 +164,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
     }
 
 
-    public bool AreTablesEmpty()
+    public bool IsAnyTableOccupied()
     {
         int clientsCount = clients.Count;
         for (int i = 0; i < clientsCount; i++)

@@ -127,7 +127,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
     NotificationCenter.DefaultCenter().PostNotification(this, "OnLevelStart", this.Level.Number);
     while (true)
     {
-      while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
+      while (LocalSingletonBehaviour<CustomerManager>.I.RemainedClients() > 0 || !LocalSingletonBehaviour<CustomerManager>.I.IsAnyTableOccupied())
       {
         while (!this.TimerIsUnlock)
           yield return null;
@@ -144,7 +144,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
         }
         yield return null;
       }
-      while (LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
+      while (LocalSingletonBehaviour<CustomerManager>.I.IsAnyTableOccupied())
         yield return null;
       break;
     }

@@ -57,7 +57,7 @@ public class SparkObject : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        if (LocalSingletonBehaviour<CustomerManager>.I.AreTablesEmpty())
+        if (LocalSingletonBehaviour<CustomerManager>.I.IsAnyTableOccupied())
         {
             Cyvatix.Core.SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("firework_mood_up"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx, false);
         }
