@@ -19,7 +19,7 @@ public class UIManagerGame :  LocalSingletonBehaviour<UIManagerGame>
 	public GameObject GetBlenderProgressBar()
 	{
 		GameObject GOPrefab = ResourcesManager.I.GetUIPrefab("BlenderProgressBar");
-		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity);
 
 		return GOIns;
 	}
@@ -27,7 +27,7 @@ public class UIManagerGame :  LocalSingletonBehaviour<UIManagerGame>
 	public GameObject GetFreezerProgressBar()
 	{
 		GameObject GOPrefab = ResourcesManager.I.GetUIPrefab("FreezerProgressBar");
-		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity);
 
 		return GOIns;
 	}
@@ -35,7 +35,7 @@ public class UIManagerGame :  LocalSingletonBehaviour<UIManagerGame>
 	public GameObject GetFireworkProgressBar()
 	{
 		GameObject GOPrefab = ResourcesManager.I.GetUIPrefab("FireworkProgressBar");
-		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject GOIns = Object.Instantiate(GOPrefab, Vector3.zero, Quaternion.identity);
 		
 		return GOIns;
 	}
