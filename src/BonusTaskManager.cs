@@ -258,7 +258,7 @@ public class BonusTaskManager : LocalSingletonBehaviour<BonusTaskManager>
 
         foreach (string key in tasks.Keys)
         {
-            bool done = tasks[key].CurrentState == TaskGame.StateTask.IsDone ? true : false;
+            bool done = tasks[key].CurrentState == TaskGame.StateTask.IsDone;
 
             if (done)
             {

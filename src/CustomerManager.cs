@@ -122,7 +122,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                         else
                         {
                             float offset = Mathf.Abs(time - client.Time);
-                            forceAppear = offset <= _arrivalTimeError ? true : false;
+                            forceAppear = offset <= _arrivalTimeError;
                         }
                         
                             StartCoroutine(ClientAppearing(clients[i], client, forceAppear));

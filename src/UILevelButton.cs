@@ -32,7 +32,7 @@ public class LevelInfo
             return DumpLevel.Scores >= Level.Goal;
         }
 
-        return DumpLevel == null ? false : true;
+        return DumpLevel != null;
     }
 
     public int GetLevelPassed()
